@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BloodPic : MonoBehaviour
+{
+    public UITexture Pic;
+    public TweenAlpha TwnAlph;
+}

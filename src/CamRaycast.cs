@@ -1,0 +1,11 @@
+/*
+ * Attached behaviour whose Update is empty, so it has no effect.
+ */
+using UnityEngine;
+
+public class CamRaycast : MonoBehaviour 
+{
+    void Update() 
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ContainerTypeRoot : MonoBehaviour {
+
+    public ITEM_CONTAINER_TYPE ContainerType;
+}

@@ -1,0 +1,1190 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using System.Linq;
+using System.Runtime.InteropServices;
+public class LocalDataSaveManager
+{
+	public static StringBuilder sb = new StringBuilder(512);
+	public static StringBuilder sb1 = new StringBuilder(512);
+	public static bool NeedSaveChooseMapDataFlag = false;
+
+	public static void SetGameId(int id){
+		PlayerPrefs.SetInt("GameId",id);
+	}
+
+	public static int GetGameId(){
+		return PlayerPrefs.GetInt("GameId",0);
+	}
+	
+ 	/// <summary>
+	/// 存储玩家数据，由玩家事件触发存储操作
+	/// </summary>
+	public static void SavePlayerData() {
+		SetPlayerLocationData();
+
+		SaveChooseMapGameDataList();
+
+		SetGameProcessData();
+		SetArrivedMap();
+		SetContainerData();
+		SaveProduceData();
+		SetPlayerStateData();
+		SetPlayerUpgradeInfo();
+		SetProducedItemInfo();
+		SetMailData();
+		SetSettingData();
+	}
+	public static void ExitGameMapSaveData(){
+		SetContainerData();
+		SaveProduceData();
+		SetPlayerStateData();
+		SetProducedItemInfo();
+		SetMailData();
+		SetSettingData();
+		SetSceneInfoData();
+		SetSceneEnterCount();
+	}
+	public static void SetDeadData(){
+		var mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerPrefs.SetInt("Gold",mPlayerData.Gold);
+		PlayerPrefs.SetInt("Diamond",mPlayerData.Diamond);
+		PlayerPrefs.SetInt("Level", mPlayerData.Level);
+		PlayerPrefs.SetInt("Exp", mPlayerData.Exp);
+	}
+	public static void SetGoldData(){
+		PlayerPrefs.SetInt("Gold",SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.Gold);
+	}
+	public static void SetDiamondData(){
+		PlayerPrefs.SetInt("Diamond",SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.Diamond);
+	}
+
+	public static void LoadPlayerData(){
+		GetPlayerUpgreadeInfo();
+
+		GetContainerData();
+		LoadProduceData();
+		GetPlayerStateData();
+		GetGameProcessData();
+		GetPlayerLocationData();
+		GetArrivedMapList();
+		GetProducedItemInfo();
+		GetMailData();
+		GetShopData();
+	}
+	public static void ClearNewGameData(){
+		PlayerPrefs.DeleteKey("EquipPack");
+		PlayerPrefs.DeleteKey("BackPack");
+
+		PlayerPrefs.DeleteKey(string.Format("ProduceData{0}",(int)2004));
+		PlayerPrefs.DeleteKey(string.Format("ProduceData{0}",(int)2003));
+
+		PlayerPrefs.DeleteKey("HP");
+		PlayerPrefs.DeleteKey("Thirsty");
+		PlayerPrefs.DeleteKey("Hungry");
+		PlayerPrefs.DeleteKey("Energy");
+		PlayerPrefs.DeleteKey("LastEnergyTime");
+		PlayerPrefs.DeleteKey("Poison");
+		PlayerPrefs.DeleteKey("Sick");
+		PlayerPrefs.DeleteKey("Cold");
+
+		PlayerPrefs.DeleteKey("GameProcessID");
+		PlayerPrefs.DeleteKey("GameDayTime");
+
+		PlayerPrefs.DeleteKey("Location");
+
+		PlayerPrefs.DeleteKey("ArrivedMapId");
+
+		PlayerPrefs.DeleteKey("ChooseMapGameData");
+		PlayerPrefs.DeleteKey("KillZombie");
+
+		PlayerPrefs.DeleteKey("ActiveEvent");
+		PlayerPrefs.DeleteKey("Task");
+		PlayerPrefs.DeleteKey("TaskVal");
+
+		var flag = DataManager.GetMapDataIdList();
+		for (int i = 0; i < flag.Count; i++)
+		{
+			PlayerPrefs.DeleteKey(string.Format("SceneNpcData_{0}", flag[i]));
+			if (SingletonDontDestoryUnity<GameManager>.Instance.IsTutorialFinish(TUTORIAL_TYPE.START_TUTORIAL)
+				&&
+					(flag[i] == 600000
+					|| flag[i] == 600001)
+				)
+			{
+				continue;
+			}
+		
+			PlayerPrefs.DeleteKey(string.Format("SceneItemData_{0}", flag[i]));
+			PlayerPrefs.DeleteKey(string.Format("SceneEnterCount_{0}", flag[i]));
+
+		}
+
+		PlayerPrefs.DeleteKey("ProducedItem");
+		PlayerPrefs.DeleteKey("ClickedItem");
+		PlayerPrefs.DeleteKey("MailData");
+
+		LoadPlayerData();
+	}
+
+	#region ShopInfo
+	public static void SetShopSaleState(int val)
+	{
+		PlayerPrefs.SetInt("ShopSaleState",val);
+	}
+	public static int GetShopSaleState()
+	{
+		return PlayerPrefs.GetInt("ShopSaleState",0);
+	}
+
+	public static void SetProducedItemInfo()
+	{
+		List<int> producedItemIdList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ProducedItemIdList;
+		if (producedItemIdList.Count > 0)
+		{
+			sb.Length = 0;
+			for (int i = 0; i < producedItemIdList.Count; i++)
+			{
+				sb.AppendFormat("{0};", producedItemIdList[i]);
+			}
+			sb.Length = sb.Length - 1;
+			PlayerPrefs.SetString("ProducedItem", sb.ToString());
+		}
+
+		List<int> clickedItemIdList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ClickedItemIdList;
+		if (clickedItemIdList.Count > 0)
+		{
+			sb.Length = 0;
+			for (int i = 0; i < clickedItemIdList.Count; i++)
+			{
+				sb.AppendFormat("{0};", clickedItemIdList[i]);
+			}
+			sb.Length = sb.Length - 1;
+			PlayerPrefs.SetString("ClickedItem", sb.ToString());
+		}
+	}
+
+	public static void GetProducedItemInfo()
+	{
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ProducedItemIdList.Clear();
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ClickedItemIdList.Clear();
+
+		var str = PlayerPrefs.GetString("ProducedItem", string.Empty);
+		if (!string.IsNullOrEmpty(str))
+		{
+			List<int> producedItemIdList = new List<int>();
+			var strSplit = str.Split(new char[] { ';' });
+			var len = strSplit.Length;
+			for (int i = 0; i < len; i++)
+			{
+				producedItemIdList.Add(int.Parse(strSplit[i]));
+			}
+			SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ProducedItemIdList = producedItemIdList;
+		}
+		str = PlayerPrefs.GetString("ClickedItem", string.Empty);
+		if (!string.IsNullOrEmpty(str))
+		{
+			List<int> clickedItemIdList = new List<int>();
+			string[] arrStr = str.Split(new char[] { ';' });
+			for (int i = 0; i < arrStr.Length; i++)
+			{
+				clickedItemIdList.Add(int.Parse(arrStr[i]));
+			}
+			SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ClickedItemIdList = clickedItemIdList;
+		}
+	}
+	#endregion
+
+	#region Game process info
+	public static void GetGameProcessData()
+	{
+		GameManager curGameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+		curGameManager.CurGameProcess = PlayerPrefs.GetInt("GameProcessID", 0);
+		curGameManager.CurDayTime = PlayerPrefs.GetInt("GameDayTime", 0);
+	}
+
+	public static void SetGameProcessData()
+	{
+		GameManager curGameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+		PlayerPrefs.SetInt("GameProcessID", curGameManager.CurGameProcess);
+		PlayerPrefs.SetInt("GameDayTime", curGameManager.CurDayTime);
+	}
+	#endregion
+
+	#region Player info
+	public static void GetPlayerStateData()
+	{
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+
+		mPlayerData.Level = PlayerPrefs.GetInt("Level", 1);
+		mPlayerData.Exp = PlayerPrefs.GetInt("Exp", 0);
+		ExpData mExpData = DataManager.GetExpDataByLevel(mPlayerData.Level);
+		//MaxHp, Hungry, Thirsty
+		mPlayerData.AttributeGameData.MaxHp = int.MaxValue;
+		mPlayerData.MaxHungry = int.MaxValue;
+        mPlayerData.MaxThirsty = int.MaxValue;
+		mPlayerData.AttributeGameData.CurHp = PlayerPrefs.GetInt("HP", 100);
+        mPlayerData.Thirsty = PlayerPrefs.GetInt("Thirsty", 100);
+        mPlayerData.Hungry = PlayerPrefs.GetInt("Hungry", 100);
+		mPlayerData.Energy = PlayerPrefs.GetInt("Energy", 100);
+        mPlayerData.RelifeTimes = PlayerPrefs.GetInt("RelifeTimes", 1);
+		mPlayerData.LastAddEnergyTimeTick = long.Parse(PlayerPrefs.GetString("LastEnergyTime", "0"));
+		mPlayerData.PoisonVal = PlayerPrefs.GetInt("Poison", 0);
+		mPlayerData.SickVal = PlayerPrefs.GetInt("Sick", 0);
+		mPlayerData.CurTaskId = PlayerPrefs.GetInt("Task", GameDefine.TaskStartId);
+		mPlayerData.CurTaskVal = PlayerPrefs.GetInt("TaskVal", 0);
+		mPlayerData.KillZombieNum = PlayerPrefs.GetInt("KillZombie",0);
+		mPlayerData.ActiveEventNum = PlayerPrefs.GetInt("ActiveEvent",0);
+		mPlayerData.Gold = PlayerPrefs.GetInt("Gold",GameDefine.BeginGameCoin);
+		mPlayerData.Diamond = PlayerPrefs.GetInt("Diamond",GameDefine.BeginGameGold);
+		mPlayerData.ColdVal = PlayerPrefs.GetInt("Cold",0);
+	}
+
+	public static void SetPlayerStateData()
+	{
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerPrefs.SetInt("HP", (mPlayerData.AttributeGameData.CurHp > 0) ? mPlayerData.AttributeGameData.CurHp : mPlayerData.AttributeGameData.MaxHp);
+        PlayerPrefs.SetInt("Thirsty", mPlayerData.Thirsty);
+        PlayerPrefs.SetInt("Hungry", mPlayerData.Hungry);
+		PlayerPrefs.SetInt("Cold", mPlayerData.ColdVal);
+        SetRelifeTimes(mPlayerData.RelifeTimes);
+
+		PlayerPrefs.SetInt("Level", mPlayerData.Level);
+		PlayerPrefs.SetInt("Exp", mPlayerData.Exp);
+		PlayerPrefs.SetInt("Energy", mPlayerData.Energy);
+		PlayerPrefs.SetString("LastEnergyTime", mPlayerData.LastAddEnergyTimeTick.ToString());
+		PlayerPrefs.SetInt("Poison", mPlayerData.PoisonVal);
+		PlayerPrefs.SetInt("Sick", mPlayerData.SickVal);
+		PlayerPrefs.SetInt("Task", mPlayerData.CurTaskId);
+		PlayerPrefs.SetInt("TaskVal", mPlayerData.CurTaskVal);
+		PlayerPrefs.SetInt("KillZombie", mPlayerData.KillZombieNum);
+		PlayerPrefs.SetInt("ActiveEvent", mPlayerData.ActiveEventNum);
+		PlayerPrefs.SetInt("Gold",mPlayerData.Gold);
+		PlayerPrefs.SetInt("Diamond",mPlayerData.Diamond);
+	}
+	public static void SetRelifeTimes(int val){
+		PlayerPrefs.SetInt("RelifeTimes",val);
+	}
+
+	#endregion
+
+	#region  container
+	public static void SetContainerData()
+	{
+		var mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+
+		string str = GetItemConternerItemStr(mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.EQUIP_PACK));
+		PlayerPrefs.SetString("EquipPack", str);
+
+		str = GetItemConternerItemStr(mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.BACK_PACK));
+		PlayerPrefs.SetString("BackPack", str);
+
+		var count = mPlayerData.StoreHouseContainerNum;
+		for (int i = 0; i < count; i++ ) {
+			string storeHouseKey = string.Format("StoreHouse{0}",(int)i);
+			str = GetItemConternerItemStr(mPlayerData.StoreHouseContainer[i]);
+			PlayerPrefs.SetString(storeHouseKey, str);
+		}
+	}
+	public static int GetSotreHouseNum(){
+		return PlayerPrefs.GetInt("StoreHouseNum",1);
+	}
+	public static void SetSotreHouseNum(int num){
+		PlayerPrefs.SetInt("StoreHouseNum",num);
+	}
+
+	public static void GetContainerData()
+	{
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+
+		ItemContainer curEquipPack = mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.EQUIP_PACK);
+		string str = PlayerPrefs.GetString("EquipPack", string.Empty);
+		SetContainerData(str, curEquipPack);
+
+		ItemContainer curBackPack = mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.BACK_PACK);
+		curBackPack.ContainerSize = 0;
+		curBackPack.ItemList.Clear();
+		curBackPack.AddContainerSize(mPlayerData.CurLevelPackNum);
+        ItemDataGameData mBaseFourPackData = curEquipPack.GetItemByIndex(3);
+        if (mBaseFourPackData != null && !mBaseFourPackData.IsEmpty())
+        {
+            curBackPack.AddContainerSize(mBaseFourPackData.EquipData.BulletNum);
+        }
+
+		str = PlayerPrefs.GetString("BackPack", string.Empty);
+		SetContainerData(str, curBackPack);
+
+		var count = GetSotreHouseNum();
+		for(int i = 0;i<count;i++ ) {
+			mPlayerData.StoreHouseContainer[i].AddContainerSize(ItemContainer.STOREHOUSE_SIZE);
+		}
+		for(int i = 0;i <count ;i++ ) {
+			string storeHouseKey = string.Format("StoreHouse{0}", (int)i);
+			str = PlayerPrefs.GetString(storeHouseKey, string.Empty);
+			SetContainerData(str, mPlayerData.StoreHouseContainer[i]);
+		}
+	}
+
+	private static void SetContainerData(string str, ItemContainer curContainer)
+	{
+		if (!string.IsNullOrEmpty(str))
+		{
+			string[] tmpStrArr = str.Split(new char[] { ';' });
+			string[] tmpSubStrArr;
+			for (int i = 0; i < tmpStrArr.Length; i++)
+			{
+				tmpSubStrArr = tmpStrArr[i].Split(new char[] { '_' });
+				ItemDataGameData mItemDataGame = new ItemDataGameData(ITEM_CONTAINER_TYPE.INVALID);
+				var index = int.Parse(tmpSubStrArr[0]);
+				mItemDataGame.ItemId = int.Parse(tmpSubStrArr[1]);
+				mItemDataGame.StackNum = int.Parse(tmpSubStrArr[2]);
+				mItemDataGame.Endurance = int.Parse(tmpSubStrArr[3]);
+				curContainer.SetItemByIndex(index, mItemDataGame);
+			}
+		}else{
+			curContainer.ClearContainer();
+		}
+	}
+
+	public static string GetItemConternerItemStr(ItemContainer container)
+	{
+		sb.Length = 0;
+		List<ItemDataGameData> curItemDataList = container.ItemList;
+		for (int i = 0; i < curItemDataList.Count; i++)
+		{
+			if (!curItemDataList[i].IsEmpty())
+			{
+				sb.AppendFormat("{0}_{1}_{2}_{3};", i, curItemDataList[i].ItemId, curItemDataList[i].StackNum, curItemDataList[i].Endurance);
+			}
+		}
+		if (sb.Length > 0)
+		{
+			sb.Remove(sb.Length - 1, 1);
+			return sb.ToString();
+		}
+		return string.Empty;
+	}
+
+	#endregion
+
+	#region scene item info
+	public static void SetSceneInfoData()
+	{
+		SetSceneItemData();
+		SetSceneNpcData();
+	}
+	
+	#region SceneItem
+	public static void SetSceneItemData()
+	{
+		var sceneItemStr = GetCurSceneItemStr();
+		var curSceneId = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.CurMapData.ID;
+        PlayerPrefs.SetString(string.Format("SceneItemData_{0}", curSceneId), sceneItemStr);
+	}
+	public static void InitHomeScene()
+	{
+		if (!PlayerPrefs.HasKey(string.Format("SceneItemData_{0}", 600000)))
+		{
+			sb.Length = 0;
+			//家中默认设定
+			List<SceneItemGameData> mList = new List<SceneItemGameData>();
+			BuildingData curData = DataManager.GetBuildingDataById(2003);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", 2003, 0, curData.PosX, curData.PosY, curData.PosZ, curData.AngleY);
+			BuildingData curData2 = DataManager.GetBuildingDataById(2004);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", 2004, 0, curData2.PosX, curData2.PosY, curData2.PosZ, curData2.AngleY);
+			BuildingData curData3 = DataManager.GetBuildingDataById(2007);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", 2007, 0, curData3.PosX, curData3.PosY, curData3.PosZ, curData3.AngleY);
+			sb.Remove(sb.Length - 1, 1);
+            PlayerPrefs.SetString(string.Format("SceneItemData_{0}", 600000), sb.ToString());
+		}
+	}
+
+	public static List<SceneItemGameData> GetSceneItemData(int mapId)
+	{
+		string str = PlayerPrefs.GetString(string.Format("SceneItemData_{0}", mapId), string.Empty);
+
+		if (!string.IsNullOrEmpty(str))
+		{
+			List<SceneItemGameData> mList = new List<SceneItemGameData>();
+
+			string[] arrStr = str.Split(new char[] { ';' });
+			for (int i = 0; i < arrStr.Length; i++)
+			{
+				
+				string[] arrStri = arrStr[i].Split(new char[] { '_' });
+				SceneItemGameData mData = new SceneItemGameData();
+				mData.ItemData = DataManager.GetSceneItemDataById(int.Parse(arrStri[0]));
+				mData.HP = int.Parse(arrStri[1]);
+				mData.Pos = new Vector3(int.Parse(arrStri[2]) / 10f, int.Parse(arrStri[3]) / 10f, int.Parse(arrStri[4]) / 10f);
+				mData.AnglesY = int.Parse(arrStri[5]);
+				mData.IsNeedSave = true;
+				mList.Add(mData);
+
+
+			}
+			return mList;
+		}
+		return null;
+	}
+	public static string GetCurSceneItemStr()
+	{
+		sb.Length = 0;
+		var mSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
+		var curSceneItemObjList = mSceneManager.CurSceneItemObjList;
+		for (int i = 0; i < curSceneItemObjList.Count; i++)
+		{
+			var curData = curSceneItemObjList[i].CurData;
+			if (curData.IsNeedSave)
+			{
+				if (curData.ItemData.SceneItemType == SCENE_ITEM_TYPE.BUILD 
+					&& curData.BuildingData.BuildingFunctionTypeE == BUILDING_FUNCTION_TYPE.BOX 
+					&& curData.HP >= 200)
+				{
+					continue;
+				}
+
+				sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", 
+					curData.ItemData.ID, 
+					curData.HP, 
+					Mathf.FloorToInt(curData.Pos.x * 10), 
+					Mathf.FloorToInt(curData.Pos.y * 10), 
+					Mathf.FloorToInt(curData.Pos.z * 10), 
+					curData.AnglesY
+				);
+			}
+		}
+		if (sb.Length > 0)
+		{
+			sb.Remove(sb.Length - 1, 1);
+			return sb.ToString();
+		}
+		return string.Empty;
+	}
+	#endregion
+
+	#region Scene Enter Count
+
+	public static int GetSceneEnterCount(int mapId)
+	{
+		return PlayerPrefs.GetInt(string.Format("SceneEnterCount_{0}", mapId), 0);
+	}
+	public static void SetSceneEnterCount()
+	{
+		var mSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
+		PlayerPrefs.SetInt(string.Format("SceneEnterCount_{0}", mSceneManager.CurMapData.ID), mSceneManager.SceneEnterCount);
+	}
+	#endregion
+	#region SceneNpc
+	public static List<NPCInitData> GetSceneNpcData(int mapId)
+	{
+		string str = PlayerPrefs.GetString(string.Format("SceneNpcData_{0}", mapId), string.Empty);
+		if (!string.IsNullOrEmpty(str))
+		{
+			List<NPCInitData> mList = new List<NPCInitData>();
+			string[] dataArrStr = str.Split(new char[] { ';' });
+			for (int i = 0; i < dataArrStr.Length; i++)
+			{
+				string[] tmpStrArr = dataArrStr[i].Split(new char[] { '_' });
+				NPCInitData mData = new NPCInitData();
+				mData.NpcDataId = int.Parse(tmpStrArr[0]);
+				mData.Hp = int.Parse(tmpStrArr[1]);
+				mData.Pos = new Vector3(int.Parse(tmpStrArr[2]) / 10f, 0, int.Parse(tmpStrArr[3]) / 10f);
+				mData.Angle = new UnityEngine.Vector3(0,UnityEngine.Random.Range(0,360), 0);
+				mData.IsNeedSave = true;
+				mList.Add(mData);
+			}
+			return mList;
+		}
+		return null;
+	}
+
+	public static string GetCurSceneNpcStr()
+	{
+		sb.Length = 0;
+		var mSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
+		var curSceneNpcList = mSceneManager.CurSceneNpcList;
+		for (int i = 0; i < curSceneNpcList.Count; i++)
+		{
+			var curCharacter = curSceneNpcList[i];
+			if (curCharacter.ObjType == OBJ_TYPE.NPC && curCharacter.IsNeedSave && curCharacter.AttributeGameData.CurHp > 0)
+			{
+				NPCCtl cur = curCharacter as NPCCtl;
+				sb.AppendFormat("{0}_{1}_{2}_{3};", cur.CurNpcData.ID, cur.AttributeGameData.CurHp, Mathf.FloorToInt(cur.BornPos.x * 10), Mathf.FloorToInt(cur.BornPos.z * 10));
+			}
+		}
+		if(sb.Length>0)
+		{
+			sb.Remove(sb.Length - 1, 1);
+			return sb.ToString();
+		}
+		return string.Empty;
+	}
+
+	public static void SetSceneNpcData()
+	{
+		var sceneNpcStr = GetCurSceneNpcStr();
+		if (!string.IsNullOrEmpty(sceneNpcStr))
+		{
+			var curSceneId = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.CurMapData.ID;
+			PlayerPrefs.SetString(string.Format("SceneNpcData_{0}", curSceneId), sceneNpcStr);
+		}
+	}
+	#endregion
+	#endregion
+
+	#region produce data
+	public static void SaveProduceData()
+	{
+		PlayerPrefs.SetString(string.Format("ProduceData{0}", 2004), GetProduceDataStr(BUILDING_TYPE.IRON_HOUSE));
+		PlayerPrefs.SetString(string.Format("ProduceData{0}", 2003), GetProduceDataStr(BUILDING_TYPE.ITEM_HOUSE));
+	}
+
+	private static string GetProduceDataStr(BUILDING_TYPE type)
+	{
+		sb.Length = 0;
+		List<ProduceDataGameData> mList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.GetProduceDataGameDataList(type);
+		if (mList.Count > 0)
+		{
+			for (int i = 0; i < mList.Count; i++)
+			{
+				sb.AppendFormat("{0}_{1}_{2};", mList[i].ItemId, mList[i].TargetProduceNum, mList[i].ProduceStartTime);
+			}
+			if (sb.Length > 0)
+			{
+				sb.Remove(sb.Length - 1, 1);
+				return sb.ToString();
+			}
+		}
+		
+		return string.Empty;
+	}
+
+	public static void LoadProduceData()
+	{
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ProduceDataDic.Clear();
+
+		LoadProduceData(BUILDING_TYPE.IRON_HOUSE);
+		LoadProduceData(BUILDING_TYPE.ITEM_HOUSE);
+	}
+
+	private static void LoadProduceData(BUILDING_TYPE type)
+	{
+		string key = string.Format("ProduceData{0}", (int)type);
+		if (PlayerPrefs.HasKey(key))
+		{
+			List<ProduceDataGameData> curList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.GetProduceDataGameDataList(type);
+			curList.Clear();
+			string str = PlayerPrefs.GetString(key);
+			if (!string.IsNullOrEmpty(str))
+			{
+				string[] dataArrStr = str.Split(new char[] { ';' });
+				for (int i = 0; i < dataArrStr.Length; i++)
+				{
+					string[] tmpStrArr = dataArrStr[i].Split(new char[] { '_' });
+					ProduceDataGameData mData = new ProduceDataGameData(int.Parse(tmpStrArr[0]), int.Parse(tmpStrArr[1]), long.Parse(tmpStrArr[2]));
+					curList.Add(mData);
+				}
+			}
+		}
+	}
+
+	#endregion
+
+	#region map
+	public static void GetArrivedMapList()
+	{
+		List<int> mList = new List<int>();
+		var str = PlayerPrefs.GetString("ArrivedMapId",GameDefine.NewUserChooseMapId.ToString());
+		if (!string.IsNullOrEmpty(str))
+		{
+		
+			var strArr = str.Split(new char[] { ';' });
+			for (int i = 0; i < strArr.Length; i++)
+			{
+				mList.Add(int.Parse(strArr[i]));
+			}
+			
+		}
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ArrivedChooseMapIdList = mList;
+	}
+	public static void SetArrivedMap()
+	{
+		List<int> mList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ArrivedChooseMapIdList;
+		StringBuilder sb = new StringBuilder();
+		sb.Length = 0;
+		sb.Append(mList[0]);
+		if (mList.Count > 1)
+		{
+			string formatStr = ";{0}";
+			for (int i  =1;i<mList.Count;i++ ) {
+				sb.AppendFormat(formatStr, mList[i]);
+			}
+		}
+		
+		PlayerPrefs.SetString("ArrivedMapId",sb.ToString());
+	}
+
+	public static void GetShowMapGameDataList(List<int> idList)
+	{
+		GameManager mGameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+		if (!mGameManager.IsNeedDownloadRes && mGameManager.CurGameProcess - mGameManager.PlayerData.LocationData.LastBonusMapShowTime >= GameDefine.BonusMapInterval)
+		{
+			if (UnityEngine.Random.Range(0, 100) < GameDefine.BonusMapRate)
+			{
+				idList.Add(GameDefine.BonusChooseMapId[UnityEngine.Random.Range(0, GameDefine.BonusChooseMapId.Count)]);
+				mGameManager.PlayerData.LocationData.LastBonusMapShowTime = mGameManager.CurGameProcess;
+			}
+			
+		}
+		List<ChooseMapGameData> resultList = new List<ChooseMapGameData>();
+		var str = PlayerPrefs.GetString("ChooseMapGameData", string.Empty);
+		if (string.IsNullOrEmpty(str))
+		{
+			for (int i = 0; i < idList.Count; i++)
+			{
+				var mChooseMapData = DataManager.GetChooseMapDataById(idList[i]);
+				long startTick = TimeTools.GetCurSystemTimeTicks();
+				WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
+				WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
+				int duration = Mathf.FloorToInt(GameDefine.ChooseMapRunMaxTime);
+				ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
+				if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+					|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+				{
+					if (!SingletonDontDestoryUnity<GameManager>.Instance.IsDebugBuild)
+                    {
+                        mChooseMapGameData.IsLock = true;
+                    }
+					else
+					{
+						mChooseMapGameData.IsLock = false;
+					}
+		
+				}
+				if (!mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(idList[i]))
+				{
+					mChooseMapGameData.IsNew = true;
+				}
+				resultList.Add(mChooseMapGameData);
+			}
+		}
+		else
+		{
+			string[] dataStrList = str.Split(new char[] { ';' });
+			bool ishasBonus = false;
+			for (int i = 0; i < dataStrList.Length; i++)
+			{
+				string[] iDataStrList = dataStrList[i].Split(new char[] { '_' });
+				var mChooseMapData = DataManager.GetChooseMapDataById(int.Parse(iDataStrList[0]));
+				long startTick = long.Parse(iDataStrList[1]);
+				int duration = int.Parse(iDataStrList[2]);
+				if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+				{
+					if (mGameManager.PlayerData.LocationData.CurChooseMapId != mChooseMapData.ID 
+						&& mGameManager.PlayerData.LocationData.TargetChooseMapId != mChooseMapData.ID
+						)
+					{
+						if (TimeTools.GetCurSystemTimeTicks() - startTick >= duration || mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(mChooseMapData.ID))
+						{
+							continue;
+						}
+					}
+					ishasBonus = true;
+					
+				}
+				else if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ONCE)
+				{
+					if (!idList.Contains(mChooseMapData.ID))
+					{
+						continue;
+					}
+				}
+
+				WEATHER_TYPE weatherType = (WEATHER_TYPE)int.Parse(iDataStrList[3]);
+				bool isLock = int.Parse(iDataStrList[4]) == 1 ? true : false;
+				bool isNew = int.Parse(iDataStrList[5]) == 1 ? true : false;
+				if (mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(mChooseMapData.ID))
+				{
+					isNew = false;
+				}
+				ChooseMapGameData mCMGD = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, isLock);
+				mCMGD.IsNew = isNew;
+				resultList.Add(mCMGD);
+			}
+
+			bool isHasData = false;
+			for (int i = 0; i < idList.Count; i++)
+			{
+				isHasData = false;
+				for (int j = 0; j < resultList.Count; j++)
+				{
+					if (idList[i] == resultList[j].ChooseMapData.ID)
+					{
+						isHasData = true;
+						break;
+					}
+				}
+				if (!isHasData)
+				{
+					var mChooseMapData = DataManager.GetChooseMapDataById(idList[i]);
+					if(mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+					{
+						if(ishasBonus)
+						{
+							continue;
+						}
+						ishasBonus = true;
+					}
+					long startTick = TimeTools.GetCurSystemTimeTicks();
+					WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
+					WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
+					int duration = Mathf.FloorToInt(GameDefine.ChooseMapRunMaxTime);
+					ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
+					if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+						|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+					{
+						mChooseMapGameData.IsLock = true;
+					}
+					if (!mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(idList[i]))
+					{
+						mChooseMapGameData.IsNew = true;
+					}
+					resultList.Add(mChooseMapGameData);
+				}
+				
+			}
+		}
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.CurMapGameDataList = resultList;
+		SetPlayerLocationData();
+	}
+
+	public static void GetChooseMapGameDataList(List<ChooseMapData> mapDataList)
+	{
+		List<ChooseMapGameData> resultList = new List<ChooseMapGameData>();
+		var str = PlayerPrefs.GetString("ChooseMapGameData", string.Empty);
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		if (string.IsNullOrEmpty(str))
+		{
+			for (int i = 0; i < mapDataList.Count; i++)
+			{
+				var mChooseMapData = DataManager.GetChooseMapDataById(mapDataList[i].ID);
+				long startTick = TimeTools.GetCurSystemTimeTicks();
+				WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
+				WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
+				int duration = UnityEngine.Random.Range(weatherData.DurationMin, weatherData.DurationMax);
+				ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
+				if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+					|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+				{
+					mChooseMapGameData.IsLock = true;
+				}
+				if (!mPlayerData.ArrivedChooseMapIdList.Contains(mapDataList[i].ID))
+				{
+					mChooseMapGameData.IsNew = true;
+				}
+				resultList.Add(mChooseMapGameData);
+			}
+		}
+		else
+		{
+			string[] dataStrList = str.Split(new char[] { ';' });
+			for (int i = 0; i < dataStrList.Length; i++)
+			{
+				string[] iDataStrList = dataStrList[i].Split(new char[] { '_' });
+				var mChooseMapData = DataManager.GetChooseMapDataById(int.Parse(iDataStrList[0]));
+				long startTick = long.Parse(iDataStrList[1]);
+				int duration = int.Parse(iDataStrList[2]);
+				WEATHER_TYPE weatherType = (WEATHER_TYPE)int.Parse(iDataStrList[3]);
+				bool isLock = int.Parse(iDataStrList[4]) == 1 ? true : false;
+				bool isNew = int.Parse(iDataStrList[5]) == 1 ? true : false;
+				ChooseMapGameData mCMGD = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, isLock);
+				mCMGD.IsNew = isNew;
+				resultList.Add(mCMGD);
+			}
+
+			bool isHasData = false;
+			for (int i = 0; i < mapDataList.Count; i++)
+			{
+				isHasData = false;
+				for (int j = 0; j < resultList.Count; j++)
+				{
+					if (mapDataList[i].ID == resultList[j].ChooseMapData.ID)
+					{
+						isHasData = true;
+						break;
+					}
+				}
+				if (!isHasData)
+				{
+					var mChooseMapData = DataManager.GetChooseMapDataById(mapDataList[i].ID);
+					long startTick = TimeTools.GetCurSystemTimeTicks();
+					WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
+					WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
+					int duration = UnityEngine.Random.Range(weatherData.DurationMin, weatherData.DurationMax);
+
+					ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
+					if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+						|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+					{
+						mChooseMapGameData.IsLock = true;
+					}
+					if (!mPlayerData.ArrivedChooseMapIdList.Contains(mapDataList[i].ID))
+					{
+						mChooseMapGameData.IsNew = true;
+					}
+					resultList.Add(mChooseMapGameData);
+				}
+
+			}
+		}
+
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.CurMapGameDataList = resultList;
+	}
+
+	public static void SaveChooseMapGameDataList()
+	{
+		List<ChooseMapGameData> resultList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.CurMapGameDataList;
+		if (resultList == null || resultList.Count == 0)
+		{
+			return;
+		}
+		sb.Length = 0;
+		for (int i = 0; i < resultList.Count; i++)
+		{
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", resultList[i].ChooseMapData.ID
+				, resultList[i].StartTime
+				, resultList[i].Duration
+				, (int)resultList[i].CurWeatherType
+				, resultList[i].IsLock ? 1 : 0
+				, resultList[i].IsNew ? 1 : 0
+				);
+		}
+		if (sb.Length > 0)
+		{
+			sb.Remove(sb.Length - 1, 1);
+		}
+		
+		PlayerPrefs.SetString("ChooseMapGameData", sb.ToString());
+	}
+	#endregion
+	public static bool IsNewUser()
+	{
+		if(PlayerPrefs.GetInt("NewUser",0) == 0)
+		{
+			return true;
+		}
+		return false;
+	}
+	public static void FinishNewUser(){
+		PlayerPrefs.SetInt("NewUser",1);
+	}
+
+	#region location
+	public static void SetPlayerLocationData()
+	{
+		PlayerLocationData mLocationData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.LocationData;
+		if (mLocationData.EventIndex < mLocationData.EventDataList.Count)
+		{
+			StringBuilder sb = new StringBuilder();
+			sb.Length = 0;
+			sb.AppendFormat("{0}", mLocationData.EventDataList[0].ID);
+			if (mLocationData.EventDataList.Count > 1)
+			{
+				for (int i = 1; i < mLocationData.EventDataList.Count; i++)
+				{
+					sb.AppendFormat(";{0}", mLocationData.EventDataList[i].ID);
+				}
+			}
+			PlayerPrefs.SetString("EventList", sb.ToString());
+		}
+		else
+		{
+			PlayerPrefs.SetString("EventList", string.Empty);
+		}
+
+		string str = string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}"
+			, mLocationData.CurChooseMapId
+			, mLocationData.TargetChooseMapId
+			, mLocationData.MovingStartTime
+			, mLocationData.IsRun ? 1 : 0
+			, mLocationData.LastEnterChooseMapId
+			, mLocationData.EventIndex
+			, mLocationData.EventProgressIndex
+			, mLocationData.LastBonusMapShowTime);
+
+		PlayerPrefs.SetString("Location", str);
+	}
+	public static void GetPlayerLocationData()
+	{
+		PlayerLocationData mLocationData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.LocationData;
+		
+		var str = PlayerPrefs.GetString("Location", string.Empty);
+		if (string.IsNullOrEmpty(str))
+		{
+			mLocationData.CurChooseMapId = GameDefine.NewUserChooseMapId;
+			mLocationData.TargetChooseMapId = GameDefine.NewUserChooseMapId;
+			mLocationData.MovingStartTime = 0;
+			mLocationData.LastEnterChooseMapId = GameDefine.NewUserChooseMapId;
+			mLocationData.EventIndex = 0;
+			mLocationData.EventDataList.Clear();
+			mLocationData.EventProgressIndex = 0;
+			mLocationData.LastBonusMapShowTime = 0;
+		}
+		else
+		{
+			var mlocationDataStrArr = str.Split(new char[] { '_' });
+			mLocationData.CurChooseMapId = int.Parse(mlocationDataStrArr[0]);
+			mLocationData.TargetChooseMapId = int.Parse(mlocationDataStrArr[1]);
+			mLocationData.MovingStartTime = long.Parse(mlocationDataStrArr[2]);
+			mLocationData.MovingStartUnityTimeTick = TimeTools.GetCurSystemTimeTicks();
+			mLocationData.MovingStartUnityTime = Time.realtimeSinceStartup;
+			mLocationData.IsRun = int.Parse(mlocationDataStrArr[3]) == 1 ? true : false;
+			mLocationData.LastEnterChooseMapId = int.Parse(mlocationDataStrArr[4]);
+			//增加活动进度
+			mLocationData.EventIndex = int.Parse(mlocationDataStrArr[5]);
+			mLocationData.EventProgressIndex = int.Parse(mlocationDataStrArr[6]);
+			mLocationData.LastBonusMapShowTime = int.Parse(mlocationDataStrArr[7]);
+
+			str = PlayerPrefs.GetString("EventList", string.Empty);
+			if (!string.IsNullOrEmpty(str))
+			{
+				mLocationData.EventDataList.Clear();
+				var StrArr = str.Split(new char[] { ';' });
+				for (int i = 0; i < StrArr.Length; i++)
+				{
+					mLocationData.EventDataList.Add(DataManager.GetEventDataById(int.Parse(StrArr[i])));
+				}
+			}
+		}
+		
+	}
+	#endregion
+
+	#region food
+	public static void GetFoodInfo()
+	{
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+
+		mPlayerData.FoodData.CurFoodId = PlayerPrefs.GetInt("FoodId", DataManager.GetExpDataByLevel(1).FoodId);
+		mPlayerData.FoodData.CurFoodNum = PlayerPrefs.GetInt("FoodNum", 0);
+		var str = PlayerPrefs.GetString("FoodTimeTick", string.Empty);
+		if (string.IsNullOrEmpty(str))
+		{
+			mPlayerData.FoodData.LastFoodTimeTick = TimeTools.GetCurSystemTimeTicks();
+		}
+		else
+		{
+			mPlayerData.FoodData.LastFoodTimeTick = long.Parse(str);
+		}
+		ExpData mExpData = DataManager.GetExpDataByLevel(mPlayerData.Level);
+		if (mExpData.WaterId != -1)
+		{
+			mPlayerData.FoodData.CurWaterId = PlayerPrefs.GetInt("WaterId", mExpData.WaterId);
+			mPlayerData.FoodData.CurWaterNum = PlayerPrefs.GetInt("WaterNum", 0);
+			var str2 = PlayerPrefs.GetString("WaterTimeTick", string.Empty);
+			if (string.IsNullOrEmpty(str2))
+			{
+				mPlayerData.FoodData.LastWaterTimeTick = TimeTools.GetCurSystemTimeTicks();
+			}
+			else
+			{
+				mPlayerData.FoodData.LastWaterTimeTick = long.Parse(str2);
+			}
+			
+		}
+
+		mPlayerData.FoodData.UpdateFoodInfo();
+	}
+
+	public static void SetFoodInfo()
+	{
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerPrefs.SetInt("FoodId", mPlayerData.FoodData.CurFoodId);
+		PlayerPrefs.SetInt("FoodNum", mPlayerData.FoodData.CurFoodNum);
+		PlayerPrefs.SetString("FoodTimeTick", mPlayerData.FoodData.LastFoodTimeTick.ToString());
+		ExpData mExpData = DataManager.GetExpDataByLevel(mPlayerData.Level);
+		if (mExpData.WaterId != -1)
+		{
+			PlayerPrefs.SetInt("WaterId", mPlayerData.FoodData.CurWaterId);
+			PlayerPrefs.SetInt("WaterNum", mPlayerData.FoodData.CurWaterNum);
+			PlayerPrefs.SetString("WaterTimeTick", mPlayerData.FoodData.LastWaterTimeTick.ToString());
+		}
+	}
+	#endregion
+
+	#region Player upgrade
+	public static void GetPlayerUpgreadeInfo()
+	{
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		mPlayerData.PlayerUpgradeDataList = new List<int>();
+		string str = PlayerPrefs.GetString("PlayerUpgradeData", string.Empty);
+		if(!string.IsNullOrEmpty(str))
+		{
+			string[] tmpStrArr = str.Split(new char[] { ';' });
+			for (int i = 0; i < tmpStrArr.Length; i++)
+			{
+				mPlayerData.PlayerUpgradeDataList.Add(int.Parse(tmpStrArr[i]));
+			}
+		}
+		mPlayerData.InitPlayerInfoData();
+	}
+
+	public static void SetPlayerUpgradeInfo()
+	{
+		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		List<int> curPlayerUpgreadeList = mPlayerData.PlayerUpgradeDataList;
+		StringBuilder mStr = new StringBuilder();
+		mStr.Length = 0;
+		for (int i = 0; i < curPlayerUpgreadeList.Count; i++)
+		{
+			mStr.AppendFormat("{0};", curPlayerUpgreadeList[i]);
+		}
+		if (curPlayerUpgreadeList.Count > 0)
+		mStr.Length = mStr.Length - 1;
+
+		PlayerPrefs.SetString("PlayerUpgradeData",mStr.ToString());
+	}
+	#endregion
+
+	#region mail
+	public static void SetMailData()
+	{
+		List<MailGameData> curMailBoxDataList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.MailBoxDataList;
+
+		sb.Length = 0;
+		for (int i = 0; i < curMailBoxDataList.Count; i++ )
+		{
+			MailGameData tmpMailData = curMailBoxDataList[i];
+			sb1.Length = 0;
+
+			if (tmpMailData.ItemIdList != null && tmpMailData.ItemIdList.Count > 0)
+			{
+				for (int j = 0; j < tmpMailData.ItemIdList.Count; j++)
+				{
+					sb1.AppendFormat("{0}:{1},", tmpMailData.ItemIdList[j], tmpMailData.ItemNumList[j]);
+				}
+				sb1.Length = sb1.Length - 1;
+			}
+
+			if (sb1.Length == 0)
+			{
+				sb.AppendFormat("{0}_{1}_{2}_{3}_{4};", tmpMailData.MailTextID, tmpMailData.ReceiveTime, tmpMailData.IsNew ? 1 : 0, tmpMailData.IsCanDelete ? 1 : 0, 0);
+			}
+			else
+			{
+				sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", tmpMailData.MailTextID, tmpMailData.ReceiveTime, tmpMailData.IsNew ? 1 : 0, tmpMailData.IsCanDelete ? 1 : 0, 1, sb1.ToString());
+			}
+
+		}
+		if (sb.Length > 0)
+		{
+			sb.Length = sb.Length - 1;
+			PlayerPrefs.SetString("MailData", sb.ToString());
+		}
+		else
+		{
+			PlayerPrefs.SetString("MailData", string.Empty);
+		}
+	}
+
+	public static void GetMailData()
+	{
+		var str = PlayerPrefs.GetString("MailData", string.Empty);
+		List<MailGameData> curMailData = new List<MailGameData>();
+		if (!string.IsNullOrEmpty(str))
+		{	
+			string[] tmpStrArr = str.Split(new char[] { ';' });
+			for(int i = 0;i<tmpStrArr.Length;i++)
+			{
+				string[] subStrArr = tmpStrArr[i].Split(new char[] { '_' });
+
+
+				int txtID = int.Parse(subStrArr[0]);
+				long timeTick = long.Parse(subStrArr[1]);
+				bool isNew = int.Parse(subStrArr[2]) == 1;
+				bool isCanDelete = int.Parse(subStrArr[3]) == 1;
+				List<int> itemIdList = null;
+				List<int> itemNumList = null;
+				if (int.Parse(subStrArr[4]) == 1)
+				{
+					itemIdList = new List<int>();
+					itemNumList = new List<int>();
+					string[] sourceItemStrArr = subStrArr[5].Split(new char[] { ',' });
+					for (int j = 0; j < sourceItemStrArr.Length; j++)
+					{
+						string[] itemTmpStrArr = sourceItemStrArr[j].Split(new char[] { ':' });
+						itemIdList.Add(int.Parse(itemTmpStrArr[0]));
+						itemNumList.Add(int.Parse(itemTmpStrArr[1]));
+					}
+					
+				}
+				curMailData.Add(new MailGameData(txtID, itemIdList,itemNumList, isNew,timeTick,isCanDelete));
+			}
+		}
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.MailBoxDataList = curMailData;
+	} 
+
+	#endregion
+
+	#region Setting
+	public static void SetSettingData()
+	{
+		sb.Length = 0;
+
+        sb.AppendFormat("{0}_{1}_{2}_{3}_{4}"
+            , GameSettingData.IsBGMEnable ? 1 : 0
+		    , GameSettingData.IsSFXEnable ? 1 : 0
+            , GameSettingData.IsNotificationEnable ? 1 : 0
+		    , GameSettingData.SensitiveVal
+            , GameSettingData.IsEffectOn?1:0
+        );
+
+		PlayerPrefs.SetString("SettingData", sb.ToString());
+	}
+	public static void GetSettingData()
+	{
+		var str = PlayerPrefs.GetString("SettingData", string.Empty);
+		if (string.IsNullOrEmpty(str))
+		{
+			GameSettingData.IsBGMEnable = true;
+			GameSettingData.IsSFXEnable = true;
+			GameSettingData.SensitiveVal = 1;
+			GameSettingData.IsNotificationEnable = true;
+			GameSettingData.IsEffectOn = true;
+		}
+		else
+		{
+			string[] dataStrList = str.Split(new char[] { '_' });
+			GameSettingData.IsBGMEnable = int.Parse(dataStrList[0]) == 1 ? true : false;
+			GameSettingData.IsSFXEnable = int.Parse(dataStrList[1]) == 1 ? true : false;
+			GameSettingData.IsNotificationEnable = int.Parse(dataStrList[2]) == 1 ? true : false;
+			GameSettingData.SensitiveVal = int.Parse(dataStrList[3]);
+            if (dataStrList.Length >= 5)
+            {
+                GameSettingData.IsEffectOn = int.Parse(dataStrList[4]) == 1 ? true : false;
+            }
+		}
+	} 
+	#endregion
+
+	#region shop
+	public static void GetShopData()
+	{
+		GameManager mGameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+		mGameManager.FlashMailBoxShopList();
+        mGameManager.FlashBosterBoxShopList();
+	} 
+	#endregion
+
+	#region Tutorial
+    public static int IsTutorialFinish()
+    {
+        return PlayerPrefs.GetInt("IsTutorialFinish",0);
+    }
+    public static void SetTutorialFinish(int val)
+    {
+        PlayerPrefs.SetInt("IsTutorialFinish",val);
+    }
+	#endregion
+}
