@@ -95,7 +95,7 @@ public class BoxRootLogic : UIBase<BoxRootLogic>
                     GetItemTipLogic.GetItem(item.ItemGameData.ItemId,item.ItemGameData.StackNum);
                 }
 
-                PlayerData.BackPackContainer.ForceAddItem(item.ItemGameData);
+                PlayerData.BackPackContainer.ForceAddItem(item.ItemGameData, -1);
 
                 Refresh();
             }
@@ -135,7 +135,7 @@ public class BoxRootLogic : UIBase<BoxRootLogic>
                 int itemId = item.ItemId;
                 int stackNum = item.StackNum;
 
-                if(PlayerData.BackPackContainer.ForceAddItem(item))
+                if(PlayerData.BackPackContainer.ForceAddItem(item, -1))
                 {
                     result = true;
 

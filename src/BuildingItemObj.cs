@@ -150,7 +150,7 @@ public class BuildingItemObj : SceneItemObj
 			{
 				SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.StoreHouseRoot, (a, b) =>
 				{
-					SingletonUnity<StoreHouseRootLogic>.Instance.Reset();
+					SingletonUnity<StoreHouseRootLogic>.Instance.Reset(0);
 				});
 			}
 			else if (mCurData.ItemData.BuildingType == BUILDING_TYPE.MAIL_BOX)

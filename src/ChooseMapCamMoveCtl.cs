@@ -5,7 +5,6 @@
  * optional callback fires once.
  */
 using UnityEngine;
-using TableDefine;
 public class ChooseMapCamMoveCtl :SingletonUnity<ChooseMapCamMoveCtl>
 {
     public float XMax = 0f; //x the max range that camera can move

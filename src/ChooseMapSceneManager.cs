@@ -190,7 +190,7 @@ public class ChooseMapSceneManager : SceneManager
         // destroyed, even when no data entry matched.
         mCurMapItemList.Remove(itemObj);
         LocalDataSaveManager.SaveChooseMapGameDataList();
-        Destroy(itemObj.gameObject);
+        Object.Destroy(itemObj.gameObject);
     }
 
     public override void OnLoadingFinish()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class LoadingUI : SingletonUnity<UIManager>
+public class LoadingUI : SingletonUnity<LoadingUI>
 {
     public UILabel PercentLabel;
 

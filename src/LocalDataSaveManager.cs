@@ -317,7 +317,7 @@ public class LocalDataSaveManager
 
 		var count = GetSotreHouseNum();
 		for(int i = 0;i<count;i++ ) {
-			mPlayerData.StoreHouseContainer[i].AddContainerSize(ItemContainer.STOREHOUSE_SIZE);
+			mPlayerData.StoreHouseContainer[i].AddContainerSize(ItemContainer.STOREHOUSE_SIZE - mPlayerData.StoreHouseContainer[i].ContainerSize);
 		}
 		for(int i = 0;i <count ;i++ ) {
 			string storeHouseKey = string.Format("StoreHouse{0}", (int)i);
@@ -437,7 +437,7 @@ public class LocalDataSaveManager
 			var curData = curSceneItemObjList[i].CurData;
 			if (curData.IsNeedSave)
 			{
-				if (curData.ItemData.SceneItemType == SCENE_ITEM_TYPE.BUILD 
+				if (curData.ItemData.SceneItemType == OBJ_TYPE.BUILDING 
 					&& curData.BuildingData.BuildingFunctionTypeE == BUILDING_FUNCTION_TYPE.BOX 
 					&& curData.HP >= 200)
 				{

@@ -9,8 +9,7 @@ using UnityEngine;
 
 using System;
 using System.Collections.Generic;
-using UIInfo = UIManager.UIInfo;
-using DelegateDefine;
+using static DelegateDefine;
 
 public class MailBoxRootLogic : UIBase<MailBoxRootLogic> {
 	

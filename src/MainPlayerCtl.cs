@@ -1257,6 +1257,9 @@ public class MainPlayerCtl : CharacterRootCtl
     private vp_Timer.Handle attackTimer = new vp_Timer.Handle();
 
     public void Reload() {
+        if (!IsGunState()) {
+            return;
+        }
         if (mIsForceForwardRun) {
             ExitForceRun();
         }
@@ -2167,7 +2170,7 @@ public class MainPlayerCtl : CharacterRootCtl
                 mAnimator.CrossFade("AttackedState", 0.1f);
             }
             SingletonUnity<CtlBtnLogic>.Instance.UpdateShopBtn();
-            if (type == DAMAGE_TYPE.NPC) {
+            if (type == DAMAGE_TYPE.NPC && param != 0) {
                 NpcData tempHurtNpcData = DataManager.GetNpcDataById(param);
                 PlayerData.PoisonVal += tempHurtNpcData.PoisonValue;
             }
@@ -2655,9 +2658,9 @@ public class MainPlayerCtl : CharacterRootCtl
     public void UseItemSuccess() {
         mAnimator.CrossFade(mAnimatorStateHash[0], 0.3f);
         mIsUsingItem = false;
-        mCurUsingItem.StackNum--;
         TrapObj tempTrap = SingletonUnity<BulletPool>.Instance.GetTrap();
         tempTrap.ResetTrap(transform.position + transform.forward * 0.5f, mCurUsingItem.EquipData.ReloadTimeS, mCurUsingItem.EquipData.AtkDisMeter, mCurUsingItem.EquipData.Atk);
+        mCurUsingItem.StackNum--;
         SingletonUnity<CtlBtnLogic>.Instance.UpdateEquipItem(mCurUsingItem);
         mCurUsingItem = null;
         SingletonUnity<UIManager>.Instance.CloseUI(UIInfo.ProgressLineRoot);

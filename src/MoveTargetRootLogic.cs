@@ -6,7 +6,7 @@
  * that marker.
  */
 using UnityEngine;
-using DelegateDefine;
+using static DelegateDefine;
 
 public class MoveTargetRootLogic : UIBase<MoveTargetRootLogic>
 {

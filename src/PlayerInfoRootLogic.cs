@@ -9,7 +9,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using UIInfo = UIManager.UIInfo;
 
 public class PlayerInfoRootLogic : UIBase<PlayerInfoRootLogic>
 {
@@ -147,7 +146,7 @@ public class PlayerInfoRootLogic : UIBase<PlayerInfoRootLogic>
 	}
 
 	void Start(){
-		if(GameManager.CurSceneManager.CurMapData.MapTypeE == MapType.Home){
+		if(GameManager.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.HOME_MAP){
 			TimeRoot.SetActive(false);
 		}else{
 			TimeRoot.SetActive(true);		

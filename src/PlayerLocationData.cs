@@ -351,6 +351,7 @@ public class PlayerLocationData
             }
         }
         mCurEventPool.Clear();
+        mCurTempEventRate = 0;
         mCurEventPool.AddRange(mStaticEventPool);
         EventData temp = null;
         PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;

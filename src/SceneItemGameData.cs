@@ -57,7 +57,7 @@ public class SceneItemGameData
             // Lazy lookup that caches only for BUILDING-type items; other items get null on every
             // call. ItemData must be set first, since its type is read here.
             if (mBuildingData == null)
-            if (mItemData.SceneItemType == ITEM_TYPE.BUILDING)
+            if (mItemData.SceneItemType == OBJ_TYPE.BUILDING)
             {
                 mBuildingData = DataManager.GetBuildingDataById(mItemData.ID);
             }

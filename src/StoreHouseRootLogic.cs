@@ -44,7 +44,7 @@ public class StoreHouseRootLogic : UIBase<StoreHouseRootLogic>
         if (sortFlag)
         {
             sortFlag = false;
-            PlayerData.BackPackContainer.ItemList.SortItemList();
+            ItemContainerTools.SortItemList(PlayerData.BackPackContainer.ItemList);
         }
         Refresh ();
     }
@@ -184,7 +184,7 @@ public class StoreHouseRootLogic : UIBase<StoreHouseRootLogic>
     }
     public void OnClickSortBtn()
     {
-        PlayerData.CurBoxContainer.ItemList.SortItemList ();
+        ItemContainerTools.SortItemList (PlayerData.CurBoxContainer.ItemList);
         BoxRoot.Reset(PlayerData.CurBoxContainer.ItemList,PlayerData.CurBoxContainer);
     }
 

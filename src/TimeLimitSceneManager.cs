@@ -57,7 +57,7 @@ public class TimeLimitSceneManager: GameSceneManager
     //时间结束则强制离开游戏场景
     public void ExitGameScene()
     {
-        MessageBoxLogic.OpenOkBox_One(DataManager.GetTextById(5004), "Escape", () => {
+        MessageBoxLogic.OpenOKBox(DataManager.GetTextById(5004), "Escape", () => {
             GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
             gameManager.DamageLeaveGameScene();
         });

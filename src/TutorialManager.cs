@@ -472,7 +472,7 @@ public class TutorialManager
         target.SetActive(true);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(target.transform, true, MoveNext, distance: 9f);
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(target.transform, true, () => MoveNext(), checkSqrDis: 9f);
         });
         TutorialUIRootLogic.ShowTutorialPos(Vector3.up * 50,
             0, 0, // 展示大小
@@ -580,7 +580,7 @@ public class TutorialManager
         SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetTree.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, MoveNext, distance: 4f);
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, () => MoveNext(), checkSqrDis: 4f);
         });
         TutorialUIRootLogic.ShowTutorialPos(Vector3.up * 50,
             0, 0, // 展示大小
@@ -619,8 +619,8 @@ public class TutorialManager
         SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetTree.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, distance: 9f,
-                showPointByRaycast: true);
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, checkSqrDis: 9f,
+                isShowUITip: true);
         });
         TutorialUIRootLogic.ShowTutorialPos(Vector3.up * 50,
             0, 0, // 展示大小
@@ -862,8 +862,8 @@ public class TutorialManager
         SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetTree.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, MoveNext, distance: 9f,
-                showPointByRaycast: true);
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, () => MoveNext(), checkSqrDis: 9f,
+                isShowUITip: true);
         });
         TutorialUIRootLogic.ShowTutorialPos(Vector3.up * 50,
             0, 0, // 展示大小
@@ -1058,7 +1058,7 @@ public class TutorialManager
         {
             //展示第一个指向路标
             Obj targetTree = mGameManager.CurSceneManager.GetNearestItemObjByType(mainPlayer.transform.position, 0, 3001);
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, MoveNext, distance: 9f, showPointByRaycast: true);
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, () => MoveNext(), checkSqrDis: 9f, isShowUITip: true);
         });
     }
 

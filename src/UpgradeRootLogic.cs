@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using TableObject;
 
 /// <summary>
 /// The screen's singleton-style logic; the tab handlers, the close button and the rows' data all

@@ -255,7 +255,7 @@ public class WeatherEffectBase : MonoBehaviour {
                         addLightmaps[0].lightmapFar = lightmap;
                     }
                     LightmapSettings.lightmaps = addLightmaps;
-                });
+                }, null);
         }
 
         string skymapName = seedDouble > 0 ? mCurEffectData.Skymap1 : mCurEffectData.Skymap2;

@@ -10,7 +10,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TDGameProtocol;
 
 public class WorkShopRootLogic : UIBase<WorkShopRootLogic>
 {

@@ -1,0 +1,7 @@
+public enum BUILDING_FUNCTION_TYPE
+{
+	NORMAL = 0,
+	BOX = 1,
+	DISAPPEAR = 2,
+	ORNAMENT = 3,
+}

@@ -1,0 +1,5 @@
+public enum EQUIP_SUBTYPE
+{
+	ARROW = 3,
+	MEAT = 5,
+}

@@ -1,0 +1,4 @@
+public enum EQUIP_TYPE
+{
+	EQUIP_BULLET = 3,
+}

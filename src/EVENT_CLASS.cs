@@ -1,0 +1,4 @@
+public enum EVENT_CLASS
+{
+	STATIC = 0,
+}

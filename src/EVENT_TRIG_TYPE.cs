@@ -1,0 +1,14 @@
+public enum EVENT_TRIG_TYPE
+{
+	DAY = 1,
+	MAP = 2,
+	CONDITION = 3,
+	HP_MORE = 4,
+	HP_LESS = 5,
+	HUNGRY_MORE = 6,
+	HUNGRY_LESS = 7,
+	WATER_MORE = 8,
+	WATER_LESS = 9,
+	COLD_MORE = 10,
+	COLD_LESS = 11,
+}

@@ -1,0 +1,6 @@
+public class FileUpdateHelper : EasyDownloadFireManager
+{
+	protected override void Awake()
+	{
+	}
+}

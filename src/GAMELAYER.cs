@@ -1,0 +1,4 @@
+public enum GAMELAYER
+{
+	Player = 8,
+}

@@ -1,0 +1,5 @@
+public enum GameObjectLayer
+{
+	NPC = 10,
+	xRay = 13,
+}

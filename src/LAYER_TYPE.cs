@@ -1,0 +1,5 @@
+public enum LAYER_TYPE
+{
+	REGION_COLLIDER = 9,
+	NPC_COLLIDER = 30,
+}

@@ -1,0 +1,7 @@
+public class LocalizationManager
+{
+	public static void BundleLoadDictionary()
+	{
+		StrDictionary.Load();
+	}
+}

@@ -1,0 +1,4 @@
+public enum MISSILE_TYPE
+{
+	STONE = 0,
+}

@@ -1,0 +1,5 @@
+public enum PHONE_CLASS
+{
+	HIGH = 0,
+	LOW = 1,
+}

@@ -1,0 +1,9 @@
+public enum PLAYER_WEAPONTYPE_STATE
+{
+	NULL = 0,
+	FREE = 1,
+	PISTOL = 2,
+	RIFLE = 3,
+	SHOTGUN = 4,
+	BOMB = 5,
+}

@@ -1,0 +1,6 @@
+public enum SUB_TYPE
+{
+	BAOZHA = 3,
+	WEAPON = 4,
+	FOOD = 5,
+}

@@ -1,0 +1,5 @@
+public enum UPDATE_RESULT
+{
+	SUCCESS,
+	FAIL,
+}
