@@ -17,8 +17,9 @@ public class GameSceneController : MonoBehaviour {
 	}
 
 	private void Awake() {
-		InitObj();
 		InitUI();
+		SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.HpLineRoot);
+		InitObj();
 		PlayBgmMusic();
 	}
 

@@ -10,7 +10,7 @@ public class TimeTools
 	{
 		if (mStartTicks < 0)
 		{
-			mStartTicks = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond - (long)Time.realtimeSinceStartup;
+			mStartTicks = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (long)Time.realtimeSinceStartup;
 		}
 		return mStartTicks + (long)Time.realtimeSinceStartup;
 	}

@@ -27,7 +27,7 @@ namespace UnityEngine
 		internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }
 		internal virtual float Bottom { get { Bounds b = LocalBox; return b.center.y - b.extents.y; } }
 
-		// Ray against the shape in its local space (boxes; capsules by their bounds), grown by the cast radius.
+		// Ray against the shape in its local space (boxes; capsules by their bounds), grown by the cast radius; a ray starting inside misses.
 		internal virtual bool Hit(Vector3 origin, Vector3 dir, float grow, out float dist, out Vector3 normal)
 		{
 			Transform t = transform;
@@ -49,7 +49,7 @@ namespace UnityEngine
 			Vector3 n = Vector3.zero;
 			n[axis] = ld[axis] > 0 ? -1f : 1f;
 			normal = (t.rotation * n).normalized;
-			return tmax >= dist && tmax >= 0f;
+			return tmax >= dist && tmin >= 0f;
 		}
 	}
 

@@ -243,6 +243,7 @@ namespace UnityEngine
 				if (t == typeof(GameObject)) return found;
 				return found.GetComponent(t) ?? found.AddComponent(Concrete(t));
 			}
+			if (typeof(Object).IsAssignableFrom(t)) return Resources.Blank(s, t);
 			throw new Exception("cannot set a " + t.Name);
 		}
 
