@@ -472,6 +472,7 @@ public class ItemContainer
             {
                 mItemList[resultIndex].ItemId = itemGameData.ItemId;
                 mItemList[resultIndex].StackNum = itemData.Stack;
+                mItemList[resultIndex].Endurance = itemGameData.Endurance;
 
                 itemGameData.StackNum -= itemData.Stack;
             }

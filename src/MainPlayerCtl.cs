@@ -1760,6 +1760,7 @@ public class MainPlayerCtl : CharacterRootCtl
 
     private void OnReloadFinished() {
         if (mCurWeaponTypeState == PLAYER_WEAPONTYPE_STATE.PISTOL || mCurWeaponTypeState == PLAYER_WEAPONTYPE_STATE.RIFLE || mCurWeaponTypeState == PLAYER_WEAPONTYPE_STATE.SHOTGUN) {
+            mCurGunWeaponObj.WeaponData.OnReloadFinished();
             mCurGunWeaponObj.CurBullet = Mathf.Min(mCurGunWeaponObj.MaxBullet, mCurGunWeaponObj.WeaponData.CurEndurance);
             SetFightingState(PLAYER_FIGHTING_STATE.AIM);
         }

@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIDragDropItem: follows the drag, then drops on the nearest other drag-drop item.
+// Stands in for NGUI's UIDragDropItem: follows the drag, then drops on the nearest other collider of its UI root.
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -37,7 +37,7 @@ public class UIDragDropItem : MonoBehaviour
 		foreach (GameObject go in EngineHost.AllActive())
 		{
 			float d = Vector3.Distance(go.transform.position, transform.position);
-			if (go != gameObject && d < best && go.GetComponent<UIDragDropItem>() != null)
+			if (go != gameObject && d < best && go.transform.root == transform.root && go.GetComponent<Collider>() != null)
 			{
 				best = d;
 				surface = go;

@@ -1,7 +1,7 @@
 // Stands in for Unity's scene and prefab files: loads views, the plain text form DESIGN.md describes.
 // One GameObject a line, two spaces of indent per level: Name [: Component ...] [key=value ...]; "quoted name"; # starts a comment line.
 // key=value sets a field or settable property of the line's components: number, string, bool, enum member (A|B), x,y[,z[,w]] for
-// vectors and colours, a comma list (';' between vectors) for arrays and lists, or the '/'-path of an object in the view.
+// vectors and colours, a comma list (';' between vectors) for arrays and lists, or the '/'-path of an object in the view (null: left empty, not bound).
 // A dotted key reaches into serialized data: Idle.StateName=Run, Moves.1.Speed=2 (lists grow). AnimationCurve: t:v,t:v,...
 // Special keys: layer=9 active=false tag=T pos=x,y,z rot=x,y,z scale=x,y,z (local) onClick=Type.Method (repeatable).
 // Animator/Animation: clips=Name:seconds[:layer],... (the first is the default clip) events=Clip:Method,... (sent when Clip ends)
@@ -19,6 +19,7 @@ namespace UnityEngine
 	internal static class ViewLoader
 	{
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+		static readonly HashSet<Tuple<object, string>> unset = new HashSet<Tuple<object, string>>();
 		const BindingFlags Inst = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		internal static Type FindType(string name)
@@ -127,7 +128,7 @@ namespace UnityEngine
 				if (owner == null) continue;
 				if (owner is IList) { int n = int.Parse(path[path.Length - 1]); Grow((IList)owner, n); ((IList)owner)[n] = Convert(value, Elem(owner.GetType()), go, roots); return; }
 				FieldInfo f = FieldOf(owner.GetType(), path[path.Length - 1]);
-				if (f != null) { f.SetValue(owner, Convert(value, f.FieldType, go, roots)); return; }
+				if (f != null) { object v = Convert(value, f.FieldType, go, roots); f.SetValue(owner, v); if (v == null) unset.Add(Tuple.Create(owner, f.Name)); return; }
 				PropertyInfo p = owner.GetType().GetProperty(path[path.Length - 1], BindingFlags.Instance | BindingFlags.Public);
 				if (p != null && p.CanWrite) { p.SetValue(owner, Convert(value, p.PropertyType, go, roots)); return; }
 			}
@@ -238,6 +239,7 @@ namespace UnityEngine
 			}
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
+				if (s == "null") return null;
 				GameObject found = Resolve(s, go, roots);
 				if (found == null) throw new Exception("no object at " + s);
 				if (t == typeof(GameObject)) return found;
@@ -285,7 +287,7 @@ namespace UnityEngine
 				for (Type t = c.GetType(); t != null && t.Namespace != "UnityEngine" && t != typeof(object); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(Inst | BindingFlags.DeclaredOnly))
 					{
-						if (!Cloner.Serialized(f)) continue;
+						if (!Cloner.Serialized(f) || unset.Contains(Tuple.Create((object)c, f.Name))) continue;
 						Type ft = f.FieldType;
 						if (f.GetValue(c) == null && Data(ft)) { f.SetValue(c, Fill(ft, 0)); continue; }
 						bool isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);

@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class ItemsTests
+{
+	internal const string Collect = "PlayerCtlRoot/CollectBtnRoot/CollectBtnListener";
+	internal const string Bag = "BackPackRoot/BackPackRoot/";
+	internal static readonly string[] NewGameFromMenu = { "wait 3", "click MainSceneMenuRoot/NewGameBtn", "wait 4" };
+	internal static readonly string[] SaveByLeaving = { "click PlayerCtlRoot/ChangeMapBtn", "wait 1" };
+
+	internal static string[] Steps(params object[] parts)
+	{
+		var l = new List<string>();
+		foreach (object p in parts)
+			if (p is string) l.Add((string)p); else l.AddRange((IEnumerable<string>)p);
+		return l.ToArray();
+	}
+
+	internal static IEnumerable<string> Walk(int dx, int dy, int times)
+	{
+		return Enumerable.Repeat("drag JoyStickRoot/BottomContainer " + dx + " " + dy, times);
+	}
+
+	// A returning player whose start tutorial is done, seeded through the game's own save file (PlayerPrefs.txt);
+	// New Game on the main menu then takes the saved backpack to the home map.
+	internal static GameRun Returning(params string[] prefs)
+	{
+		var run = new GameRun();
+		Directory.CreateDirectory(run.DataDir);
+		File.WriteAllLines(Path.Combine(run.DataDir, "PlayerPrefs.txt"), new[] { "i\tIsTutorialFinish\t1" }.Concat(prefs));
+		return run;
+	}
+
+	internal static string Saved(GameRun run, string key)
+	{
+		foreach (string line in File.ReadAllLines(Path.Combine(run.DataDir, "PlayerPrefs.txt")))
+		{
+			string[] p = line.Split('\t');
+			if (p[1] == key) return p[2];
+		}
+		return null;
+	}
+
+	[Fact]
+	public void NewPlayerLootsTheBoxWearsTheJacketCraftsAnAxeAndChopsATreeForTheTask()
+	{
+		// The first close of the box stops in the tutorial's backpack step, so the player taps Close again.
+		string output = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "press " + Collect,
+			"release " + Collect, "wait 3", "show BoxRoot", "click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
+			"click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "show ActBtn",
+			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click CloseRootWidget/CloseBtnWidget",
+			"click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "show TaskInfoRoot",
+			"click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "show", "wait 1", Walk(-47, -36, 16),
+			"wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "show"));
+		string[] shows = output.Split("> show");
+		Assert.Contains("BoxRoot/BoxRoot/1/ItemUIList/NumLabel: 3", shows[1]);
+		Assert.Contains("ActBtnLabel: EQUIP", shows[2]);
+		Assert.Contains("PlayerModelUIRoot/DefLabel: 20%", shows[3]);
+		Assert.Contains("TaskInfoLabel: 1/1", shows[4]);
+		Assert.Contains("TaskTitleLabel: Collect Wood", shows[5]);
+		Assert.Contains("NumLabel: + 5", shows[6]);
+		Assert.Contains("TaskInfoLabel: 5/5", shows[6]);
+		Assert.Contains("TutorialUIRoot/TipLabel: Task done. Tap to claim.", shows[6]);
+	}
+
+	[Fact]
+	public void GrassAndBerriesArePickedByHand()
+	{
+		var run = Returning();
+		run.Play(Steps(NewGameFromMenu, "press " + Collect, "release " + Collect, "wait 2", Walk(-25, 55, 9), "wait 1",
+			"press " + Collect, "release " + Collect, "wait 2", SaveByLeaving));
+		Assert.Equal("0_100103_2_0;1_100201_2_0", Saved(run, "BackPack"));
+	}
+
+	[Fact]
+	public void StoneNeedsAPickaxeAndEachHitWearsIt()
+	{
+		string[] script = Steps(NewGameFromMenu, Walk(-48, -36, 4), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect,
+			"wait 1", "show SystemTipRoot", SaveByLeaving);
+		string bare = Returning().Play(script);
+		Assert.Contains("TipLabel: You need a pickaxe.", bare);
+		var run = Returning("s\tBackPack\t0_100002_1_50");
+		run.Play(script);
+		Assert.Equal("0_100002_1_48;1_100102_4_0", Saved(run, "BackPack"));
+	}
+
+	[Fact]
+	public void AFullBackpackLeavesTheGrassInPlace()
+	{
+		string full = string.Join(";", Enumerable.Range(0, 32).Select(i => i + "_100102_20_0"));
+		var run = Returning("s\tBackPack\t" + full);
+		string output = run.Play(Steps(NewGameFromMenu, "press " + Collect, "release " + Collect, "wait 2", "show SystemTipRoot", SaveByLeaving));
+		Assert.Contains("TipLabel: Your backpack is full.", output);
+		Assert.Equal(full, Saved(run, "BackPack"));
+		Assert.StartsWith("1003_1_20_0_-20_", Saved(run, "SceneItemData_600000").Split(';').First(s => s.StartsWith("1003_")));
+	}
+
+	[Fact]
+	public void DrinkFromTheBackpackAndEatFromTheQuickSlotUpToTheMaximum()
+	{
+		var run = Returning("s\tBackPack\t0_100201_3_0;1_100202_2_0");
+		string output = run.Play(Steps(NewGameFromMenu, "wait 18", "show PlayerInfoRoot", "click PlayerCtlRoot/BagRoot",
+			"click " + Bag + "1/ItemUIList", "show ActBtn", "click ActBtnRootWidget/ActBtn", "drag " + Bag + "0/ItemUIList 0 300",
+			"click CloseRootWidget/CloseBtnWidget", "show PlayerCtlRoot/ItemBtnRoot", "click PlayerCtlRoot/ItemBtnRoot", "wait 1",
+			"show PlayerInfoRoot", "show PlayerCtlRoot/ItemBtnRoot", SaveByLeaving));
+		string[] shows = output.Split("> show");
+		Assert.Contains("HungryLabel: 97", shows[1]);
+		Assert.Contains("ThirstyLabel: 97", shows[1]);
+		Assert.Contains("ActBtnLabel: USE", shows[2]);
+		Assert.Contains("ItemBtnRoot/ItemNumLabel: 3", shows[3]);
+		Assert.Contains("HungryLabel: 100", shows[4]);
+		Assert.Contains("ThirstyLabel: 100", shows[4]);
+		Assert.Contains("ItemBtnRoot/ItemNumLabel: 2", shows[5]);
+		Assert.Equal("4_100012_1_20;5_100201_2_0", Saved(run, "EquipPack"));
+		Assert.Equal("1_100202_1_0", Saved(run, "BackPack"));
+	}
+
+	[Fact]
+	public void MedicineCuresSickness()
+	{
+		var run = Returning("s\tBackPack\t0_100204_2_0", "i\tSick\t100");
+		run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "click ActBtnRootWidget/ActBtn",
+			"click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
+		Assert.Equal("0", Saved(run, "Sick"));
+		Assert.Equal("0_100204_1_0", Saved(run, "BackPack"));
+	}
+
+	[Fact]
+	public void BackpackEquipsUnequipsFiltersAndShowsTheTooltip()
+	{
+		var run = Returning("s\tBackPack\t0_100001_1_50;1_100201_3_0;2_100101_3_0;3_100102_4_0");
+		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList",
+			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click BackPackRoot/PlayerModelUIRoot/E4/EquipItemList",
+			"show ActBtn", "click " + Bag + "ShowMaterialBtn", "show " + Bag.TrimEnd('/'), "click " + Bag + "ShowItemBtn", "show " + Bag.TrimEnd('/'),
+			"click " + Bag + "ShowAllBtn", "press " + Bag + "1/ItemUIList", "wait 1.2", "show ItemInfoRoot", "release " + Bag + "1/ItemUIList",
+			"click ActBtnRootWidget/ActBtn", "click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
+		string[] shows = output.Split("> show");
+		Assert.Contains("AtkLabel: 30", shows[1]);
+		Assert.Contains("ActBtnLabel: UNFIX", shows[2]);
+		Assert.Contains(Bag + "0/ItemUIList/NumLabel: 3", shows[3]);
+		Assert.Contains(Bag + "1/ItemUIList/NumLabel: 4", shows[3]);
+		Assert.DoesNotContain("UIRoot/" + Bag + "2/", shows[3]);
+		Assert.Contains(Bag + "0/ItemUIList/NumLabel: 3", shows[4]);
+		Assert.DoesNotContain("UIRoot/" + Bag + "1/", shows[4]);
+		Assert.Contains("ItemInfoRoot/ItemNameLabel: Berries", shows[5]);
+		Assert.Contains("ItemsPicList/ItemsLabelList: +10", shows[5]);
+		Assert.Contains("ItemsPicList/ItemsLabelList: +5", shows[5]);
+		Assert.DoesNotContain("UIRoot/ItemInfoRoot", output.Substring(output.IndexOf("> release ")));
+		Assert.Equal("", Saved(run, "EquipPack"));
+		Assert.Equal("0_100012_1_20;1_100201_3_0;2_100101_3_0;3_100102_4_0;4_100001_1_50", Saved(run, "BackPack"));
+	}
+
+	[Fact]
+	public void BackpackSortsOnOpeningMergesDraggedStacksAndDeletesAfterConfirming()
+	{
+		var run = Returning("s\tBackPack\t0_100102_4_0;2_100101_3_0;3_100101_15_0");
+		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "show " + Bag.TrimEnd('/'), "drag " + Bag + "0/ItemUIList 100 0",
+			"show " + Bag.TrimEnd('/'), "click " + Bag + "2/ItemUIList", "click BackPackRoot/DeleteBtn", "show IconMessageBoxUIRoot",
+			"click IconMessageBoxUIRoot/YesBtnRoot", "drag " + Bag + "1/ItemUIList 0 -300", "show MessageBoxUIRoot", "click MessageBoxUIRoot/OKBtnRoot",
+			"click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
+		string[] shows = output.Split("> show");
+		Assert.Contains(Bag + "0/ItemUIList/NumLabel: 3", shows[1]);
+		Assert.Contains(Bag + "2/ItemUIList/NumLabel: 4", shows[1]);
+		Assert.Contains(Bag + "1/ItemUIList/NumLabel: 18", shows[2]);
+		Assert.DoesNotContain("UIRoot/" + Bag + "0/", shows[2]);
+		Assert.Contains("IconMessageBoxUIRoot/ItemRoot/ItemNumLabel: 4", shows[3]);
+		Assert.Contains("MessageBoxUIRoot/MessageLabel: Delete this item?", shows[4]);
+		Assert.Equal("", Saved(run, "BackPack"));
+	}
+}

@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class WorldMapTests
+{
+	const string Bottom = "ChooseMapBottomRoot/EventListener";
+	const string ToForest = "drag " + Bottom + " -170 -136";
+	const string ToLake = "drag " + Bottom + " 204 -255";
+	const string ToQuarry = "drag " + Bottom + " 255 170";
+
+	// A player who has played the first map: tutorial bits, progress and day as saved, plus extra prefs lines.
+	static GameRun Returning(int tutorialBits, int day, params string[] prefs)
+	{
+		var run = new GameRun();
+		Directory.CreateDirectory(run.DataDir);
+		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "i\tIsTutorialFinish\t" + tutorialBits + "\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
+			+ "\ni\tRateFlag\t1\n" + string.Join("\n", prefs) + "\n");
+		return run;
+	}
+
+	// Local resources as a finished download leaves them, so no download panel stands before the locks.
+	static void Downloaded(GameRun run)
+	{
+		Directory.CreateDirectory(Path.Combine(run.DataDir, "Bundle"));
+		File.WriteAllText(Path.Combine(run.DataDir, "Bundle", "version.txt"), "11\n");
+		File.WriteAllText(Path.Combine(run.DataDir, "Bundle", "filelist.txt"), "");
+	}
+
+	static string Prefs(GameRun run)
+	{
+		return File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"));
+	}
+
+	static string[] Map(params string[] steps)
+	{
+		var l = new System.Collections.Generic.List<string> { "wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 3" };
+		l.AddRange(steps);
+		return l.ToArray();
+	}
+
+	[Fact]
+	public void TapRunMeetAnEventArriveAndEnter()
+	{
+		GameRun run = Returning(3, 1);
+		string output = run.Play(Map("show ChooseMapBaseRoot", ToForest, "wait 2", "click " + Bottom, "wait 1", "show MapInfoRoot",
+			"click MapInfoRoot/UnlockRoot/RunBtn", "wait 5", "show EventTipRoot", "click EventTipRoot/EventRoot/EventYesBtn",
+			"show EventTipRoot", "click EventTipRoot/ResultRoot/ResultYesBtn", "wait 3", "show ChooseMapBaseRoot",
+			"click EnableBtnList/RootObj/EnterBtnRoot", "wait 4", "show MiniMapRoot"));
+		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
+		Assert.Contains("ChooseMapBaseRoot/DateLabel: DAY[0acab6]1[-]", output);
+		Assert.Contains("MapInfoRoot/MapNameLabel: Forest", output);
+		Assert.Contains("MapInfoRoot/UnlockRoot/RunTimeLabel: 7s", output);
+		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 39s", output);
+		Assert.Contains("MapInfoRoot/UnlockRoot/RunActivityValLabel: -12", output);
+		Assert.Contains("EventTipRoot/EventRoot/EventTitleLabel:", output);
+		Assert.Contains("EventTipRoot/ResultRoot/ResultInfoLabel:", output);
+		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 88/100", output);
+		Assert.Contains("Flurry EnterMap MapId 600101", output);
+		Assert.Contains("MiniMapRoot/MapNameLabel: Forest", output);
+		Assert.Contains("i\tActiveEvent\t1", Prefs(run));
+		Assert.Contains("s\tArrivedMapId\t1;9", Prefs(run));
+		Assert.DoesNotContain("Error", output);
+	}
+
+	[Fact]
+	public void MapTutorialPointsAtTheForestThenAtRun()
+	{
+		GameRun run = Returning(1, 1);
+		string output = run.Play(Map("show TutorialUIRoot", ToForest, "wait 2", "click " + Bottom, "wait 1", "show TutorialUIRoot",
+			"click MapInfoRoot/UnlockRoot/RunBtn", "show TutorialUIRoot"));
+		Assert.Contains("TutorialUIRoot/TipLabel: Tap the forest.", output);
+		Assert.Contains("TutorialUIRoot/TipLabel: Tap Run to travel there.", output);
+		Assert.DoesNotContain("TipLabel", output.Substring(output.LastIndexOf("> show TutorialUIRoot")));
+		Assert.Contains("i\tIsTutorialFinish\t3", Prefs(run));
+		Assert.DoesNotContain("Error", output);
+	}
+
+	[Fact]
+	public void RunWithoutEnergyOffersEnergyForDiamonds()
+	{
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		string[] seed = { "i\tEnergy\t5", "s\tLastEnergyTime\t" + now, "i\tDiamond\t30" };
+		string[] steps = Map(ToForest, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/UnlockRoot/RunBtn", "show MessageBoxUIRoot",
+			"click MessageBoxUIRoot/OKBtnRoot", "show ChooseMapBaseRoot");
+		GameRun paid = Returning(3, 1, seed);
+		string output = paid.Play(steps);
+		Assert.Contains("MessageBoxUIRoot/MessageLabel: Not enough energy. Fill it up for 24 diamonds?", output);
+		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
+		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 6", output);
+		Assert.Contains("i\tDiamond\t6", Prefs(paid));
+
+		GameRun poor = Returning(3, 1, "i\tEnergy\t5", "s\tLastEnergyTime\t" + now, "i\tDiamond\t10");
+		output = poor.Play(steps);
+		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 5/100", output);
+		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 10", output);
+		Assert.DoesNotContain("PlayerPic/RemainTimeLabel", output);
+	}
+
+	[Fact]
+	public void TimeLockOpensOnlyOnItsDay()
+	{
+		string[] steps = Map(ToLake, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/TimeLockRoot/TimeUnLockBtn", "show MapInfoRoot");
+		string early = Returning(3, 1).Play(steps);
+		Assert.Contains("MapInfoRoot/TimeLockRoot/TimeLockLabel: Unlock At Day 2", early);
+		Assert.DoesNotContain("WalkTimeLabel", early);
+
+		GameRun run = Returning(3, 3);
+		string output = run.Play(steps);
+		Assert.Contains("MapInfoRoot/MapNameLabel: Frozen Lake", output);
+		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 73s", output);
+		Assert.Matches("ChooseMapGameData\t[^\\n]*;2_\\d+_\\d+_\\d+_0_", Prefs(run));
+	}
+
+	[Fact]
+	public void ItemLockTakesTheItemsFromTheBackpack()
+	{
+		string[] steps = Map(ToQuarry, "wait 2", "click " + Bottom, "wait 1", "show MapInfoRoot/ItemLockRoot",
+			"click MapInfoRoot/ItemLockRoot/ItemUnLockBtn", "show MapInfoRoot");
+		GameRun few = Returning(3, 1, "s\tBackPack\t0_100101_3_0");
+		Downloaded(few);
+		string output = few.Play(steps);
+		Assert.Contains("MapInfoRoot/ItemLockRoot/ItemLockNumLabel: [ff0000]3[-]/5", output);
+		Assert.DoesNotContain("WalkTimeLabel", output);
+
+		GameRun enough = Returning(3, 1, "s\tBackPack\t0_100101_5_0");
+		Downloaded(enough);
+		output = enough.Play(steps);
+		Assert.Contains("MapInfoRoot/ItemLockRoot/ItemLockNumLabel: [6fa62f]5[-]/5", output);
+		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 67s", output);
+		Assert.Contains("s\tBackPack\t\n", Prefs(enough));
+	}
+
+	[Fact]
+	public void WalkingCostsNoEnergyAndGoesOnAfterARestart()
+	{
+		GameRun run = Returning(3, 1);
+		string output = run.Play(Map(ToForest, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/UnlockRoot/WalkBtn", "wait 1",
+			"show ChooseMapBaseRoot", "key Escape", "click ExitRoot/YesBtn"));
+		Assert.Contains("ChooseMapBaseRoot/PlayerPic/RemainTimeLabel: 00:3", output);
+		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
+		Assert.Contains("s\tLocation\t1_9_", Prefs(run));
+
+		output = run.Play(Map("show ChooseMapBaseRoot/PlayerPic"));
+		Assert.Contains("ChooseMapBaseRoot/PlayerPic/RemainTimeLabel: 00:", output);
+	}
+
+	[Fact]
+	public void BonusMapShowsItsTimeAndGoesWhenExpired()
+	{
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		string maps = "s\tChooseMapGameData\t1_" + now + "_72_1_0_0;9_" + now + "_72_1_0_0;96_";
+		string live = Returning(3, 1, maps + now + "_100_1_0_1").Play(Map("show ChooseMapBaseRoot/TipsPic"));
+		Assert.Contains("ChooseMapBaseRoot/TipsPic/RemainTimeLabel: 01:3", live);
+
+		GameRun run = Returning(3, 1, maps + (now - 200) + "_100_1_0_1");
+		string gone = run.Play(Map("show ChooseMapBaseRoot/TipsPic"));
+		Assert.DoesNotContain("TipsPic/RemainTimeLabel", gone);
+		Assert.DoesNotContain(";96_", Prefs(run));
+	}
+}
