@@ -412,6 +412,12 @@ public class ItemContainer
             GameManager.Instance.PlayerData.AddGold(itemGameData.StackNum);
             return true;
         }
+        if (itemData.ID == GameDefine.FireItemId)
+        {
+            //直接在玩家脚下生成火堆
+            GameManager.Instance.CurSceneManager.CreateFire(Singleton<ObjManager>.Instance.MainPlayer.transform.position);
+            return true;
+        }
 
         if (!IsContainerHaveEnoughSizeAddItem(itemGameData))
         {

@@ -60,7 +60,7 @@ public class BuildingTests
 	public void BagCraftingKeepsThePickaxeLockedUntilAnAxeIsMade()
 	{
 		var run = Returning("s\tBackPack\t0_100101_10_0;1_100102_10_0");
-		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/ItemRootTable/3",
+		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/ItemRootTable/4",
 			"show PackWorkShopRoot/LockRoot", "click PackWorkShopRoot/ItemRootTable/ItemObjList", "click PackWorkShopRoot/UnlockRoot/ProduceBtn",
 			"wait 3", "click PackWorkShopRoot/ItemRootTable/1", "show PackWorkShopRoot", "click PackWorkShopRoot/CloseBtnRootWidget", SaveByLeaving));
 		string[] shows = output.Split("> show");

@@ -23,11 +23,31 @@ public class PlayMapTests
 		return File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"));
 	}
 
+	// A returning player standing on world-map location chooseMapId, not yet entered there, with extra prefs lines.
+	static GameRun StandingAt(int chooseMapId, int day, params string[] prefs)
+	{
+		var run = new GameRun();
+		Directory.CreateDirectory(run.DataDir);
+		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "i\tIsTutorialFinish\t3\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
+			+ "\ni\tRateFlag\t1\ns\tLocation\t" + chooseMapId + "_" + chooseMapId + "_0_0_0_0_0_0\n" + string.Join("\n", prefs) + "\n");
+		return run;
+	}
+
+	static string[] Enter(params object[] steps)
+	{
+		return Steps("wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "click EnableBtnList/RootObj/EnterBtnRoot", "wait 4", Steps(steps));
+	}
+
+	static string After(string output, string command)
+	{
+		return output.Substring(output.IndexOf("> " + command));
+	}
+
 	[Fact]
 	public void NewPlayerLoadsIntoHomeMapWithHudAndBeginScreen()
 	{
 		string output = new GameRun().Play("wait 0.2", "show ChangeSceneLoadingRoot", "wait 0.5", "show ChangeSceneLoadingRoot",
-			"wait 3", "show", "click BeginGameRoot/CloseBtn", "show TutorialUIRoot");
+			"wait 3", "show", "show MiniMapRoot/MapPicObj", "click BeginGameRoot/CloseBtn", "show TutorialUIRoot", "show MiniMapRoot/MapPicObj");
 		Assert.Contains("ChangeSceneLoadingRoot/PercentLabel: LOADING...15%", output);
 		Assert.Contains("ChangeSceneLoadingRoot/PercentLabel: LOADING...60%", output);
 		Assert.Contains("MiniMapRoot/MapNameLabel: Home", output);
@@ -35,8 +55,9 @@ public class PlayMapTests
 		Assert.Contains("PlayerInfoRoot/DayTimeLabel: DAY:[00fce2]1", output);
 		Assert.Contains("TaskInfoRoot/RootWidget/TaskTitleLabel: Make an Axe", output);
 		Assert.Contains("TutorialUIRoot/TipLabel: Drag the joystick to move.", output);
+		Assert.Contains("! no active object at MiniMapRoot/MapPicObj", output);
+		Assert.DoesNotContain("! ", After(output, "click BeginGameRoot/CloseBtn"));
 		Assert.DoesNotContain("Error", output);
-		Assert.DoesNotContain("! ", output);
 	}
 
 	[Fact]
@@ -85,5 +106,134 @@ public class PlayMapTests
 		Assert.Contains("SceneEnterCount_600000\t1", prefs);
 		Assert.Contains("SceneItemData_600000\t3001_", prefs);
 		Assert.Contains("SceneNpcData_600000\t1001_", prefs);
+	}
+
+	[Fact]
+	public void TutorialGoesFromTheBoxThroughBackpackAndCraftingToTheTree()
+	{
+		string output = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13),
+			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 1", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 3",
+			"click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
+			"click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList", "show TutorialUIRoot",
+			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", "click PlayerCtlRoot/WorkShopRoot",
+			"show TutorialUIRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 4", "click PackWorkShopRoot/CloseBtnRootWidget",
+			"show TutorialUIRoot", "click TaskInfoRoot/RootWidget", "show TutorialUIRoot"));
+		Assert.Contains("TutorialUIRoot/TipLabel: Tap Equip to wear it.", output);
+		Assert.Contains("TutorialUIRoot/TipLabel: Make an axe.", output);
+		Assert.Contains("TutorialUIRoot/TipLabel: Tap the task to claim the reward.", output);
+		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the tree.", output);
+		Assert.Contains("Flurry 116", output);
+		Assert.DoesNotContain("Error", output);
+	}
+
+	[Fact]
+	public void TimedMapCountsDownWarnsThenForcesAHurtingEscape()
+	{
+		var run = StandingAt(9, 1);
+		string output = run.Play(Enter("show PlayerInfoRoot/TimeRoot", "show TeleportList", "wait 102", "show MessageBoxUIRoot", "show TeleportList",
+			"wait 48", "show", "click MessageBoxUIRoot/OKBtnRoot", "wait 4", "show"));
+		Assert.Contains("Flurry EnterMap MapId 600101", output);
+		Assert.Contains("PlayerInfoRoot/TimeRoot/TimeLabel: TIME LEFT: 02:27", output);
+		Assert.Contains("! no active object at TeleportList", output);
+		Assert.Contains("MessageBoxUIRoot/TitleLabel: Time To Leave", output);
+		Assert.DoesNotContain("! no active", After(output, "show MessageBoxUIRoot"));
+		Assert.Contains("PlayerInfoRoot/TimeRoot/TimeLabel: TIME LEFT: 00:00", output);
+		Assert.Contains("MessageBoxUIRoot/MessageLabel: Too late! You escape but get hurt.", output);
+		Assert.Contains("ChooseMapBaseRoot/DateLabel: DAY[0acab6]2[-]", After(output, "click MessageBoxUIRoot/OKBtnRoot"));
+		Assert.DoesNotContain("Error", output);
+		Assert.Contains("i\tHP\t80", Prefs(run));
+		Assert.Contains("SceneEnterCount_600101\t1", Prefs(run));
+	}
+
+	[Fact]
+	public void ShownTeleportTakesThePlayerOutBeforeTimeRunsOut()
+	{
+		var run = StandingAt(9, 1);
+		string output = run.Play(Enter("wait 105", "show MessageBoxUIRoot/TitleLabel", Walk(40, 40, 40), "wait 4", "show"));
+		Assert.Contains("MessageBoxUIRoot/TitleLabel: Time To Leave", output);
+		Assert.Contains("! no active object at JoyStickRoot/BottomContainer", output);
+		Assert.Contains("ChooseMapBaseRoot/DateLabel", After(output, "wait 4"));
+		Assert.DoesNotContain("Escape", output);
+		Assert.DoesNotContain("i\tHP\t80", Prefs(run));
+		Assert.Contains("SceneEnterCount_600101\t1", Prefs(run));
+	}
+
+	[Fact]
+	public void ConditionsSpeedUpHungerAndThirstAndPoisonAndStarvingHurt()
+	{
+		var run = StandingAt(1, 1, "i\tHP\t40", "i\tHungry\t10", "i\tThirsty\t50", "i\tPoison\t100", "i\tSick\t100", "i\tCold\t1500");
+		string output = run.Play(Enter("show BloodRoot", "show BloodRoot/ColdRoot", "show BloodRoot/PoisonRoot", "show BloodRoot/BloodRoot",
+			"show PlayerInfoRoot/SickPicRoot", "wait 17", "show PlayerInfoRoot", "wait 20", "show PlayerInfoRoot", "show BloodRoot/BloodRoot"));
+		string[] shows = output.Split("> show PlayerInfoRoot\n");
+		Assert.Contains("Flurry EnterMap MapId 600001", output);
+		Assert.DoesNotContain("! no active object at BloodRoot/ColdRoot", output);
+		Assert.DoesNotContain("! no active object at BloodRoot/PoisonRoot", output);
+		Assert.DoesNotContain("! no active object at PlayerInfoRoot/SickPicRoot", output);
+		Assert.Contains("! no active object at BloodRoot/BloodRoot", shows[0]);
+		Assert.Contains("HpLabel: 34", shows[1]);
+		Assert.Contains("HungryLabel: 2", shows[1]);
+		Assert.Contains("ThirstyLabel: 42", shows[1]);
+		Assert.Contains("HpLabel: 22", shows[2]);
+		Assert.Contains("HungryLabel: 0", shows[2]);
+		Assert.DoesNotContain("! ", shows[2]);
+		Assert.DoesNotContain("Error", output);
+	}
+
+	[Fact]
+	public void ColdMapChillsThePlayerOnceColdPassesTheLimit()
+	{
+		string output = StandingAt(2, 1, "i\tCold\t1420").Play(Enter("show BloodRoot", "show PlayerInfoRoot/ColdPicRoot", "wait 8",
+			"show BloodRoot/ColdRoot", "show PlayerInfoRoot/ColdPicRoot", "wait 12", "show PlayerInfoRoot/HungryLabel"));
+		Assert.Contains("Flurry EnterMap MapId 600201", output);
+		Assert.Contains("! no active object at BloodRoot", output);
+		Assert.Contains("! no active object at PlayerInfoRoot/ColdPicRoot", output);
+		Assert.DoesNotContain("! no active", After(output, "wait 8"));
+		Assert.Contains("PlayerInfoRoot/HungryLabel: 95", output);
+	}
+
+	[Fact]
+	public void FireMadeInTheBagWorkshopKeepsTheColdAway()
+	{
+		string output = StandingAt(2, 1, "i\tCold\t1420", "s\tBackPack\t0_100101_10_0").Play(Enter("click PlayerCtlRoot/WorkShopRoot",
+			"click PackWorkShopRoot/ItemRootTable/3", "show PackWorkShopRoot/ItemNameLabel", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3",
+			"click PackWorkShopRoot/CloseBtnRootWidget", "wait 12", "show BloodRoot/ColdRoot", "show PlayerInfoRoot/ColdPicRoot"));
+		Assert.Contains("PackWorkShopRoot/ItemNameLabel: Fire", output);
+		Assert.Contains("! no active object at BloodRoot/ColdRoot", output);
+		Assert.Contains("! no active object at PlayerInfoRoot/ColdPicRoot", output);
+	}
+
+	[Fact]
+	public void MapsTakeTheSkyOfTheirTimeOfDay()
+	{
+		string night = StandingAt(1, 1).Play(Enter("show Sky_Night", "show Sky_Day", "show PlayerInfoRoot/SickPicRoot"));
+		Assert.Contains("Flurry EnterMap MapId 600001", night);
+		Assert.Contains("! no active object at Sky_Day", night);
+		Assert.DoesNotContain("Sky_Night", After(night, "show Sky_Day"));
+		Assert.Contains("! no active object at PlayerInfoRoot/SickPicRoot", night);
+		string day = StandingAt(9, 2).Play(Enter("show Sky_Day", "show Sky_Night", "show PlayerInfoRoot/TimeRoot", "show MiniMapRoot"));
+		Assert.Contains("Flurry EnterMap MapId 600100", day);
+		Assert.Contains("! no active object at Sky_Night", day);
+		Assert.DoesNotContain("! no active object at Sky_Day", day);
+		Assert.Contains("PlayerInfoRoot/TimeRoot/TimeLabel: TIME LEFT: 03:27", day);
+		Assert.Contains("MiniMapRoot/MapNameLabel: Forest", day);
+		Assert.DoesNotContain("! no active object at MiniMapRoot", day);
+	}
+
+	[Fact]
+	public void EffectsSettingSwitchesTheShadowAndIsKept()
+	{
+		string[] toggle = Enter("show RealTimeShadow", "click PlayerInfoRoot/SettingRoot", "click SettingRoot/SettingRoot/EffectBtn", "show RealTimeShadow",
+			"click SettingRoot/SettingRoot/CloseBtn");
+		var on = StandingAt(1, 1);
+		string output = on.Play(toggle);
+		string[] shows = output.Split("> show RealTimeShadow");
+		Assert.DoesNotContain("! no active", shows[1]);
+		Assert.Contains("! no active object at RealTimeShadow", shows[2]);
+		Assert.Contains("SettingData\t1_1_1_1_0", Prefs(on));
+		string savedOff = StandingAt(1, 1, "s\tSettingData\t1_1_1_1_0").Play(toggle);
+		shows = savedOff.Split("> show RealTimeShadow");
+		Assert.Contains("! no active object at RealTimeShadow", shows[1]);
+		Assert.DoesNotContain("! no active", shows[2]);
+		Assert.DoesNotContain("Error", output + savedOff);
 	}
 }
