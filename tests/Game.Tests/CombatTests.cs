@@ -88,6 +88,15 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void PistolShotAlongTheCameraHitsTheZombie()
+	{
+		string output = Seeded("s\tBackPack\t0_100003_1_8;1_100301_20_0\n").Play(Steps("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
+			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", ToZombie, "wait 1", Fire(3, "0.5")));
+		Assert.Contains("DamageBoardRoot/DamageBoard: -35", output);
+		Assert.DoesNotContain("Error", output);
+	}
+
+	[Fact]
 	public void ReloadTakesNoMoreThanTheBackpackHolds()
 	{
 		var run = Seeded("s\tBackPack\t0_100003_1_8;1_100301_3_0\n");
@@ -107,6 +116,18 @@ public class CombatTests
 		Assert.Contains("ItemNumLabel: 2", shows[1]);
 		Assert.Contains("ItemNumLabel: 1", shows[2]);
 		Assert.DoesNotContain("ItemNumLabel", shows[3]);
+		Assert.DoesNotContain("Error", output);
+	}
+
+	[Fact]
+	public void ThrownBombHurtsTheZombieOnlyWithinItsBlast()
+	{
+		// The bomb lands about 10 m ahead and blasts 15 m round: out of reach from the start, in reach 11 m closer.
+		string output = Seeded("s\tEquipPack\t5_100004_2_1\n").Play(Steps("click PlayerCtlRoot/ItemBtnRoot", Fire(1, "1.2"), "wait 1.5",
+			"show DamageBoardRoot", Walk(-20, 50, 16), Fire(1, "1.2"), "wait 1.5", "show DamageBoardRoot"));
+		string[] shows = output.Split("> show DamageBoardRoot");
+		Assert.DoesNotContain("DamageBoard: -60", shows[2]);
+		Assert.Contains("DamageBoard: -60", shows[4]);
 		Assert.DoesNotContain("Error", output);
 	}
 

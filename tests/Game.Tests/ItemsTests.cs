@@ -52,7 +52,7 @@ public class ItemsTests
 			"click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "show ActBtn",
 			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click CloseRootWidget/CloseBtnWidget",
 			"click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "show TaskInfoRoot",
-			"click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "show", "wait 1", Walk(-47, -36, 16),
+			"click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "show", "wait 1", Walk(0, 60, 16),
 			"wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "show"));
 		string[] shows = output.Split("> show");
 		Assert.Contains("BoxRoot/BoxRoot/1/ItemUIList/NumLabel: 3", shows[1]);

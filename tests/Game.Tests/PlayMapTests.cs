@@ -127,6 +127,48 @@ public class PlayMapTests
 	}
 
 	[Fact]
+	public void NewPlayerEndsTheTutorialAtTheExitAndComesBackThroughTheMenuToEnterTheForest()
+	{
+		const string Collect = "PlayerCtlRoot/CollectBtnRoot/CollectBtnListener";
+		var hit = new[] { "press PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.7", "release PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.5" };
+		var run = new GameRun();
+		string tutorial = run.Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "press " + Collect, "release " + Collect, "wait 3",
+			"click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
+			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", "click PlayerCtlRoot/WorkShopRoot",
+			"click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "wait 1",
+			Walk(0, 60, 16), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "click TaskInfoRoot/RootWidget", "wait 1",
+			Walk(0, 60, 18), "wait 1", hit, hit, hit, "wait 1", "click TaskInfoRoot/RootWidget", "wait 1.5", Walk(0, 60, 37), "press " + Collect,
+			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 6", "click TutorialUIRoot/MaskRoot", "wait 1.5", "show TutorialUIRoot",
+			Walk(0, 60, 43), "wait 4", "show"));
+		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the exit to leave home.", tutorial);
+		Assert.Contains("ChooseMapBaseRoot/DateLabel", After(tutorial, "wait 4"));
+		Assert.DoesNotContain("Error", tutorial);
+		Assert.Contains("i\tIsTutorialFinish\t3", Prefs(run));
+
+		string back = run.Play("wait 1.5", "show MainSceneMenuRoot/NewGameBtn", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "show ChooseMapBaseRoot",
+			"drag ChooseMapBottomRoot/EventListener -170 -136", "wait 2", "click ChooseMapBottomRoot/EventListener", "click MapInfoRoot/UnlockRoot/WalkBtn",
+			"wait 45", "click EventTipRoot/EventRoot/EventYesBtn", "click EventTipRoot/ResultRoot/ResultYesBtn", "wait 3",
+			"click EnableBtnList/RootObj/EnterBtnRoot", "wait 4", "show MiniMapRoot");
+		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: CONTINUE", back);
+		Assert.Contains("ChooseMapBaseRoot/DateLabel: DAY[0acab6]1[-]", back);
+		Assert.Contains("Flurry EnterMap MapId 600101", back);
+		Assert.Contains("MiniMapRoot/MapNameLabel: Forest", back);
+		Assert.DoesNotContain("Error", back);
+	}
+
+	[Fact]
+	public void QuittingBeforeTheTutorialEndsStartsTheNewGameOver()
+	{
+		var run = new GameRun();
+		run.Play("wait 4", "click BeginGameRoot/CloseBtn", "wait 1");
+		Assert.Contains("SceneEnterCount_600000\t1", Prefs(run));
+		string output = run.Play("wait 4", "show MiniMapRoot/MapPicObj", "click BeginGameRoot/CloseBtn", "show TutorialUIRoot");
+		Assert.Contains("! no active object at MiniMapRoot/MapPicObj", output);
+		Assert.Contains("TutorialUIRoot/TipLabel: Drag the joystick to move.", output);
+		Assert.Contains("SceneEnterCount_600000\t1", Prefs(run));
+	}
+
+	[Fact]
 	public void TimedMapCountsDownWarnsThenForcesAHurtingEscape()
 	{
 		var run = StandingAt(9, 1);
