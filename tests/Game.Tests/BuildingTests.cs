@@ -1,4 +1,5 @@
 using Xunit;
+using static GameRun;
 using static ItemsTests;
 
 public class BuildingTests

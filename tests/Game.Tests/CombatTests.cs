@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static GameRun;
 
 // Fights on the home map (600000). Every run is a returning player: the data folder is seeded, in the game's own
 // PlayerPrefs format, with the tutorial done (plus the items a test names); New Game then equips the wooden club.
@@ -9,23 +10,12 @@ public class CombatTests
 {
 	static string[] Steps(params object[] parts)
 	{
-		var l = new List<string> { "wait 4", "click MainSceneMenuRoot/NewGameBtn", "wait 4" };
-		foreach (object p in parts)
-			if (p is string) l.Add((string)p); else l.AddRange((IEnumerable<string>)p);
-		return l.ToArray();
+		return GameRun.Steps("wait 4", "click MainSceneMenuRoot/NewGameBtn", "wait 4", GameRun.Steps(parts));
 	}
 
 	static GameRun Seeded(string prefs = "")
 	{
-		var run = new GameRun();
-		Directory.CreateDirectory(run.DataDir);
-		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "i\tIsTutorialFinish\t1\n" + prefs);
-		return run;
-	}
-
-	static IEnumerable<string> Walk(int dx, int dy, int times)
-	{
-		return Enumerable.Repeat("drag JoyStickRoot/BottomContainer " + dx + " " + dy, times);
+		return new GameRun().Seed("i\tIsTutorialFinish\t1\n" + prefs);
 	}
 
 	// Toward the zombie born at (-10, 25) until it sees the player and comes to fight.
@@ -41,11 +31,6 @@ public class CombatTests
 
 	static readonly string[] GiveUp = { "click PlayerInfoRoot/SettingRoot", "click SettingRoot/SettingRoot/GameSettingRoot/GiveUpBtnRoot/GiveUpBtn",
 		"click MessageBoxUIRoot/OKBtnRoot", "wait 6", "show DeadUIRoot" };
-
-	static string Prefs(GameRun run)
-	{
-		return File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"));
-	}
 
 	[Fact]
 	public void ClubFightKillsTheZombieWhoseLootBoxOpens()
@@ -71,7 +56,7 @@ public class CombatTests
 		Assert.Contains("DeadUIRoot/KillZombieLabel: Kill Zombies: 1", output);
 		Assert.Contains("DeadUIRoot/SumGoldLabel: +50(+0%)", output);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 100000049", output);
-		Assert.Contains("DeadFlag\t0", Prefs(run));
+		Assert.Contains("DeadFlag\t0", run.Prefs());
 	}
 
 	[Fact]
@@ -149,7 +134,7 @@ public class CombatTests
 		Assert.Contains("RelifeRoot/MessageLabel: Revive now for diamonds?", output);
 		Assert.Contains("PlayerInfoRoot/HpLabel: 100", output);
 		Assert.Contains("GetItemUIRoot/ItemLineRootList/NumLabel: + 1", output);
-		string prefs = Prefs(run);
+		string prefs = run.Prefs();
 		Assert.Contains("Diamond\t99999989", prefs);
 		Assert.Contains("RelifeTimes\t0", prefs);
 		Assert.Contains("DeadFlag\t0", prefs);

@@ -81,9 +81,7 @@ public class DownloadTests
 		var run = new GameRun();
 		if (serverUrl != null)
 			run.ServerUrl = serverUrl;
-		Directory.CreateDirectory(run.DataDir);
-		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "i\tIsTutorialFinish\t31\ni\tGameProcessID\t1\ni\tGameDayTime\t1\n" + prefs);
-		return run;
+		return run.Seed("i\tIsTutorialFinish\t31\ni\tGameProcessID\t1\ni\tGameDayTime\t1\n" + prefs);
 	}
 
 	static string[] Script(params string[] more)

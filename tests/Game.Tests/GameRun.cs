@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 // Runs the start command on a script, with its own data folder, and gives what it printed.
 public class GameRun
@@ -29,4 +31,32 @@ public class GameRun
 	}
 
 	public string ServerUrl = "http://127.0.0.1:9/";
+
+	// Seeds the save (PlayerPrefs.txt) with lines as the game writes them: "i<TAB>key<TAB>int" or "s<TAB>key<TAB>text".
+	public GameRun Seed(string prefs)
+	{
+		Directory.CreateDirectory(DataDir);
+		File.WriteAllText(Path.Combine(DataDir, "PlayerPrefs.txt"), prefs);
+		return this;
+	}
+
+	public string Prefs()
+	{
+		return File.ReadAllText(Path.Combine(DataDir, "PlayerPrefs.txt"));
+	}
+
+	// A script from commands and lists of commands.
+	public static string[] Steps(params object[] parts)
+	{
+		var l = new List<string>();
+		foreach (object p in parts)
+			if (p is string) l.Add((string)p); else l.AddRange((IEnumerable<string>)p);
+		return l.ToArray();
+	}
+
+	// Joystick drags: each walks the player a short way in that direction of the camera.
+	public static IEnumerable<string> Walk(int dx, int dy, int times)
+	{
+		return Enumerable.Repeat("drag JoyStickRoot/BottomContainer " + dx + " " + dy, times);
+	}
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static GameRun;
 
 public class ItemsTests
 {
@@ -10,27 +11,11 @@ public class ItemsTests
 	internal static readonly string[] NewGameFromMenu = { "wait 3", "click MainSceneMenuRoot/NewGameBtn", "wait 4" };
 	internal static readonly string[] SaveByLeaving = { "click PlayerCtlRoot/ChangeMapBtn", "wait 1" };
 
-	internal static string[] Steps(params object[] parts)
-	{
-		var l = new List<string>();
-		foreach (object p in parts)
-			if (p is string) l.Add((string)p); else l.AddRange((IEnumerable<string>)p);
-		return l.ToArray();
-	}
-
-	internal static IEnumerable<string> Walk(int dx, int dy, int times)
-	{
-		return Enumerable.Repeat("drag JoyStickRoot/BottomContainer " + dx + " " + dy, times);
-	}
-
 	// A returning player whose start tutorial is done, seeded through the game's own save file (PlayerPrefs.txt);
 	// New Game on the main menu then takes the saved backpack to the home map.
 	internal static GameRun Returning(params string[] prefs)
 	{
-		var run = new GameRun();
-		Directory.CreateDirectory(run.DataDir);
-		File.WriteAllLines(Path.Combine(run.DataDir, "PlayerPrefs.txt"), new[] { "i\tIsTutorialFinish\t1" }.Concat(prefs));
-		return run;
+		return new GameRun().Seed(string.Join("\n", new[] { "i\tIsTutorialFinish\t1" }.Concat(prefs)));
 	}
 
 	internal static string Saved(GameRun run, string key)
@@ -46,10 +31,9 @@ public class ItemsTests
 	[Fact]
 	public void NewPlayerLootsTheBoxWearsTheJacketCraftsAnAxeAndChopsATreeForTheTask()
 	{
-		// The first close of the box stops in the tutorial's backpack step, so the player taps Close again.
 		string output = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "press " + Collect,
 			"release " + Collect, "wait 3", "show BoxRoot", "click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
-			"click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "show ActBtn",
+			"click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "show ActBtn",
 			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click CloseRootWidget/CloseBtnWidget",
 			"click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "show TaskInfoRoot",
 			"click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "show", "wait 1", Walk(0, 60, 16),

@@ -8,16 +8,8 @@ public class MenuTests
 	// A returning player as saved: tutorial bits, progress and extra prefs lines.
 	static GameRun Returning(int tutorialBits, int progress, params string[] prefs)
 	{
-		var run = new GameRun();
-		Directory.CreateDirectory(run.DataDir);
-		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "i\tIsTutorialFinish\t" + tutorialBits + "\ni\tGameProcessID\t" + progress
+		return new GameRun().Seed("i\tIsTutorialFinish\t" + tutorialBits + "\ni\tGameProcessID\t" + progress
 			+ "\ni\tGameDayTime\t" + progress + "\n" + string.Join("\n", prefs) + "\n");
-		return run;
-	}
-
-	static string Prefs(GameRun run)
-	{
-		return File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"));
 	}
 
 	static int Number(string output, string label)
@@ -51,7 +43,7 @@ public class MenuTests
 		Assert.Contains("DeadUIRoot/SumGoldLabel: +40(+0%)", output);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 40", output);
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: NEW GAME", output);
-		Assert.Contains("i\tDeadFlag\t0", Prefs(run));
+		Assert.Contains("i\tDeadFlag\t0", run.Prefs());
 	}
 
 	[Fact]
@@ -65,13 +57,13 @@ public class MenuTests
 		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/LvLabel: Lv.1/2", output);
 		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/LockLabel: UNLOCK AT Lv.3", output);
 		Assert.Contains("UpgradeRoot/LineGrid/1/LockLabel: UNLOCK AT Lv.2", output);
-		Assert.Contains("s\tPlayerUpgradeData\t50001", Prefs(rich));
+		Assert.Contains("s\tPlayerUpgradeData\t50001", rich.Prefs());
 
 		GameRun poor = Returning(11, 1, "i\tGold\t400");
 		output = poor.Play(steps);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 400", output);
 		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/LvLabel: Lv.0/2", output);
-		Assert.DoesNotContain("PlayerUpgradeData\t5", Prefs(poor));
+		Assert.DoesNotContain("PlayerUpgradeData\t5", poor.Prefs());
 	}
 
 	[Fact]
@@ -84,7 +76,7 @@ public class MenuTests
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap Upgrade.", output);
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap to learn a skill.", output);
 		Assert.DoesNotContain("TipLabel", output.Substring(output.LastIndexOf("> show TutorialUIRoot")));
-		Assert.Contains("i\tIsTutorialFinish\t9", Prefs(run));
+		Assert.Contains("i\tIsTutorialFinish\t9", run.Prefs());
 		Assert.DoesNotContain("Error", output);
 	}
 
@@ -110,7 +102,7 @@ public class MenuTests
 		string output = run.Play("wait 1.5", "click MainSceneTopLineRoot/ShopBtn", "click ShopRoot/NormalRoot/Item0/ItemList", "wait 0.1",
 			"click ShopRoot/GoldBtn", "click ShopRoot/GoldRoot/2", "click ShopRoot/DiamondBtn", "click ShopRoot/DiamondRoot/0", "show");
 		Assert.Contains("SystemTipRoot/MessageLineRootList/TipLabel:", output);
-		Assert.Contains("s\tMailData\t", Prefs(run));
+		Assert.Contains("s\tMailData\t", run.Prefs());
 		Assert.Contains("Billing 2: order sent, unpaid", output);
 		Assert.Contains("Billing 6: order sent, unpaid", output);
 		Assert.True(output.Contains("MainSceneTopLineRoot/DiamondLabel: 50") ^ output.Contains("MainSceneTopLineRoot/GoldLabel: 5000"));
@@ -138,7 +130,7 @@ public class MenuTests
 		string output = run.Play("wait 1.5", "click DailyRoot/Day1", "click DailyRoot/Day1", "click DailyRoot/Day2",
 			"click DailyRoot/CloseBtn", "show MainSceneTopLineRoot");
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 100", output);
-		Assert.Contains("i\tDailyBonusDays\t1", Prefs(run));
+		Assert.Contains("i\tDailyBonusDays\t1", run.Prefs());
 
 		output = run.Play("wait 1.5", "show");
 		Assert.DoesNotContain("DailyRoot", output);
@@ -157,7 +149,7 @@ public class MenuTests
 			"click SettingRoot/SettingRoot/CloseBtn", "key Escape", "click ExitRoot/YesBtn");
 		Assert.Contains("BGM off", output);
 		Assert.Contains("SettingRoot/CreditRoot/CreditLabel: CREDITS", output);
-		Assert.Contains("s\tSettingData\t0_1_0_2_0", Prefs(run));
+		Assert.Contains("s\tSettingData\t0_1_0_2_0", run.Prefs());
 
 		output = run.Play("wait 1.5", "click MainSceneTopLineRoot/SettingBtn", "show SettingRoot");
 		Assert.DoesNotContain("BGM 1", output);
@@ -186,7 +178,7 @@ public class MenuTests
 		Assert.Equal(2, Regex.Matches(output, "Platform: more games").Count);
 		Assert.Contains("Platform: rating", output);
 		Assert.DoesNotContain("> show", output);
-		Assert.Contains("i\tIsTutorialFinish\t27", Prefs(run));
+		Assert.Contains("i\tIsTutorialFinish\t27", run.Prefs());
 
 		output = run.Play("wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "click RateRoot/RateBtn");
 		Assert.Contains("! no active object at RateRoot/RateBtn", output);

@@ -2,35 +2,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static GameRun;
 
 public class PlayMapTests
 {
-	static string[] Steps(params object[] parts)
-	{
-		var l = new List<string>();
-		foreach (object p in parts)
-			if (p is string) l.Add((string)p); else l.AddRange((IEnumerable<string>)p);
-		return l.ToArray();
-	}
-
-	static IEnumerable<string> Walk(int dx, int dy, int times)
-	{
-		return Enumerable.Repeat("drag JoyStickRoot/BottomContainer " + dx + " " + dy, times);
-	}
-
-	static string Prefs(GameRun run)
-	{
-		return File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"));
-	}
-
 	// A returning player standing on world-map location chooseMapId, not yet entered there, with extra prefs lines.
 	static GameRun StandingAt(int chooseMapId, int day, params string[] prefs)
 	{
-		var run = new GameRun();
-		Directory.CreateDirectory(run.DataDir);
-		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "i\tIsTutorialFinish\t3\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
+		return new GameRun().Seed("i\tIsTutorialFinish\t3\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
 			+ "\ni\tRateFlag\t1\ns\tLocation\t" + chooseMapId + "_" + chooseMapId + "_0_0_0_0_0_0\n" + string.Join("\n", prefs) + "\n");
-		return run;
 	}
 
 	static string[] Enter(params object[] steps)
@@ -102,7 +82,7 @@ public class PlayMapTests
 		string output = run.Play("wait 4", "click BeginGameRoot/CloseBtn", "click PlayerCtlRoot/ChangeMapBtn", "wait 4", "show");
 		Assert.Contains("ChooseMapBaseRoot/DateLabel", output);
 		Assert.DoesNotContain("PlayerInfoRoot", output);
-		string prefs = Prefs(run);
+		string prefs = run.Prefs();
 		Assert.Contains("SceneEnterCount_600000\t1", prefs);
 		Assert.Contains("SceneItemData_600000\t3001_", prefs);
 		Assert.Contains("SceneNpcData_600000\t1001_", prefs);
@@ -143,7 +123,7 @@ public class PlayMapTests
 		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the exit to leave home.", tutorial);
 		Assert.Contains("ChooseMapBaseRoot/DateLabel", After(tutorial, "wait 4"));
 		Assert.DoesNotContain("Error", tutorial);
-		Assert.Contains("i\tIsTutorialFinish\t3", Prefs(run));
+		Assert.Contains("i\tIsTutorialFinish\t3", run.Prefs());
 
 		string back = run.Play("wait 1.5", "show MainSceneMenuRoot/NewGameBtn", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "show ChooseMapBaseRoot",
 			"drag ChooseMapBottomRoot/EventListener -170 -136", "wait 2", "click ChooseMapBottomRoot/EventListener", "click MapInfoRoot/UnlockRoot/WalkBtn",
@@ -161,11 +141,11 @@ public class PlayMapTests
 	{
 		var run = new GameRun();
 		run.Play("wait 4", "click BeginGameRoot/CloseBtn", "wait 1");
-		Assert.Contains("SceneEnterCount_600000\t1", Prefs(run));
+		Assert.Contains("SceneEnterCount_600000\t1", run.Prefs());
 		string output = run.Play("wait 4", "show MiniMapRoot/MapPicObj", "click BeginGameRoot/CloseBtn", "show TutorialUIRoot");
 		Assert.Contains("! no active object at MiniMapRoot/MapPicObj", output);
 		Assert.Contains("TutorialUIRoot/TipLabel: Drag the joystick to move.", output);
-		Assert.Contains("SceneEnterCount_600000\t1", Prefs(run));
+		Assert.Contains("SceneEnterCount_600000\t1", run.Prefs());
 	}
 
 	[Fact]
@@ -183,8 +163,8 @@ public class PlayMapTests
 		Assert.Contains("MessageBoxUIRoot/MessageLabel: Too late! You escape but get hurt.", output);
 		Assert.Contains("ChooseMapBaseRoot/DateLabel: DAY[0acab6]2[-]", After(output, "click MessageBoxUIRoot/OKBtnRoot"));
 		Assert.DoesNotContain("Error", output);
-		Assert.Contains("i\tHP\t80", Prefs(run));
-		Assert.Contains("SceneEnterCount_600101\t1", Prefs(run));
+		Assert.Contains("i\tHP\t80", run.Prefs());
+		Assert.Contains("SceneEnterCount_600101\t1", run.Prefs());
 	}
 
 	[Fact]
@@ -196,8 +176,8 @@ public class PlayMapTests
 		Assert.Contains("! no active object at JoyStickRoot/BottomContainer", output);
 		Assert.Contains("ChooseMapBaseRoot/DateLabel", After(output, "wait 4"));
 		Assert.DoesNotContain("Escape", output);
-		Assert.DoesNotContain("i\tHP\t80", Prefs(run));
-		Assert.Contains("SceneEnterCount_600101\t1", Prefs(run));
+		Assert.DoesNotContain("i\tHP\t80", run.Prefs());
+		Assert.Contains("SceneEnterCount_600101\t1", run.Prefs());
 	}
 
 	[Fact]
@@ -271,7 +251,7 @@ public class PlayMapTests
 		string[] shows = output.Split("> show RealTimeShadow");
 		Assert.DoesNotContain("! no active", shows[1]);
 		Assert.Contains("! no active object at RealTimeShadow", shows[2]);
-		Assert.Contains("SettingData\t1_1_1_1_0", Prefs(on));
+		Assert.Contains("SettingData\t1_1_1_1_0", on.Prefs());
 		string savedOff = StandingAt(1, 1, "s\tSettingData\t1_1_1_1_0").Play(toggle);
 		shows = savedOff.Split("> show RealTimeShadow");
 		Assert.Contains("! no active object at RealTimeShadow", shows[1]);

@@ -12,11 +12,8 @@ public class WorldMapTests
 	// A player who has played the first map: tutorial bits, progress and day as saved, plus extra prefs lines.
 	static GameRun Returning(int tutorialBits, int day, params string[] prefs)
 	{
-		var run = new GameRun();
-		Directory.CreateDirectory(run.DataDir);
-		File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "i\tIsTutorialFinish\t" + tutorialBits + "\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
+		return new GameRun().Seed("i\tIsTutorialFinish\t" + tutorialBits + "\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
 			+ "\ni\tRateFlag\t1\n" + string.Join("\n", prefs) + "\n");
-		return run;
 	}
 
 	// Local resources as a finished download leaves them, so no download panel stands before the locks.
@@ -25,11 +22,6 @@ public class WorldMapTests
 		Directory.CreateDirectory(Path.Combine(run.DataDir, "Bundle"));
 		File.WriteAllText(Path.Combine(run.DataDir, "Bundle", "version.txt"), "11\n");
 		File.WriteAllText(Path.Combine(run.DataDir, "Bundle", "filelist.txt"), "");
-	}
-
-	static string Prefs(GameRun run)
-	{
-		return File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"));
 	}
 
 	static string[] Map(params string[] steps)
@@ -58,8 +50,8 @@ public class WorldMapTests
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 88/100", output);
 		Assert.Contains("Flurry EnterMap MapId 600101", output);
 		Assert.Contains("MiniMapRoot/MapNameLabel: Forest", output);
-		Assert.Contains("i\tActiveEvent\t1", Prefs(run));
-		Assert.Contains("s\tArrivedMapId\t1;9", Prefs(run));
+		Assert.Contains("i\tActiveEvent\t1", run.Prefs());
+		Assert.Contains("s\tArrivedMapId\t1;9", run.Prefs());
 		Assert.DoesNotContain("Error", output);
 	}
 
@@ -72,7 +64,7 @@ public class WorldMapTests
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap the forest.", output);
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap Run to travel there.", output);
 		Assert.DoesNotContain("TipLabel", output.Substring(output.LastIndexOf("> show TutorialUIRoot")));
-		Assert.Contains("i\tIsTutorialFinish\t3", Prefs(run));
+		Assert.Contains("i\tIsTutorialFinish\t3", run.Prefs());
 		Assert.DoesNotContain("Error", output);
 	}
 
@@ -88,7 +80,7 @@ public class WorldMapTests
 		Assert.Contains("MessageBoxUIRoot/MessageLabel: Not enough energy. Fill it up for 24 diamonds?", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
 		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 6", output);
-		Assert.Contains("i\tDiamond\t6", Prefs(paid));
+		Assert.Contains("i\tDiamond\t6", paid.Prefs());
 
 		GameRun poor = Returning(3, 1, "i\tEnergy\t5", "s\tLastEnergyTime\t" + now, "i\tDiamond\t10");
 		output = poor.Play(steps);
@@ -109,7 +101,7 @@ public class WorldMapTests
 		string output = run.Play(steps);
 		Assert.Contains("MapInfoRoot/MapNameLabel: Frozen Lake", output);
 		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 73s", output);
-		Assert.Matches("ChooseMapGameData\t[^\\n]*;2_\\d+_\\d+_\\d+_0_", Prefs(run));
+		Assert.Matches("ChooseMapGameData\t[^\\n]*;2_\\d+_\\d+_\\d+_0_", run.Prefs());
 	}
 
 	[Fact]
@@ -128,7 +120,7 @@ public class WorldMapTests
 		output = enough.Play(steps);
 		Assert.Contains("MapInfoRoot/ItemLockRoot/ItemLockNumLabel: [6fa62f]5[-]/5", output);
 		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 67s", output);
-		Assert.Contains("s\tBackPack\t\n", Prefs(enough));
+		Assert.Contains("s\tBackPack\t\n", enough.Prefs());
 	}
 
 	[Fact]
@@ -139,7 +131,7 @@ public class WorldMapTests
 			"show ChooseMapBaseRoot", "key Escape", "click ExitRoot/YesBtn"));
 		Assert.Contains("ChooseMapBaseRoot/PlayerPic/RemainTimeLabel: 00:3", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
-		Assert.Contains("s\tLocation\t1_9_", Prefs(run));
+		Assert.Contains("s\tLocation\t1_9_", run.Prefs());
 
 		output = run.Play(Map("show ChooseMapBaseRoot/PlayerPic"));
 		Assert.Contains("ChooseMapBaseRoot/PlayerPic/RemainTimeLabel: 00:", output);
@@ -156,6 +148,6 @@ public class WorldMapTests
 		GameRun run = Returning(3, 1, maps + (now - 200) + "_100_1_0_1");
 		string gone = run.Play(Map("show ChooseMapBaseRoot/TipsPic"));
 		Assert.DoesNotContain("TipsPic/RemainTimeLabel", gone);
-		Assert.DoesNotContain(";96_", Prefs(run));
+		Assert.DoesNotContain(";96_", run.Prefs());
 	}
 }
