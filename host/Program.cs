@@ -52,13 +52,10 @@ public static class Program
 			Wait(FrameTime);
 			break;
 		case "press":
-			Touch(Find(arg));
-			UICamera.Notify(Find(arg), "OnPress", true);
-			Wait(FrameTime);
-			break;
 		case "release":
-			Touch(Find(arg));
-			UICamera.Notify(Find(arg), "OnPress", false);
+			target = Find(arg);
+			Touch(target);
+			UICamera.Notify(target, "OnPress", parts[0] == "press");
 			Wait(FrameTime);
 			break;
 		case "drag":

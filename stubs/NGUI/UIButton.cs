@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	public static UIButton current;
 	public bool isEnabled = true;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
@@ -12,11 +11,8 @@ public class UIButton : MonoBehaviour
 	{
 		if (!isEnabled)
 			return;
-		UIButton prev = current;
-		current = this;
 		EventDelegate.sender = gameObject;
 		EventDelegate.Execute(onClick);
-		current = prev;
 	}
 }
 
