@@ -112,6 +112,16 @@ public class ItemsTests
 	}
 
 	[Fact]
+	public void ShopOnTheHomeMapShowsTheMoneyLineAndABoosterTakesItsGold()
+	{
+		string output = Returning().Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/ShopRoot", "show GameTopInfoRoot/GoldLabel",
+			"click ShopRoot/NormalRoot/Item0/ItemList", "show GameTopInfoRoot/GoldLabel"));
+		string[] shows = output.Split("> show");
+		Assert.Contains("GoldLabel: 99999999", shows[1]);
+		Assert.Contains("GoldLabel: 99999699", shows[2]);
+	}
+
+	[Fact]
 	public void BackpackEquipsUnequipsFiltersAndShowsTheTooltip()
 	{
 		var run = Returning("s\tBackPack\t0_100001_1_50;1_100201_3_0;2_100101_3_0;3_100102_4_0");
