@@ -4,7 +4,6 @@ using UnityEngine;
 public class SoundManager : SingletonDontDestoryUnity<SoundManager>
 {
 	public int CurBGMId = -1;
-	public int LastSoundEffectId = -1;
 
 	public bool EnableBGM
 	{
@@ -30,10 +29,6 @@ public class SoundManager : SingletonDontDestoryUnity<SoundManager>
 
 	public void PlaySoundEffect(int id, float volume = 1f, Transform parent = null)
 	{
-		if (EnableSFX)
-		{
-			LastSoundEffectId = id;
-		}
 	}
 
 	public void PlaySoundEffectAtPos2(int id, Vector3 soundPos, Vector3 listenerPos)

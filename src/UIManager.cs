@@ -39,7 +39,6 @@ public class UIManager : SingletonUnity<UIManager>
 		else
 		{
 			ShowUI(UIInfo.BottomRoot);
-			ShowUI(UIInfo.HpLineRoot);
 			ShowUI(UIInfo.MiniMapRoot, (b, p) => SingletonUnity<MiniMapUILogic>.Instance.Reset());
 			ShowUI(UIInfo.PlayerInfoRoot);
 			ShowUI(UIInfo.JoyStickRoot);

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum AvatarTarget { Root, Body, LeftFoot, RightFoot, LeftHand, RightHand }
 
 	public struct MatchTargetWeightMask
@@ -153,7 +152,6 @@ namespace UnityEngine
 		public string name;
 		public float length, time, speed = 1f, weight = 1f;
 		public bool enabled;
-		public WrapMode wrapMode;
 		internal bool fired;
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
@@ -162,8 +160,6 @@ namespace UnityEngine
 	{
 		internal ClipTable clips = new ClipTable();
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		public string clipName;
 
 		public AnimationState this[string name]
@@ -172,7 +168,7 @@ namespace UnityEngine
 			{
 				AnimationState s;
 				if (!states.TryGetValue(name, out s) && clips.lengths.ContainsKey(name))
-					states[name] = s = new AnimationState { name = name, length = clips.Length(name), wrapMode = wrapMode };
+					states[name] = s = new AnimationState { name = name, length = clips.Length(name) };
 				return s;
 			}
 		}
@@ -190,7 +186,7 @@ namespace UnityEngine
 		public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0f; } }
 		string First() { foreach (string n in clips.lengths.Keys) return n; return null; }
 
-		internal override void OnAttached() { if (playAutomatically && enabled) Play(); }
+		internal override void OnAttached() { if (enabled) Play(); }
 
 		internal override void FrameTick()
 		{
@@ -201,9 +197,7 @@ namespace UnityEngine
 				s.time += Time.deltaTime * s.speed;
 				if (s.time < s.length) continue;
 				if (!s.fired) { s.fired = true; clips.Fire(this, s.name); }
-				WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-				if (w == WrapMode.Loop || w == WrapMode.PingPong) { s.time -= s.length; s.fired = false; }
-				else if (w != WrapMode.ClampForever) { s.enabled = false; s.time = 0f; }
+				s.enabled = false; s.time = 0f;
 			}
 		}
 	}

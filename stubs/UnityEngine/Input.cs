@@ -42,12 +42,8 @@ namespace UnityEngine
 			press = pendingPress;
 		}
 
-		public static bool GetKey(KeyCode k) { return down.Contains(k) || (k == KeyCode.Mouse0 && press); }
-		public static bool GetKeyDown(KeyCode k) { return down.Contains(k) || (k == KeyCode.Mouse0 && press && !wasPress); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k) || (k == KeyCode.Mouse0 && !press && wasPress); }
 		public static bool GetMouseButton(int b) { return b == 0 && press; }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && press && !wasPress; }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && !press && wasPress; }
 		public static Vector3 mousePosition { get { return pos; } }
 		public static int touchCount { get { return press || wasPress ? 1 : 0; } }
 		public static Touch GetTouch(int i)

@@ -22,7 +22,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		internal Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
 		internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }
 		internal virtual float Bottom { get { Bounds b = LocalBox; return b.center.y - b.extents.y; } }
@@ -68,11 +67,6 @@ namespace UnityEngine
 		{
 			get { Vector3 s = new Vector3(radius * 2f, radius * 2f, radius * 2f); s[direction] = Math.Max(height, radius * 2f); return new Bounds(center, s); }
 		}
-	}
-
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
 	}
 
 	public class SphereCollider : Collider
@@ -129,7 +123,7 @@ namespace UnityEngine
 			foreach (Component c in Runtime.engineParts.ToArray())
 			{
 				Collider col = c as Collider;
-				if (col == null || col == skip || (skip != null && col.isTrigger) || !col.enabled || col.destroyed || (mask & (1 << col.gameObject.layer)) == 0 || !col.gameObject.activeInHierarchy) continue;
+				if (col == null || col == skip || !col.enabled || col.destroyed || (mask & (1 << col.gameObject.layer)) == 0 || !col.gameObject.activeInHierarchy) continue;
 				float d; Vector3 n;
 				if (col.Hit(origin, dir, radius, out d, out n) && d <= best)
 				{
@@ -149,7 +143,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag;
+		public float drag;
 		public bool isKinematic, useGravity = true;
 		public RigidbodyConstraints constraints;
 		Vector3 accel, impulse;
@@ -159,9 +153,7 @@ namespace UnityEngine
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
-			if (mode == ForceMode.Force) accel += f / mass;
-			else if (mode == ForceMode.Acceleration) accel += f;
-			else if (mode == ForceMode.Impulse) impulse += f / mass;
+			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) accel += f;
 			else impulse += f;
 		}
 		public void AddForceAtPosition(Vector3 f, Vector3 pos) { AddForce(f, ForceMode.Force); }
@@ -184,8 +176,7 @@ namespace UnityEngine
 			Vector3 step = velocity * dt;
 			RaycastHit hit;
 			float len = step.magnitude;
-			if (len > 1e-6f && own != null && Physics.Cast(t.position + Vector3.up * (own.LocalBox.center.y * t.lossyScale.y), step, 0f, len, Physics.DefaultRaycastLayers & ~(1 << 9), own, out hit)
-				&& !hit.collider.isTrigger && hit.collider.attachedRigidbody != this)
+			if (len > 1e-6f && own != null && Physics.Cast(t.position + Vector3.up * (own.LocalBox.center.y * t.lossyScale.y), step, 0f, len, Physics.DefaultRaycastLayers & ~(1 << 9), own, out hit) && hit.collider.attachedRigidbody != this)
 			{
 				Touch(hit.collider);
 				t.position += step.normalized * hit.distance;
@@ -215,8 +206,8 @@ namespace UnityEngine
 
 	public class NavMeshAgent : Behaviour
 	{
-		public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f, baseOffset;
-		public bool autoBraking = true, updateRotation = true, updatePosition = true;
+		public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f;
+		public bool autoBraking = true;
 		public int walkableMask = -1;
 		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 		Vector3 destination;
@@ -233,9 +224,9 @@ namespace UnityEngine
 			float d = to.magnitude;
 			if (d <= Math.Max(stoppingDistance, 1e-3f)) return;
 			float step = Math.Min(speed * Time.deltaTime, d - stoppingDistance);
-			if (updatePosition) t.position += to / d * Math.Max(step, 0f);
+			t.position += to / d * Math.Max(step, 0f);
 			Vector3 flat = new Vector3(to.x, 0f, to.z);
-			if (updateRotation && flat.sqrMagnitude > 1e-6f)
+			if (flat.sqrMagnitude > 1e-6f)
 				t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);
 		}
 	}

@@ -106,7 +106,7 @@ namespace UnityEngine
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		byte[] data;
 		AssetBundle bundle;
-		public string url { get; private set; }
+		readonly string url;
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }

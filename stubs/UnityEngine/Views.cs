@@ -2,7 +2,7 @@
 // One GameObject a line, two spaces of indent per level: Name [: Component ...] [key=value ...]; "quoted name"; # starts a comment line.
 // key=value sets a field or settable property of the line's components: number, string, bool, enum member (A|B), x,y[,z[,w]] for
 // vectors and colours, a comma list (';' between vectors) for arrays and lists, or the '/'-path of an object in the view (null: left empty, not bound).
-// A dotted key reaches into serialized data: Idle.StateName=Run, Moves.1.Speed=2 (lists grow). AnimationCurve: t:v,t:v,...
+// A dotted key reaches into serialized data: Idle.StateName=Run, Moves.1.Speed=2 (lists grow).
 // Special keys: layer=9 active=false tag=T pos=x,y,z rot=x,y,z scale=x,y,z (local) onClick=Type.Method (repeatable).
 // Animator/Animation: clips=Name:seconds[:layer],... (the first is the default clip) events=Clip:Method,... (sent when Clip ends)
 // enter=Param:Value:State,... (Animator: setting the int or bool Param to Value plays State)
@@ -222,8 +222,6 @@ namespace UnityEngine
 				if (t == typeof(Quaternion)) return Quaternion.Euler(f[0], f[1], f[2]);
 				return new Color(f[0], f[1], f[2], s.Split(',').Length > 3 ? f[3] : 1f);
 			}
-			if (t == typeof(AnimationCurve))
-				return new AnimationCurve(s.Split(',').Select(k => k.Split(':')).Select(k => new Keyframe(float.Parse(k[0], CultureInfo.InvariantCulture), float.Parse(k[1], CultureInfo.InvariantCulture))).ToArray());
 			if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
 			{
 				Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
