@@ -148,7 +148,7 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
             tempLastPercent = 1;
         }
 
-        mExpTargetPercent = (targetLevel - curLevel) + (tempLastPercent - mExpCurPercent + 1) - Mathf.FloorToInt(tempLastPercent - mExpCurPercent + 1);
+        mExpTargetPercent = (targetLevel - curLevel) + (tempLastPercent - mExpCurPercent);
         ExpLinePic.value = tempLastPercent;
         LocalDataSaveManager.SetDeadData();
         LocalDataSaveManager.ClearNewGameData();

@@ -171,7 +171,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
                 NGUITools.SetActive(EquipPicList[1].gameObject,true);
                 
                 EquipPicList[0].spriteName = GameDefine.GetAttributeIcon(ATTRIBUTE_TYPE.DEF);
-                EquipLabelList[0].text = string.Format("+{0}%",mCurItemData.EquipData.Atk);
+                EquipLabelList[0].text = string.Format("+{0}%",mCurItemData.EquipData.Def);
                 
                 EquipPicList[1].spriteName = GameDefine.GetAttributeIcon(ATTRIBUTE_TYPE.COLD_LIMIT);
                 EquipLabelList[1].text = string.Format("+{0}",mCurItemData.EquipData.ColdDefVal);

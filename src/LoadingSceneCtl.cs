@@ -130,7 +130,6 @@ public class LoadingSceneCtl : MonoBehaviour
         GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
         gameManager.PlayerData.AddArrivedMap(GameDefine.NewUserChooseMapId);
         gameManager.PlayerData.InitPlayerInfoData();
-        gameManager.PlayerData.FreshPlayerInfo(); 
 
         //初始化数据
         gameManager.PlayerData.AttributeGameData.CurHp = gameManager.PlayerData.AttributeGameData.MaxHp;
@@ -142,6 +141,7 @@ public class LoadingSceneCtl : MonoBehaviour
         itemData.Endurance = 20;
         itemData.StackNum = 1;
         gameManager.PlayerData.EquipPackContainer.SetItemByIndex(itemData.ItemData.SubType, itemData);
+        gameManager.PlayerData.FreshPlayerInfo();
 
         gameManager.CurSceneWeatherType = WEATHER_TYPE.FOG;
         gameManager.ChangeScene(GameDefine.NewUserFirstScene);

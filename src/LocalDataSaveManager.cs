@@ -524,11 +524,8 @@ public class LocalDataSaveManager
 	public static void SetSceneNpcData()
 	{
 		var sceneNpcStr = GetCurSceneNpcStr();
-		if (!string.IsNullOrEmpty(sceneNpcStr))
-		{
-			var curSceneId = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.CurMapData.ID;
-			PlayerPrefs.SetString(string.Format("SceneNpcData_{0}", curSceneId), sceneNpcStr);
-		}
+		var curSceneId = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.CurMapData.ID;
+		PlayerPrefs.SetString(string.Format("SceneNpcData_{0}", curSceneId), sceneNpcStr);
 	}
 	#endregion
 	#endregion

@@ -1070,6 +1070,7 @@ public class MainPlayerCtl : CharacterRootCtl
                             }
                             else {
                                 mCurWeaponObj.WeaponData.CurEndurance--;
+                                PlayerData.EquipPackContainer.ItemList[(int)(EQUIP_PART_TYPE.WEAPON)].Endurance--;
                                 if (mCurWeaponObj.WeaponData.ItemData.Endurance < GameDefine.EquipAlarmVal) {
                                     if (mCurWeaponObj.WeaponData.ItemData.Endurance <= 0) {
                                         UnEquipItem(mCurWeaponObj.WeaponData.ItemData, null, true);
@@ -1761,6 +1762,7 @@ public class MainPlayerCtl : CharacterRootCtl
     private void OnReloadFinished() {
         if (mCurWeaponTypeState == PLAYER_WEAPONTYPE_STATE.PISTOL || mCurWeaponTypeState == PLAYER_WEAPONTYPE_STATE.RIFLE || mCurWeaponTypeState == PLAYER_WEAPONTYPE_STATE.SHOTGUN) {
             mCurGunWeaponObj.WeaponData.OnReloadFinished();
+            PlayerData.EquipPackContainer.ItemList[(int)(EQUIP_PART_TYPE.WEAPON)].Endurance = mCurGunWeaponObj.WeaponData.CurEndurance;
             mCurGunWeaponObj.CurBullet = Mathf.Min(mCurGunWeaponObj.MaxBullet, mCurGunWeaponObj.WeaponData.CurEndurance);
             SetFightingState(PLAYER_FIGHTING_STATE.AIM);
         }

@@ -105,7 +105,7 @@ public class MainSceneMenuRootLogic : UIBase<MainSceneMenuRootLogic>
 		{
 			#region open dead ui
 			UIManager.Instance.ShowUI(UIInfo.DeadUIRoot, (isOpen, param) =>{
-				SingletonUnity<DeadUIRootLogic>.Instance.Reset(DAMAGE_TYPE.POISON, 0);
+				SingletonUnity<DeadUIRootLogic>.Instance.Reset((DAMAGE_TYPE)PlayerPrefs.GetInt("DeadType", 7), PlayerPrefs.GetInt("DeadParam", 0));
 			});
 			#endregion
 		}

@@ -96,8 +96,8 @@ public class UpgradeLineRoot : MonoBehaviour
 				UpgradeData tempNewUpgradeData = SingletonUnity<UpgradeRootLogic>.Instance.GetTargetUpgradeData(mCurData.SkillType, mCurData.SkillClass, mCurData.SubClass + 1);
 				tempNewData.data = tempNewUpgradeData;
 				tempNewData.UpdateLock(tempManager);
-				Reset(tempNewData);
 			}
+			Reset(tempNewData);
 
 			if (FinishRoot.activeInHierarchy) {
 				EffectPic.color = ColorArray [mCurData.SubClass];

@@ -35,11 +35,14 @@ public class CombatTests
 	[Fact]
 	public void ClubFightKillsTheZombieWhoseLootBoxOpens()
 	{
-		string output = Seeded().Play(Steps(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
-			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 4", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "show BoxRoot"));
+		var run = Seeded();
+		string output = run.Play(Steps(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
+			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 4", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "show BoxRoot",
+			"click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/ChangeMapBtn", "wait 1"));
 		Assert.Contains("DamageBoardRoot/DamageBoard: -22", output);
 		Assert.Contains("PlayerInfoRoot/HpLabel: 92", output);
 		Assert.Contains("BoxRoot/BoxRoot/0/ItemUIList/NumLabel", output);
+		Assert.Contains("s\tSceneNpcData_600000\t\n", run.Prefs());
 		Assert.DoesNotContain("Error", output);
 	}
 
@@ -87,8 +90,11 @@ public class CombatTests
 		var run = Seeded("s\tBackPack\t0_100003_1_8;1_100301_3_0\n");
 		string output = run.Play(Steps("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
 			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", Fire(3, "0.5"),
-			"click PlayerCtlRoot/ReloadBtn", "wait 2", "click PlayerCtlRoot/BagRoot", "show BackPackRoot/BackPackRoot"));
+			"click PlayerCtlRoot/ReloadBtn", "wait 2", "click PlayerCtlRoot/BagRoot", "show BackPackRoot/BackPackRoot",
+			"click BackPackRoot/CloseRootWidget/CloseBtnWidget", Fire(1, "0.5"), "click PlayerCtlRoot/ChangeMapBtn", "wait 1"));
 		Assert.DoesNotContain("BackPackRoot/BackPackRoot/1/ItemUIList/NumLabel", output);
+		// Six missed of 8, the 3 in the backpack reloaded, two more missed: the saved pistol holds 3.
+		Assert.Contains("s\tEquipPack\t4_100003_1_3\n", run.Prefs());
 		Assert.DoesNotContain("Error", output);
 	}
 

@@ -33,7 +33,7 @@ public class ItemsTests
 	{
 		string output = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "press " + Collect,
 			"release " + Collect, "wait 3", "show BoxRoot", "click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
-			"click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "show ActBtn",
+			"click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "show BackPackRoot",
 			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click CloseRootWidget/CloseBtnWidget",
 			"click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "show TaskInfoRoot",
 			"click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "show", "wait 1", Walk(0, 60, 16),
@@ -41,6 +41,7 @@ public class ItemsTests
 		string[] shows = output.Split("> show");
 		Assert.Contains("BoxRoot/BoxRoot/1/ItemUIList/NumLabel: 3", shows[1]);
 		Assert.Contains("ActBtnLabel: EQUIP", shows[2]);
+		Assert.Contains("PlayerModelUIRoot/AtkLabel: 22", shows[2]);
 		Assert.Contains("PlayerModelUIRoot/DefLabel: 20%", shows[3]);
 		Assert.Contains("TaskInfoLabel: 1/1", shows[4]);
 		Assert.Contains("TaskTitleLabel: Collect Wood", shows[5]);
@@ -124,12 +125,13 @@ public class ItemsTests
 	[Fact]
 	public void BackpackEquipsUnequipsFiltersAndShowsTheTooltip()
 	{
-		var run = Returning("s\tBackPack\t0_100001_1_50;1_100201_3_0;2_100101_3_0;3_100102_4_0");
+		var run = Returning("s\tBackPack\t0_100001_1_50;1_100201_3_0;2_100101_3_0;3_100102_4_0", "s\tEquipPack\t1_100011_1_100");
 		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList",
 			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click BackPackRoot/PlayerModelUIRoot/E4/EquipItemList",
 			"show ActBtn", "click " + Bag + "ShowMaterialBtn", "show " + Bag.TrimEnd('/'), "click " + Bag + "ShowItemBtn", "show " + Bag.TrimEnd('/'),
 			"click " + Bag + "ShowAllBtn", "press " + Bag + "1/ItemUIList", "wait 1.2", "show ItemInfoRoot", "release " + Bag + "1/ItemUIList",
-			"click ActBtnRootWidget/ActBtn", "click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
+			"click ActBtnRootWidget/ActBtn", "press BackPackRoot/PlayerModelUIRoot/E1/EquipItemList", "wait 1.2", "show ItemInfoRoot",
+			"release BackPackRoot/PlayerModelUIRoot/E1/EquipItemList", "click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
 		string[] shows = output.Split("> show");
 		Assert.Contains("AtkLabel: 30", shows[1]);
 		Assert.Contains("ActBtnLabel: UNFIX", shows[2]);
@@ -141,8 +143,10 @@ public class ItemsTests
 		Assert.Contains("ItemInfoRoot/ItemNameLabel: Berries", shows[5]);
 		Assert.Contains("ItemsPicList/ItemsLabelList: +10", shows[5]);
 		Assert.Contains("ItemsPicList/ItemsLabelList: +5", shows[5]);
-		Assert.DoesNotContain("UIRoot/ItemInfoRoot", output.Substring(output.IndexOf("> release ")));
-		Assert.Equal("", Saved(run, "EquipPack"));
+		Assert.Contains("ItemInfoRoot/ItemNameLabel: Jacket", shows[6]);
+		Assert.Contains("EquipPicList/EquipLabelList: +10%", shows[6]);
+		Assert.DoesNotContain("UIRoot/ItemInfoRoot", output.Substring(output.LastIndexOf("> release ")));
+		Assert.Equal("1_100011_1_100", Saved(run, "EquipPack"));
 		Assert.Equal("0_100012_1_20;1_100201_3_0;2_100101_3_0;3_100102_4_0;4_100001_1_50", Saved(run, "BackPack"));
 	}
 

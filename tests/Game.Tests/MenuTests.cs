@@ -37,13 +37,19 @@ public class MenuTests
 	[Fact]
 	public void SavedDeathOpensTheDeadScreenThenANewGame()
 	{
-		GameRun run = Returning(11, 3, "i\tGameDayTime\t5", "i\tDeadFlag\t1", "i\tDeadType\t2", "i\tGold\t0");
+		GameRun run = Returning(11, 3, "i\tGameDayTime\t5", "i\tDeadFlag\t1", "i\tDeadType\t2", "i\tGold\t0", "i\tExp\t90");
 		string output = run.Play("wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 6", "show DeadUIRoot", "click DeadUIRoot/SureBtn",
 			"wait 3", "show MainSceneTopLineRoot", "show MainSceneMenuRoot");
 		Assert.Contains("DeadUIRoot/SumGoldLabel: +40(+0%)", output);
+		// 90 of 100 exp plus 180 earned ends at Lv.2 with 170 of 200: one level gained, counted once.
+		Assert.Contains("DeadUIRoot/LevelLabel: Lv.2", output);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 40", output);
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: NEW GAME", output);
 		Assert.Contains("i\tDeadFlag\t0", run.Prefs());
+
+		output = Returning(11, 3, "i\tDeadFlag\t1", "i\tDeadType\t6").Play("wait 1.5", "click MainSceneMenuRoot/ContinueBtn", "wait 1",
+			"show DeadUIRoot/DieReasonLabel");
+		Assert.Contains("DeadUIRoot/DieReasonLabel: You starved.", output);
 	}
 
 	[Fact]
@@ -64,6 +70,12 @@ public class MenuTests
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 400", output);
 		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/LvLabel: Lv.0/2", output);
 		Assert.DoesNotContain("PlayerUpgradeData\t5", poor.Prefs());
+
+		// Traveller has one level: once bought, its button is gone and a second tap charges nothing.
+		output = Returning(11, 1, "i\tGold\t2100").Play("wait 1.5", "click MainSceneMenuRoot/UpgradeBtn", "click UpgradeRoot/GeniusBtn",
+			"click UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn", "click UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn",
+			"wait 1.2", "show MainSceneTopLineRoot");
+		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 1100", output);
 	}
 
 	[Fact]
