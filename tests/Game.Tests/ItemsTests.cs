@@ -104,11 +104,12 @@ public class ItemsTests
 	[Fact]
 	public void MedicineCuresSickness()
 	{
-		var run = Returning("s\tBackPack\t0_100204_2_0", "i\tSick\t100");
-		run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "click ActBtnRootWidget/ActBtn",
+		string berries = string.Join(";", Enumerable.Range(0, 9).Select(i => i + "_100201_1_0"));
+		var run = Returning("s\tBackPack\t" + berries + ";9_100204_2_0", "i\tSick\t100");
+		run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "click " + Bag + "9/ItemUIList", "click ActBtnRootWidget/ActBtn",
 			"click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
 		Assert.Equal("0", Saved(run, "Sick"));
-		Assert.Equal("0_100204_1_0", Saved(run, "BackPack"));
+		Assert.Equal(berries + ";9_100204_1_0", Saved(run, "BackPack"));
 	}
 
 	[Fact]
