@@ -51,12 +51,13 @@ public class MenuTests
 	{
 		string[] steps = { "wait 1.5", "click MainSceneMenuRoot/UpgradeBtn", "click UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn",
 			"wait 1.2", "show", "click UpgradeRoot/CloseBtn" };
-		GameRun rich = Returning(11, 1, "i\tGold\t600");
+		GameRun rich = Returning(11, 1, "i\tGold\t600", "i\tLevel\t2");
 		string output = rich.Play(steps);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 100", output);
-		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/LvLabel: Lv.1/2", output);
-		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/LockLabel: UNLOCK AT Lv.3", output);
-		Assert.Contains("UpgradeRoot/LineGrid/1/LockLabel: UNLOCK AT Lv.2", output);
+		Assert.Contains("UpgradeRoot/LineGrid/1/LvLabel: Lv.1/2", output);
+		Assert.Contains("UpgradeRoot/LineGrid/1/LockRoot/LockLabel: UNLOCK AT Lv.3", output);
+		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn/BtnLabel: 800", output);
+		Assert.DoesNotContain("UpgradeRoot/LineGrid/UpgradeLineList/Lock", output);
 		Assert.Contains("s\tPlayerUpgradeData\t50001", rich.Prefs());
 
 		GameRun poor = Returning(11, 1, "i\tGold\t400");
