@@ -55,14 +55,15 @@ namespace UnityEngine
 			return roots[0];
 		}
 
-		// Art that is not rebuilt here: a blank object of the asked type (by the path's words when no type is asked).
+		// Art that is not rebuilt here: a blank object of the asked type (by the path's words when no type is asked); a missing prefab is warned of.
 		internal static Object Blank(string path, Type type)
 		{
 			string n = Path.GetFileName(path), lower = path.ToLowerInvariant();
 			if (type == null)
-				type = lower.Contains("tex") || lower.Contains("icon") || lower.Contains("pic") ? typeof(Texture2D)
+				type = lower.Contains("tex") || lower.Contains("icon") || lower.Contains("pic") || lower.Contains("lightmap") ? typeof(Texture2D)
 					: lower.Contains("mat") ? typeof(Material)
 					: typeof(GameObject);
+			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) Debug.LogWarning("Resources: no prefab " + path);
 			if (type == typeof(GameObject)) return new GameObject(n, true);
 			if (typeof(Component).IsAssignableFrom(type)) return new GameObject(n, true).AddComponent(type);
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = n };

@@ -118,8 +118,11 @@ public class PlayMapTests
 			"click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "wait 1",
 			Walk(0, 60, 16), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "click TaskInfoRoot/RootWidget", "wait 1",
 			Walk(0, 60, 18), "wait 1", hit, hit, hit, "wait 1", "click TaskInfoRoot/RootWidget", "wait 1.5", Walk(0, 60, 37), "press " + Collect,
-			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 6", "click TutorialUIRoot/MaskRoot", "wait 1.5", "show TutorialUIRoot",
-			Walk(0, 60, 43), "wait 4", "show"));
+			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 6", "show TutorialTipRoot/TipPic", "click TutorialUIRoot/MaskRoot",
+			"wait 1.5", "show TutorialUIRoot", "show TutorialTipRoot", Walk(0, 60, 43), "wait 4", "show"));
+		Assert.DoesNotContain("no active object at TutorialTipRoot/TipPic", tutorial);
+		Assert.Contains("! no active object at TutorialTipRoot", After(tutorial, "show TutorialUIRoot"));
+		Assert.DoesNotContain("Resources: no prefab", tutorial);
 		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the exit to leave home.", tutorial);
 		Assert.Contains("ChooseMapBaseRoot/DateLabel", After(tutorial, "wait 4"));
 		Assert.DoesNotContain("Error", tutorial);
