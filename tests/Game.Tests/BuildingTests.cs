@@ -4,15 +4,15 @@ using static ItemsTests;
 
 public class BuildingTests
 {
-	static readonly string[] ToStoreHouse = Steps(NewGameFromMenu, Walk(60, -10, 15), "wait 1", "press " + Collect, "release " + Collect, "wait 3");
-	static readonly string[] ToWorkShop = Steps(NewGameFromMenu, Walk(-47, -38, 13), "wait 1", "press " + Collect, "release " + Collect, "wait 3");
+	static readonly string[] ToStoreHouse = FromMenu(Walk(60, -10, 15), "wait 1", "press " + Collect, "release " + Collect, "wait 3");
+	static readonly string[] ToWorkShop = FromMenu(Walk(-47, -38, 13), "wait 1", "press " + Collect, "release " + Collect, "wait 3");
 	const string Shop = "WorkShopRoot/UnlockRoot/";
 
-	// Items come from a seeded save (see ItemsTests.Returning).
+	// Items come from a seeded save (see GameRun.Returning).
 	[Fact]
 	public void StorehouseIsBuiltFromBackpackResourcesThenKeepsItemsAndUnlocksASecondBox()
 	{
-		var run = Returning("s\tBackPack\t0_100101_10_0;1_100102_10_0");
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100101_10_0;1_100102_10_0");
 		string output = run.Play(Steps(ToStoreHouse, "show BuildingRoot", "click BuildingRoot/BuildBtnWidget", "show ProgressLineRoot", "wait 3",
 			"press " + Collect, "release " + Collect, "wait 2", "drag StoreHouseRoot/BackPackRoot/0/ItemUIList 0 -200", "show StoreHouseRoot",
 			"click StoreHouseRoot/Box2Btn", "show MessageBoxUIRoot", "click MessageBoxUIRoot/OKBtnRoot", "click StoreHouseRoot/CloseBtn"));
@@ -31,7 +31,7 @@ public class BuildingTests
 	[Fact]
 	public void BuildingWithoutEnoughMaterialsDoesNothing()
 	{
-		var run = Returning("s\tBackPack\t0_100101_10_0;1_100102_1_0");
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100101_10_0;1_100102_1_0");
 		string output = run.Play(Steps(ToStoreHouse, "show BuildingRoot", "click BuildingRoot/BuildBtnWidget", "wait 3", "show", SaveByLeaving));
 		Assert.Contains("ResourceNumLabelList: [ff0000]1[-]/2", output);
 		Assert.DoesNotContain("Building...", output);
@@ -41,7 +41,7 @@ public class BuildingTests
 	[Fact]
 	public void WorkshopCraftsOnATimerSpeedsUpForDiamondsAndCollects()
 	{
-		var run = Returning("s\tBackPack\t0_100101_10_0;1_100102_10_0;2_100103_20_0");
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100101_10_0;1_100102_10_0;2_100103_20_0");
 		string output = run.Play(Steps(ToWorkShop, "click BuildingRoot/BuildBtnWidget", "wait 3", "press " + Collect, "release " + Collect, "wait 2",
 			"click WorkShopRoot/ItemRootTable/3", "click " + Shop + "AddNumBtn", "click " + Shop + "AddNumBtn", "click " + Shop + "AddNumBtn", "click " + Shop + "AddNumBtn",
 			"show UIRoot/WorkShopRoot", "show SystemTipRoot", "click " + Shop + "ReduceNumBtn", "click " + Shop + "ProduceBtn", "wait 2", "show UIRoot/WorkShopRoot",
@@ -60,8 +60,8 @@ public class BuildingTests
 	[Fact]
 	public void BagCraftingKeepsThePickaxeLockedUntilAnAxeIsMade()
 	{
-		var run = Returning("s\tBackPack\t0_100101_10_0;1_100102_10_0");
-		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/ItemRootTable/4",
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100101_10_0;1_100102_10_0");
+		string output = run.Play(FromMenu("click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/ItemRootTable/4",
 			"show PackWorkShopRoot/LockRoot", "click PackWorkShopRoot/ItemRootTable/ItemObjList", "click PackWorkShopRoot/UnlockRoot/ProduceBtn",
 			"wait 3", "click PackWorkShopRoot/ItemRootTable/1", "show PackWorkShopRoot", "click PackWorkShopRoot/CloseBtnRootWidget", SaveByLeaving));
 		string[] shows = output.Split("> show");
@@ -74,8 +74,8 @@ public class BuildingTests
 	[Fact]
 	public void MailboxOpensTheNewestMailCollectsItsItemsAndDeletesMail()
 	{
-		var run = Returning("s\tMailData\t2_50_0_1_0;4_100_1_1_1_100203:2,100202:2");
-		string output = run.Play(Steps(NewGameFromMenu, Walk(27, -54, 9), "wait 1", "press " + Collect, "release " + Collect, "wait 3",
+		var run = Returning(1, 0, 0, "s\tMailData\t2_50_0_1_0;4_100_1_1_1_100203:2,100202:2");
+		string output = run.Play(FromMenu(Walk(27, -54, 9), "wait 1", "press " + Collect, "release " + Collect, "wait 3",
 			"show MailBoxRoot", "click MailBoxRoot/InfoRoot/CollectBtn", "click MailBoxRoot/MailItemGride/1", "show MailBoxRoot/InfoRoot",
 			"click MailBoxRoot/InfoRoot/DeleteBtn", "show MailBoxRoot/MailItemGride", "click MailBoxRoot/CloseBtn", SaveByLeaving));
 		string[] shows = output.Split("> show");

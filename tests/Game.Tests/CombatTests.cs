@@ -8,16 +8,6 @@ using static GameRun;
 // PlayerPrefs format, with the tutorial done (plus the items a test names); New Game then equips the wooden club.
 public class CombatTests
 {
-	static string[] Steps(params object[] parts)
-	{
-		return GameRun.Steps("wait 4", "click MainSceneMenuRoot/NewGameBtn", "wait 4", GameRun.Steps(parts));
-	}
-
-	static GameRun Seeded(string prefs = "")
-	{
-		return new GameRun().Seed("i\tIsTutorialFinish\t1\n" + prefs);
-	}
-
 	// Toward the zombie born at (-10, 25) until it sees the player and comes to fight.
 	static readonly IEnumerable<string> ToZombie = Walk(-20, 50, 30);
 
@@ -35,8 +25,8 @@ public class CombatTests
 	[Fact]
 	public void ClubFightKillsTheZombieWhoseLootBoxOpens()
 	{
-		var run = Seeded();
-		string output = run.Play(Steps(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
+		var run = Returning(1, 0, 0);
+		string output = run.Play(FromMenu(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
 			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 4", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "show BoxRoot",
 			"click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/ChangeMapBtn", "wait 1"));
 		Assert.Contains("DamageBoardRoot/DamageBoard: -22", output);
@@ -49,8 +39,8 @@ public class CombatTests
 	[Fact]
 	public void FistsHitForTheBareAttackAndTheKillPaysOnTheDeadScreen()
 	{
-		var run = Seeded();
-		string output = run.Play(Steps("click PlayerCtlRoot/BagRoot", "click BackPackRoot/PlayerModelUIRoot/E4/EquipItemList",
+		var run = Returning(1, 0, 0);
+		string output = run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "click BackPackRoot/PlayerModelUIRoot/E4/EquipItemList",
 			"click BackPackRoot/ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot/AtkLabel", "click BackPackRoot/CloseRootWidget/CloseBtnWidget",
 			ToZombie, "wait 1", Fire(5, "0.7"), GiveUp, "click DeadUIRoot/SureBtn", "wait 3", "show MainSceneTopLineRoot"));
 		Assert.Contains("AtkLabel: 10", output);
@@ -65,8 +55,8 @@ public class CombatTests
 	[Fact]
 	public void PistolShootsAndReloadsFromBackpackBullets()
 	{
-		var run = Seeded("s\tBackPack\t0_100003_1_8;1_100301_20_0\n");
-		string output = run.Play(Steps("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100003_1_8;1_100301_20_0");
+		string output = run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
 			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", Fire(3, "0.5"),
 			"click PlayerCtlRoot/ReloadBtn", "wait 0.5", "show ProgressLineRoot", "wait 1.5", "click PlayerCtlRoot/BagRoot", "show BackPackRoot/BackPackRoot"));
 		Assert.Contains("ProgressLineRoot/TipLabel: Reloading...", output);
@@ -78,7 +68,7 @@ public class CombatTests
 	[Fact]
 	public void PistolShotAlongTheCameraHitsTheZombie()
 	{
-		string output = Seeded("s\tBackPack\t0_100003_1_8;1_100301_20_0\n").Play(Steps("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
+		string output = Returning(1, 0, 0, "s\tBackPack\t0_100003_1_8;1_100301_20_0").Play(FromMenu("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
 			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", ToZombie, "wait 1", Fire(3, "0.5")));
 		Assert.Contains("DamageBoardRoot/DamageBoard: -35", output);
 		Assert.DoesNotContain("Error", output);
@@ -87,8 +77,8 @@ public class CombatTests
 	[Fact]
 	public void ReloadTakesNoMoreThanTheBackpackHolds()
 	{
-		var run = Seeded("s\tBackPack\t0_100003_1_8;1_100301_3_0\n");
-		string output = run.Play(Steps("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100003_1_8;1_100301_3_0");
+		string output = run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
 			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", Fire(3, "0.5"),
 			"click PlayerCtlRoot/ReloadBtn", "wait 2", "click PlayerCtlRoot/BagRoot", "show BackPackRoot/BackPackRoot",
 			"click BackPackRoot/CloseRootWidget/CloseBtnWidget", Fire(1, "0.5"), "click PlayerCtlRoot/ChangeMapBtn", "wait 1"));
@@ -101,7 +91,7 @@ public class CombatTests
 	[Fact]
 	public void ThrowingTheLastBombEmptiesTheQuickSlot()
 	{
-		string output = Seeded("s\tEquipPack\t5_100004_2_1\n").Play(Steps("click PlayerCtlRoot/ItemBtnRoot", "show PlayerCtlRoot/ItemBtnRoot",
+		string output = Returning(1, 0, 0, "s\tEquipPack\t5_100004_2_1").Play(FromMenu("click PlayerCtlRoot/ItemBtnRoot", "show PlayerCtlRoot/ItemBtnRoot",
 			Fire(1, "1.2"), "wait 2", "show PlayerCtlRoot/ItemBtnRoot", Fire(1, "1.2"), "wait 2.5", "show PlayerCtlRoot"));
 		string[] shows = output.Split("> show PlayerCtlRoot");
 		Assert.Contains("ItemNumLabel: 2", shows[1]);
@@ -114,7 +104,7 @@ public class CombatTests
 	public void ThrownBombHurtsTheZombieOnlyWithinItsBlast()
 	{
 		// The bomb lands about 10 m ahead and blasts 15 m round: out of reach from the start, in reach 11 m closer.
-		string output = Seeded("s\tEquipPack\t5_100004_2_1\n").Play(Steps("click PlayerCtlRoot/ItemBtnRoot", Fire(1, "1.2"), "wait 1.5",
+		string output = Returning(1, 0, 0, "s\tEquipPack\t5_100004_2_1").Play(FromMenu("click PlayerCtlRoot/ItemBtnRoot", Fire(1, "1.2"), "wait 1.5",
 			"show DamageBoardRoot", Walk(-20, 50, 16), Fire(1, "1.2"), "wait 1.5", "show DamageBoardRoot"));
 		string[] shows = output.Split("> show DamageBoardRoot");
 		Assert.DoesNotContain("DamageBoard: -60", shows[2]);
@@ -125,7 +115,7 @@ public class CombatTests
 	[Fact]
 	public void ArmedTrapHurtsTheZombieThatComesNear()
 	{
-		string output = Seeded("s\tEquipPack\t5_100005_2_1\n").Play(Steps(ToZombie, "wait 1", "click PlayerCtlRoot/ItemBtnRoot", "wait 4.2",
+		string output = Returning(1, 0, 0, "s\tEquipPack\t5_100005_2_1").Play(FromMenu(ToZombie, "wait 1", "click PlayerCtlRoot/ItemBtnRoot", "wait 4.2",
 			Walk(20, -50, 4), "wait 0.5", "show DamageBoardRoot", "show PlayerCtlRoot/ItemBtnRoot"));
 		Assert.Contains("DamageBoardRoot/DamageBoard: -30", output);
 		Assert.Contains("ItemNumLabel: 1", output);
@@ -135,8 +125,8 @@ public class CombatTests
 	[Fact]
 	public void KilledPlayerRevivesForDiamonds()
 	{
-		var run = Seeded();
-		string output = run.Play(Steps(ToZombie, "wait 30", "show RelifeRoot", "click RelifeRoot/YesBtn", "wait 1", "show"));
+		var run = Returning(1, 0, 0);
+		string output = run.Play(FromMenu(ToZombie, "wait 30", "show RelifeRoot", "click RelifeRoot/YesBtn", "wait 1", "show"));
 		Assert.Contains("RelifeRoot/MessageLabel: Revive now for diamonds?", output);
 		Assert.Contains("PlayerInfoRoot/HpLabel: 100", output);
 		Assert.Contains("GetItemUIRoot/ItemLineRootList/NumLabel: + 1", output);
@@ -150,12 +140,12 @@ public class CombatTests
 	public void RevivalNeedsTheDiamondsAndComesOncePerGame()
 	{
 		// Short of diamonds the offer stays (and the shop is asked to open); No leads to the dead screen.
-		string poor = Seeded("i\tDiamond\t5\n").Play(Steps(ToZombie, "wait 30", "click RelifeRoot/YesBtn", "wait 1", "show RelifeRoot",
+		string poor = Returning(1, 0, 0, "i\tDiamond\t5").Play(FromMenu(ToZombie, "wait 30", "click RelifeRoot/YesBtn", "wait 1", "show RelifeRoot",
 			"click RelifeRoot/NoBtn", "wait 1", "show DeadUIRoot"));
 		Assert.Contains("RelifeRoot/MessageLabel: Revive now for diamonds?", poor.Split("> click RelifeRoot/NoBtn")[0].Split("> show RelifeRoot")[1]);
 		Assert.Contains("DeadUIRoot/KillZombieLabel: Kill Zombies: 0", poor);
 
-		string twice = Seeded().Play(Steps(ToZombie, "wait 30", "click RelifeRoot/YesBtn", "wait 40", "show"));
+		string twice = Returning(1, 0, 0).Play(FromMenu(ToZombie, "wait 30", "click RelifeRoot/YesBtn", "wait 40", "show"));
 		Assert.DoesNotContain("RelifeRoot", twice.Split("> show")[1]);
 		Assert.Contains("DeadUIRoot/KillZombieLabel: Kill Zombies: 0", twice.Split("> show")[1]);
 	}

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
+using static GameRun;
 
 public class DownloadTests
 {
@@ -73,16 +74,8 @@ public class DownloadTests
 	}
 
 	// A returning player (tutorials done, one day played) who goes from the main menu to the world map and taps the quarry.
-	static readonly string[] ToQuarryInfo = { "wait 4", "click ContinueBtn", "wait 6", "drag UIRoot/ChooseMapBottomRoot/EventListener 240 168",
-		"wait 3", "click UIRoot/ChooseMapBottomRoot/EventListener", "wait 1", "show MapInfoRoot" };
-
-	static GameRun Returning(string serverUrl, string prefs = "")
-	{
-		var run = new GameRun();
-		if (serverUrl != null)
-			run.ServerUrl = serverUrl;
-		return run.Seed("i\tIsTutorialFinish\t31\ni\tGameProcessID\t1\ni\tGameDayTime\t1\n" + prefs);
-	}
+	static readonly string[] ToQuarryInfo = FromMenu("drag UIRoot/ChooseMapBottomRoot/EventListener 240 168", "wait 3",
+		"click UIRoot/ChooseMapBottomRoot/EventListener", "wait 1", "show MapInfoRoot");
 
 	static string[] Script(params string[] more)
 	{
@@ -121,7 +114,8 @@ public class DownloadTests
 	{
 		using (var server = new ResServer())
 		{
-			GameRun run = Returning(server.Url);
+			GameRun run = Returning(31, 1, 1);
+			run.ServerUrl = server.Url;
 			string output = run.Play(Script("click DownloadBtn", "wait 0.5", "show MapInfoRoot", "wait 2", "show MapInfoRoot"));
 			Assert.Contains("MapInfoRoot/MapNameLabel: Quarry", Shown(output, 0));
 			Assert.Contains("DownloadNormalRoot/DownloadSizeLabel: 0/0.1KB", Shown(output, 0));
@@ -145,7 +139,8 @@ public class DownloadTests
 		GameRun run;
 		using (var server = new ResServer())
 		{
-			run = Returning(server.Url);
+			run = Returning(31, 1, 1);
+			run.ServerUrl = server.Url;
 			run.Play(Script("click DownloadBtn", "wait 3"));
 		}
 		File.AppendAllText(Path.Combine(run.DataDir, "PlayerPrefs.txt"), "s\tLocation\t3_3_0_0_1_0_0_0\n");
@@ -157,7 +152,7 @@ public class DownloadTests
 	[Fact]
 	public void EnteringTheQuarryWithoutItsBundleGoesBackToTheWorldMap()
 	{
-		string output = Returning(null, "s\tLocation\t3_3_0_0_1_0_0_0\n").Play("wait 4", "click ContinueBtn", "wait 6", "click EnterBtnRoot", "wait 8", "show");
+		string output = Returning(31, 1, 1, "s\tLocation\t3_3_0_0_1_0_0_0").Play("wait 4", "click ContinueBtn", "wait 6", "click EnterBtnRoot", "wait 8", "show");
 		Assert.Contains("Couldn't open file", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel", output);
 		Assert.DoesNotContain("MiniMapRoot", output);
@@ -171,7 +166,8 @@ public class DownloadTests
 		listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 		listener.Start();
 		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		GameRun run = Returning("http://127.0.0.1:" + port + "/");
+		GameRun run = Returning(31, 1, 1);
+		run.ServerUrl = "http://127.0.0.1:" + port + "/";
 		Task<string> game = Task.Run(() => run.Play(Script("click RedownloadBtn", "wait 0.2", "show MapInfoRoot", "click DownloadBtn", "wait 3", "show MapInfoRoot")));
 		ResServer server;
 		using (TcpClient client = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(30)))
@@ -199,7 +195,9 @@ public class DownloadTests
 		string dir = ServerCopy("version.txt", "10");
 		using (var server = new ResServer(dir))
 		{
-			string output = Returning(server.Url).Play(ToQuarryInfo);
+			GameRun run = Returning(31, 1, 1);
+			run.ServerUrl = server.Url;
+			string output = run.Play(ToQuarryInfo);
 			Assert.Contains("MapNameLabel: Quarry", output);
 			Assert.DoesNotContain("DownloadSizeLabel", output);
 			Assert.Equal(0, server.Gets("filelist.txt"));
@@ -209,7 +207,8 @@ public class DownloadTests
 		dir = ServerCopy("Scene/QuarryScene.bundle", "# resource server stand-in: changed scene bundle\n");
 		using (var server = new ResServer(dir))
 		{
-			GameRun run = Returning(server.Url);
+			GameRun run = Returning(31, 1, 1);
+			run.ServerUrl = server.Url;
 			string output = run.Play(Script("click DownloadBtn", "wait 3", "show MapInfoRoot"));
 			Assert.Contains("DownloadSizeLabel: 0/0.1KB", Shown(output, 0));
 			Assert.DoesNotContain("Download", Shown(output, 1));
@@ -225,7 +224,8 @@ public class DownloadTests
 	{
 		using (var server = new ResServer())
 		{
-			GameRun run = Returning(server.Url);
+			GameRun run = Returning(31, 1, 1);
+			run.ServerUrl = server.Url;
 			Directory.CreateDirectory(Path.GetDirectoryName(Bundle(run, "Scene/QuarryScene.bundle")));
 			File.Copy(Path.Combine(ResServer.Root, "Bundle/Scene/QuarryScene.bundle"), Bundle(run, "Scene/QuarryScene.bundle"));
 			run.Play(Script("click DownloadBtn", "wait 3"));

@@ -40,6 +40,21 @@ public class GameRun
 		return this;
 	}
 
+	// A returning player: the tutorial bits, the progress and day played (each saved when above 0), and extra prefs lines.
+	public static GameRun Returning(int tutorialBits, int progress, int day, params string[] prefs)
+	{
+		var lines = new List<string> { "i\tIsTutorialFinish\t" + tutorialBits };
+		if (progress > 0) lines.Add("i\tGameProcessID\t" + progress);
+		if (day > 0) lines.Add("i\tGameDayTime\t" + day);
+		return new GameRun().Seed(string.Join("\n", lines.Concat(prefs)) + "\n");
+	}
+
+	// From the main menu through New Game (which goes on with a saved game) to the map it opens, then the steps.
+	public static string[] FromMenu(params object[] steps)
+	{
+		return Steps("wait 3", "click MainSceneMenuRoot/NewGameBtn", "wait 4", Steps(steps));
+	}
+
 	public string Prefs()
 	{
 		return File.ReadAllText(Path.Combine(DataDir, "PlayerPrefs.txt"));

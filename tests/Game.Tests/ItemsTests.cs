@@ -8,15 +8,7 @@ public class ItemsTests
 {
 	internal const string Collect = "PlayerCtlRoot/CollectBtnRoot/CollectBtnListener";
 	internal const string Bag = "BackPackRoot/BackPackRoot/";
-	internal static readonly string[] NewGameFromMenu = { "wait 3", "click MainSceneMenuRoot/NewGameBtn", "wait 4" };
 	internal static readonly string[] SaveByLeaving = { "click PlayerCtlRoot/ChangeMapBtn", "wait 1" };
-
-	// A returning player whose start tutorial is done, seeded through the game's own save file (PlayerPrefs.txt);
-	// New Game on the main menu then takes the saved backpack to the home map.
-	internal static GameRun Returning(params string[] prefs)
-	{
-		return new GameRun().Seed(string.Join("\n", new[] { "i\tIsTutorialFinish\t1" }.Concat(prefs)));
-	}
 
 	internal static string Saved(GameRun run, string key)
 	{
@@ -29,32 +21,10 @@ public class ItemsTests
 	}
 
 	[Fact]
-	public void NewPlayerLootsTheBoxWearsTheJacketCraftsAnAxeAndChopsATreeForTheTask()
-	{
-		string output = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "press " + Collect,
-			"release " + Collect, "wait 3", "show BoxRoot", "click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
-			"click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList", "show BackPackRoot",
-			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click CloseRootWidget/CloseBtnWidget",
-			"click PlayerCtlRoot/WorkShopRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "show TaskInfoRoot",
-			"click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "show", "wait 1", Walk(0, 60, 16),
-			"wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "show"));
-		string[] shows = output.Split("> show");
-		Assert.Contains("BoxRoot/BoxRoot/1/ItemUIList/NumLabel: 3", shows[1]);
-		Assert.Contains("ActBtnLabel: EQUIP", shows[2]);
-		Assert.Contains("PlayerModelUIRoot/AtkLabel: 22", shows[2]);
-		Assert.Contains("PlayerModelUIRoot/DefLabel: 20%", shows[3]);
-		Assert.Contains("TaskInfoLabel: 1/1", shows[4]);
-		Assert.Contains("TaskTitleLabel: Collect Wood", shows[5]);
-		Assert.Contains("NumLabel: + 5", shows[6]);
-		Assert.Contains("TaskInfoLabel: 5/5", shows[6]);
-		Assert.Contains("TutorialUIRoot/TipLabel: Task done. Tap to claim.", shows[6]);
-	}
-
-	[Fact]
 	public void GrassAndBerriesArePickedByHand()
 	{
-		var run = Returning();
-		run.Play(Steps(NewGameFromMenu, "press " + Collect, "release " + Collect, "wait 2", Walk(-25, 55, 9), "wait 1",
+		var run = Returning(1, 0, 0);
+		run.Play(FromMenu("press " + Collect, "release " + Collect, "wait 2", Walk(-25, 55, 9), "wait 1",
 			"press " + Collect, "release " + Collect, "wait 2", SaveByLeaving));
 		Assert.Equal("0_100103_2_0;1_100201_2_0", Saved(run, "BackPack"));
 	}
@@ -62,11 +32,11 @@ public class ItemsTests
 	[Fact]
 	public void StoneNeedsAPickaxeAndEachHitWearsIt()
 	{
-		string[] script = Steps(NewGameFromMenu, Walk(-48, -36, 4), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect,
+		string[] script = FromMenu(Walk(-48, -36, 4), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect,
 			"wait 1", "show SystemTipRoot", SaveByLeaving);
-		string bare = Returning().Play(script);
+		string bare = Returning(1, 0, 0).Play(script);
 		Assert.Contains("TipLabel: You need a pickaxe.", bare);
-		var run = Returning("s\tBackPack\t0_100002_1_50");
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100002_1_50");
 		run.Play(script);
 		Assert.Equal("0_100002_1_48;1_100102_4_0", Saved(run, "BackPack"));
 	}
@@ -75,8 +45,8 @@ public class ItemsTests
 	public void AFullBackpackLeavesTheGrassInPlace()
 	{
 		string full = string.Join(";", Enumerable.Range(0, 32).Select(i => i + "_100102_20_0"));
-		var run = Returning("s\tBackPack\t" + full);
-		string output = run.Play(Steps(NewGameFromMenu, "press " + Collect, "release " + Collect, "wait 2", "show SystemTipRoot", SaveByLeaving));
+		var run = Returning(1, 0, 0, "s\tBackPack\t" + full);
+		string output = run.Play(FromMenu("press " + Collect, "release " + Collect, "wait 2", "show SystemTipRoot", SaveByLeaving));
 		Assert.Contains("TipLabel: Your backpack is full.", output);
 		Assert.Equal(full, Saved(run, "BackPack"));
 		Assert.StartsWith("1003_1_20_0_-20_", Saved(run, "SceneItemData_600000").Split(';').First(s => s.StartsWith("1003_")));
@@ -85,8 +55,8 @@ public class ItemsTests
 	[Fact]
 	public void DrinkFromTheBackpackAndEatFromTheQuickSlotUpToTheMaximum()
 	{
-		var run = Returning("s\tBackPack\t0_100201_3_0;1_100202_2_0");
-		string output = run.Play(Steps(NewGameFromMenu, "wait 18", "show PlayerInfoRoot", "click PlayerCtlRoot/BagRoot",
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100201_3_0;1_100202_2_0");
+		string output = run.Play(FromMenu("wait 18", "show PlayerInfoRoot", "click PlayerCtlRoot/BagRoot",
 			"click " + Bag + "1/ItemUIList", "show ActBtn", "click ActBtnRootWidget/ActBtn", "drag " + Bag + "0/ItemUIList 0 300",
 			"click CloseRootWidget/CloseBtnWidget", "show PlayerCtlRoot/ItemBtnRoot", "click PlayerCtlRoot/ItemBtnRoot", "wait 1",
 			"show PlayerInfoRoot", "show PlayerCtlRoot/ItemBtnRoot", SaveByLeaving));
@@ -106,8 +76,8 @@ public class ItemsTests
 	public void MedicineCuresSickness()
 	{
 		string berries = string.Join(";", Enumerable.Range(0, 9).Select(i => i + "_100201_1_0"));
-		var run = Returning("s\tBackPack\t" + berries + ";9_100204_2_0", "i\tSick\t100");
-		run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "click " + Bag + "9/ItemUIList", "click ActBtnRootWidget/ActBtn",
+		var run = Returning(1, 0, 0, "s\tBackPack\t" + berries + ";9_100204_2_0", "i\tSick\t100");
+		run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "click " + Bag + "9/ItemUIList", "click ActBtnRootWidget/ActBtn",
 			"click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
 		Assert.Equal("0", Saved(run, "Sick"));
 		Assert.Equal(berries + ";9_100204_1_0", Saved(run, "BackPack"));
@@ -116,7 +86,7 @@ public class ItemsTests
 	[Fact]
 	public void ShopOnTheHomeMapShowsTheMoneyLineAndABoosterTakesItsGold()
 	{
-		string output = Returning().Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/ShopRoot", "show GameTopInfoRoot/GoldLabel",
+		string output = Returning(1, 0, 0).Play(FromMenu("click PlayerCtlRoot/ShopRoot", "show GameTopInfoRoot/GoldLabel",
 			"click ShopRoot/NormalRoot/Item0/ItemList", "show GameTopInfoRoot/GoldLabel"));
 		string[] shows = output.Split("> show");
 		Assert.Contains("GoldLabel: 99999999", shows[1]);
@@ -126,8 +96,8 @@ public class ItemsTests
 	[Fact]
 	public void BackpackEquipsUnequipsFiltersAndShowsTheTooltip()
 	{
-		var run = Returning("s\tBackPack\t0_100001_1_50;1_100201_3_0;2_100101_3_0;3_100102_4_0", "s\tEquipPack\t1_100011_1_100");
-		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList",
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100001_1_50;1_100201_3_0;2_100101_3_0;3_100102_4_0", "s\tEquipPack\t1_100011_1_100");
+		string output = run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "click " + Bag + "0/ItemUIList",
 			"click ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click BackPackRoot/PlayerModelUIRoot/E4/EquipItemList",
 			"show ActBtn", "click " + Bag + "ShowMaterialBtn", "show " + Bag.TrimEnd('/'), "click " + Bag + "ShowItemBtn", "show " + Bag.TrimEnd('/'),
 			"click " + Bag + "ShowAllBtn", "press " + Bag + "1/ItemUIList", "wait 1.2", "show ItemInfoRoot", "release " + Bag + "1/ItemUIList",
@@ -154,8 +124,8 @@ public class ItemsTests
 	[Fact]
 	public void BackpackSortsOnOpeningMergesDraggedStacksAndDeletesAfterConfirming()
 	{
-		var run = Returning("s\tBackPack\t0_100102_4_0;2_100101_3_0;3_100101_15_0");
-		string output = run.Play(Steps(NewGameFromMenu, "click PlayerCtlRoot/BagRoot", "show " + Bag.TrimEnd('/'), "drag " + Bag + "0/ItemUIList 100 0",
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100102_4_0;2_100101_3_0;3_100101_15_0");
+		string output = run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "show " + Bag.TrimEnd('/'), "drag " + Bag + "0/ItemUIList 100 0",
 			"show " + Bag.TrimEnd('/'), "click " + Bag + "2/ItemUIList", "click BackPackRoot/DeleteBtn", "show IconMessageBoxUIRoot",
 			"click IconMessageBoxUIRoot/YesBtnRoot", "drag " + Bag + "1/ItemUIList 0 -300", "show MessageBoxUIRoot", "click MessageBoxUIRoot/OKBtnRoot",
 			"click CloseRootWidget/CloseBtnWidget", SaveByLeaving));

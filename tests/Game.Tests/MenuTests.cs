@@ -2,16 +2,10 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class MenuTests
 {
-	// A returning player as saved: tutorial bits, progress and extra prefs lines.
-	static GameRun Returning(int tutorialBits, int progress, params string[] prefs)
-	{
-		return new GameRun().Seed("i\tIsTutorialFinish\t" + tutorialBits + "\ni\tGameProcessID\t" + progress
-			+ "\ni\tGameDayTime\t" + progress + "\n" + string.Join("\n", prefs) + "\n");
-	}
-
 	static int Number(string output, string label)
 	{
 		return int.Parse(Regex.Match(output, Regex.Escape(label) + ": (\\d+)").Groups[1].Value);
@@ -20,7 +14,7 @@ public class MenuTests
 	[Fact]
 	public void MainMenuShowsTheTopLineAndGoesOnBySavedProgress()
 	{
-		string output = Returning(11, 2, "i\tGold\t1234", "i\tDiamond\t56", "i\tLevel\t3", "i\tExp\t150").Play("wait 1.5", "show",
+		string output = Returning(11, 2, 2, "i\tGold\t1234", "i\tDiamond\t56", "i\tLevel\t3", "i\tExp\t150").Play("wait 1.5", "show",
 			"click MainSceneMenuRoot/NewGameBtn", "wait 3", "show ChooseMapBaseRoot");
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: CONTINUE", output);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 1234", output);
@@ -29,7 +23,7 @@ public class MenuTests
 		Assert.Contains("ChooseMapBaseRoot/DateLabel: DAY[0acab6]2[-]", output);
 		Assert.DoesNotContain("Error", output);
 
-		output = Returning(1, 0).Play("wait 1.5", "show MainSceneMenuRoot", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "show MiniMapRoot");
+		output = Returning(1, 0, 0).Play("wait 1.5", "show MainSceneMenuRoot", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "show MiniMapRoot");
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: NEW GAME", output);
 		Assert.Contains("MiniMapRoot/MapNameLabel: Home", output);
 	}
@@ -37,7 +31,7 @@ public class MenuTests
 	[Fact]
 	public void SavedDeathOpensTheDeadScreenThenANewGame()
 	{
-		GameRun run = Returning(11, 3, "i\tGameDayTime\t5", "i\tDeadFlag\t1", "i\tDeadType\t2", "i\tGold\t0", "i\tExp\t90");
+		GameRun run = Returning(11, 3, 3, "i\tGameDayTime\t5", "i\tDeadFlag\t1", "i\tDeadType\t2", "i\tGold\t0", "i\tExp\t90");
 		string output = run.Play("wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 6", "show DeadUIRoot", "click DeadUIRoot/SureBtn",
 			"wait 3", "show MainSceneTopLineRoot", "show MainSceneMenuRoot");
 		Assert.Contains("DeadUIRoot/SumGoldLabel: +40(+0%)", output);
@@ -47,7 +41,7 @@ public class MenuTests
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: NEW GAME", output);
 		Assert.Contains("i\tDeadFlag\t0", run.Prefs());
 
-		output = Returning(11, 3, "i\tDeadFlag\t1", "i\tDeadType\t6").Play("wait 1.5", "click MainSceneMenuRoot/ContinueBtn", "wait 1",
+		output = Returning(11, 3, 3, "i\tDeadFlag\t1", "i\tDeadType\t6").Play("wait 1.5", "click MainSceneMenuRoot/ContinueBtn", "wait 1",
 			"show DeadUIRoot/DieReasonLabel");
 		Assert.Contains("DeadUIRoot/DieReasonLabel: You starved.", output);
 	}
@@ -57,7 +51,7 @@ public class MenuTests
 	{
 		string[] steps = { "wait 1.5", "click MainSceneMenuRoot/UpgradeBtn", "click UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn",
 			"wait 1.2", "show", "click UpgradeRoot/CloseBtn" };
-		GameRun rich = Returning(11, 1, "i\tGold\t600", "i\tLevel\t2");
+		GameRun rich = Returning(11, 1, 1, "i\tGold\t600", "i\tLevel\t2");
 		string output = rich.Play(steps);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 100", output);
 		Assert.Contains("UpgradeRoot/LineGrid/1/LvLabel: Lv.1/2", output);
@@ -66,14 +60,14 @@ public class MenuTests
 		Assert.DoesNotContain("UpgradeRoot/LineGrid/UpgradeLineList/Lock", output);
 		Assert.Contains("s\tPlayerUpgradeData\t50001", rich.Prefs());
 
-		GameRun poor = Returning(11, 1, "i\tGold\t400");
+		GameRun poor = Returning(11, 1, 1, "i\tGold\t400");
 		output = poor.Play(steps);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 400", output);
 		Assert.Contains("UpgradeRoot/LineGrid/UpgradeLineList/LvLabel: Lv.0/2", output);
 		Assert.DoesNotContain("PlayerUpgradeData\t5", poor.Prefs());
 
 		// Traveller has one level: once bought, its button is gone and a second tap charges nothing.
-		output = Returning(11, 1, "i\tGold\t2100").Play("wait 1.5", "click MainSceneMenuRoot/UpgradeBtn", "click UpgradeRoot/GeniusBtn",
+		output = Returning(11, 1, 1, "i\tGold\t2100").Play("wait 1.5", "click MainSceneMenuRoot/UpgradeBtn", "click UpgradeRoot/GeniusBtn",
 			"click UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn", "click UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn",
 			"wait 1.2", "show MainSceneTopLineRoot");
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 1100", output);
@@ -82,7 +76,7 @@ public class MenuTests
 	[Fact]
 	public void UpgradeTutorialFollowsTheFirstShopVisit()
 	{
-		GameRun run = Returning(1, 1);
+		GameRun run = Returning(1, 1, 1);
 		string output = run.Play("wait 1.5", "click DailyRoot/CloseBtn", "click MainSceneTopLineRoot/ShopBtn", "click ShopRoot/CloseBtn",
 			"show TutorialUIRoot", "click MainSceneMenuRoot/UpgradeBtn", "show TutorialUIRoot",
 			"click UpgradeRoot/LineGrid/UpgradeLineList/BtnRoot/UpgradeBtn", "show TutorialUIRoot");
@@ -96,7 +90,7 @@ public class MenuTests
 	[Fact]
 	public void ShopSellsBoosterGoodsForTheirPriceAndRefreshes()
 	{
-		string output = Returning(11, 1, "i\tGold\t5000", "i\tDiamond\t50").Play("wait 1.5", "click MainSceneTopLineRoot/ShopBtn",
+		string output = Returning(11, 1, 1, "i\tGold\t5000", "i\tDiamond\t50").Play("wait 1.5", "click MainSceneTopLineRoot/ShopBtn",
 			"click ShopRoot/BosterBtn", "show ShopRoot", "click ShopRoot/NormalRoot/Item0/ItemList", "wait 0.1", "show",
 			"wait 20", "show ShopRoot/NormalRoot/NormalTimeLabel");
 		int cost = Number(output, "ShopRoot/NormalRoot/Item0/ItemList/CostLabel");
@@ -111,7 +105,7 @@ public class MenuTests
 	[Fact]
 	public void MailboxGoodsArriveByMailAndPacksStayUnpaid()
 	{
-		GameRun run = Returning(11, 1, "i\tGold\t5000", "i\tDiamond\t50");
+		GameRun run = Returning(11, 1, 1, "i\tGold\t5000", "i\tDiamond\t50");
 		string output = run.Play("wait 1.5", "click MainSceneTopLineRoot/ShopBtn", "click ShopRoot/NormalRoot/Item0/ItemList", "wait 0.1",
 			"click ShopRoot/GoldBtn", "click ShopRoot/GoldRoot/2", "click ShopRoot/DiamondBtn", "click ShopRoot/DiamondRoot/0", "show");
 		Assert.Contains("SystemTipRoot/MessageLineRootList/TipLabel:", output);
@@ -125,13 +119,13 @@ public class MenuTests
 	public void SalePackShowsWhileItsTimeRuns()
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		string output = Returning(11, 1, "s\tSaleStartTime\t" + now).Play("wait 1.5", "show MainSceneMenuRoot", "show ShopRoot",
+		string output = Returning(11, 1, 1, "s\tSaleStartTime\t" + now).Play("wait 1.5", "show MainSceneMenuRoot", "show ShopRoot",
 			"click ShopRoot/SaleRoot/SaleBtnRoot/SaleBuyBtn");
 		Assert.Contains("MainSceneMenuRoot/SaleRoot/SaleTimeLabel: 47:59:5", output);
 		Assert.Contains("ShopRoot/SaleRoot/SaleTimeLabel: 47:59:5", output);
 		Assert.Contains("Billing 12: order sent, unpaid", output);
 
-		output = Returning(11, 1, "s\tSaleStartTime\t" + (now - 172800)).Play("wait 1.5", "show");
+		output = Returning(11, 1, 1, "s\tSaleStartTime\t" + (now - 172800)).Play("wait 1.5", "show");
 		Assert.DoesNotContain("SaleTimeLabel", output);
 		Assert.DoesNotContain("ShopRoot", output);
 	}
@@ -139,7 +133,7 @@ public class MenuTests
 	[Fact]
 	public void DailyRewardIsPaidOncePerDay()
 	{
-		GameRun run = Returning(11, 1, "i\tGold\t0");
+		GameRun run = Returning(11, 1, 1, "i\tGold\t0");
 		string output = run.Play("wait 1.5", "click DailyRoot/Day1", "click DailyRoot/Day1", "click DailyRoot/Day2",
 			"click DailyRoot/CloseBtn", "show MainSceneTopLineRoot");
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 100", output);
@@ -153,7 +147,7 @@ public class MenuTests
 	[Fact]
 	public void SettingsAreSavedAndKeptAfterARestart()
 	{
-		GameRun run = Returning(11, 1, "i\tRateFlag\t1");
+		GameRun run = Returning(11, 1, 1, "i\tRateFlag\t1");
 		string output = run.Play("wait 1.5", "click MainSceneTopLineRoot/SettingBtn", "click SettingRoot/SettingRoot/MusicBtn",
 			"click SettingRoot/SettingRoot/EffectBtn", "click SettingRoot/SettingRoot/MenuSettingRoot/NotificationBtn",
 			"click SettingRoot/SettingRoot/MenuSettingRoot/CreditBtn", "show SettingRoot", "click SettingRoot/CreditRoot/CreditCloseBtn",
@@ -175,7 +169,7 @@ public class MenuTests
 	[Fact]
 	public void WorldMapSettingsLeadBackToTheMainMenu()
 	{
-		string output = Returning(11, 1, "i\tRateFlag\t1").Play("wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 3",
+		string output = Returning(11, 1, 1, "i\tRateFlag\t1").Play("wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 3",
 			"click ChooseMapBaseRoot/SettingBtn", "click SettingRoot/SettingRoot/GameSettingRoot/MainMenuBtnRoot/MainMenuBtn", "wait 3",
 			"show MainSceneMenuRoot");
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: CONTINUE", output);
@@ -184,7 +178,7 @@ public class MenuTests
 	[Fact]
 	public void EscapeAsksBeforeQuittingAndRatingIsAskedOnce()
 	{
-		GameRun run = Returning(11, 1);
+		GameRun run = Returning(11, 1, 1);
 		string output = run.Play("wait 1.5", "key Escape", "click ExitRoot/NoBtn", "key Escape", "click ExitRoot/MoreGamesBtn",
 			"click MainSceneMenuRoot/MoreGameBtn", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "click RateRoot/RateBtn",
 			"key Escape", "click ExitRoot/YesBtn", "show");

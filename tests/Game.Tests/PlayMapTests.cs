@@ -9,13 +9,12 @@ public class PlayMapTests
 	// A returning player standing on world-map location chooseMapId, not yet entered there, with extra prefs lines.
 	static GameRun StandingAt(int chooseMapId, int day, params string[] prefs)
 	{
-		return new GameRun().Seed("i\tIsTutorialFinish\t3\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
-			+ "\ni\tRateFlag\t1\ns\tLocation\t" + chooseMapId + "_" + chooseMapId + "_0_0_0_0_0_0\n" + string.Join("\n", prefs) + "\n");
+		return Returning(3, 1, day, new[] { "i\tRateFlag\t1", "s\tLocation\t" + chooseMapId + "_" + chooseMapId + "_0_0_0_0_0_0" }.Concat(prefs).ToArray());
 	}
 
 	static string[] Enter(params object[] steps)
 	{
-		return Steps("wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "click EnableBtnList/RootObj/EnterBtnRoot", "wait 4", Steps(steps));
+		return FromMenu("click EnableBtnList/RootObj/EnterBtnRoot", "wait 4", Steps(steps));
 	}
 
 	static string After(string output, string command)
@@ -26,8 +25,9 @@ public class PlayMapTests
 	[Fact]
 	public void NewPlayerLoadsIntoHomeMapWithHudAndBeginScreen()
 	{
-		string output = new GameRun().Play("wait 0.2", "show ChangeSceneLoadingRoot", "wait 0.5", "show ChangeSceneLoadingRoot",
-			"wait 3", "show", "show MiniMapRoot/MapPicObj", "click BeginGameRoot/CloseBtn", "show TutorialUIRoot", "show MiniMapRoot/MapPicObj");
+		string output = new GameRun().Play(Steps("wait 0.2", "show ChangeSceneLoadingRoot", "wait 0.5", "show ChangeSceneLoadingRoot",
+			"wait 3", "show", "show MiniMapRoot/MapPicObj", "click BeginGameRoot/CloseBtn", "show TutorialUIRoot", "show MiniMapRoot/MapPicObj",
+			Walk(0, 60, 13), "show TutorialUIRoot"));
 		Assert.Contains("ChangeSceneLoadingRoot/PercentLabel: LOADING...15%", output);
 		Assert.Contains("ChangeSceneLoadingRoot/PercentLabel: LOADING...60%", output);
 		Assert.Contains("MiniMapRoot/MapNameLabel: Home", output);
@@ -35,28 +35,16 @@ public class PlayMapTests
 		Assert.Contains("PlayerInfoRoot/DayTimeLabel: DAY:[00fce2]1", output);
 		Assert.Contains("TaskInfoRoot/RootWidget/TaskTitleLabel: Make an Axe", output);
 		Assert.Contains("TutorialUIRoot/TipLabel: Drag the joystick to move.", output);
+		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the box.", After(output, "drag"));
 		Assert.Contains("! no active object at MiniMapRoot/MapPicObj", output);
 		Assert.DoesNotContain("! ", After(output, "click BeginGameRoot/CloseBtn"));
 		Assert.DoesNotContain("Error", output);
 	}
 
-	[Fact]
-	public void TutorialFirstStepsFollowTheJoystickWalkAndCollectButton()
-	{
-		string output = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13),
-			"show TutorialUIRoot", "press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 1", "show ProgressLineRoot"));
-		Assert.Contains("Flurry 102", output);
-		Assert.Contains("TutorialUIRoot/TipLabel: Tap to open the box.", output);
-		Assert.Contains("Flurry 104", output);
-		Assert.Contains("ProgressLineRoot/TipLabel: Opening...", output);
-		Assert.DoesNotContain("Error", output);
-	}
-
+	// The same walk without turning the camera stops short of the box (NewPlayerLoadsIntoHomeMapWithHudAndBeginScreen).
 	[Fact]
 	public void WalkFollowsTheCameraDirection()
 	{
-		string straight = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(0, 60, 13), "show TutorialUIRoot"));
-		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the box.", straight);
 		string turned = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", "drag BottomRoot/EventListener 340 0",
 			Walk(0, 60, 13), "show TutorialUIRoot"));
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap to open the box.", turned);
@@ -89,37 +77,40 @@ public class PlayMapTests
 	}
 
 	[Fact]
-	public void TutorialGoesFromTheBoxThroughBackpackAndCraftingToTheTree()
-	{
-		string output = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13),
-			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 1", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 3",
-			"click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
-			"click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList", "show TutorialUIRoot",
-			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", "click PlayerCtlRoot/WorkShopRoot",
-			"show TutorialUIRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 4", "click PackWorkShopRoot/CloseBtnRootWidget",
-			"show TutorialUIRoot", "click TaskInfoRoot/RootWidget", "show TutorialUIRoot"));
-		Assert.Contains("TutorialUIRoot/TipLabel: Tap Equip to wear it.", output);
-		Assert.Contains("TutorialUIRoot/TipLabel: Make an axe.", output);
-		Assert.Contains("TutorialUIRoot/TipLabel: Tap the task to claim the reward.", output);
-		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the tree.", output);
-		Assert.Contains("Flurry 116", output);
-		Assert.DoesNotContain("Error", output);
-	}
-
-	[Fact]
 	public void NewPlayerEndsTheTutorialAtTheExitAndComesBackThroughTheMenuToEnterTheForest()
 	{
 		const string Collect = "PlayerCtlRoot/CollectBtnRoot/CollectBtnListener";
 		var hit = new[] { "press PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.7", "release PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.5" };
 		var run = new GameRun();
-		string tutorial = run.Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "press " + Collect, "release " + Collect, "wait 3",
-			"click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
-			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", "click PlayerCtlRoot/WorkShopRoot",
-			"click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "wait 1",
-			Walk(0, 60, 16), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "click TaskInfoRoot/RootWidget", "wait 1",
+		string tutorial = run.Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "show TutorialUIRoot", "press " + Collect,
+			"wait 0.5", "show ProgressLineRoot", "release " + Collect, "wait 2.5", "show BoxRoot", "click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
+			"click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList", "show BackPackRoot", "show TutorialUIRoot",
+			"click BackPackRoot/ActBtnRootWidget/ActBtn", "show BackPackRoot/PlayerModelUIRoot", "click BackPackRoot/CloseRootWidget/CloseBtnWidget",
+			"click PlayerCtlRoot/WorkShopRoot", "show TutorialUIRoot", "click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "show TaskInfoRoot",
+			"click PackWorkShopRoot/CloseBtnRootWidget", "show TutorialUIRoot", "click TaskInfoRoot/RootWidget", "show", "wait 1",
+			Walk(0, 60, 16), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "show", "click TaskInfoRoot/RootWidget", "wait 1",
 			Walk(0, 60, 18), "wait 1", hit, hit, hit, "wait 1", "click TaskInfoRoot/RootWidget", "wait 1.5", Walk(0, 60, 37), "press " + Collect,
 			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 6", "show TutorialTipRoot/TipPic", "click TutorialUIRoot/MaskRoot",
 			"wait 1.5", "show TutorialUIRoot", "show TutorialTipRoot", Walk(0, 60, 43), "wait 4", "show"));
+		string[] shows = tutorial.Split("> show");
+		Assert.Contains("TutorialUIRoot/TipLabel: Tap to open the box.", shows[1]);
+		Assert.Contains("ProgressLineRoot/TipLabel: Opening...", shows[2]);
+		Assert.Contains("BoxRoot/BoxRoot/1/ItemUIList/NumLabel: 3", shows[3]);
+		Assert.Contains("ActBtnLabel: EQUIP", shows[4]);
+		Assert.Contains("PlayerModelUIRoot/AtkLabel: 22", shows[4]);
+		Assert.Contains("TutorialUIRoot/TipLabel: Tap Equip to wear it.", shows[5]);
+		Assert.Contains("PlayerModelUIRoot/DefLabel: 20%", shows[6]);
+		Assert.Contains("TutorialUIRoot/TipLabel: Make an axe.", shows[7]);
+		Assert.Contains("TaskInfoLabel: 1/1", shows[8]);
+		Assert.Contains("TutorialUIRoot/TipLabel: Tap the task to claim the reward.", shows[9]);
+		Assert.Contains("TaskTitleLabel: Collect Wood", shows[10]);
+		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the tree.", shows[10]);
+		Assert.Contains("NumLabel: + 5", shows[11]);
+		Assert.Contains("TaskInfoLabel: 5/5", shows[11]);
+		Assert.Contains("TutorialUIRoot/TipLabel: Task done. Tap to claim.", shows[11]);
+		Assert.Contains("Flurry 102", tutorial);
+		Assert.Contains("Flurry 104", tutorial);
+		Assert.Contains("Flurry 116", tutorial);
 		Assert.DoesNotContain("no active object at TutorialTipRoot/TipPic", tutorial);
 		Assert.Contains("! no active object at TutorialTipRoot", After(tutorial, "show TutorialUIRoot"));
 		Assert.DoesNotContain("Resources: no prefab", tutorial);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Xunit;
+using static GameRun;
 
 public class WorldMapTests
 {
@@ -9,12 +10,7 @@ public class WorldMapTests
 	const string ToLake = "drag " + Bottom + " 204 -255";
 	const string ToQuarry = "drag " + Bottom + " 255 170";
 
-	// A player who has played the first map: tutorial bits, progress and day as saved, plus extra prefs lines.
-	static GameRun Returning(int tutorialBits, int day, params string[] prefs)
-	{
-		return new GameRun().Seed("i\tIsTutorialFinish\t" + tutorialBits + "\ni\tGameProcessID\t1\ni\tGameDayTime\t" + day
-			+ "\ni\tRateFlag\t1\n" + string.Join("\n", prefs) + "\n");
-	}
+	const string Rated = "i\tRateFlag\t1";
 
 	// Local resources as a finished download leaves them, so no download panel stands before the locks.
 	static void Downloaded(GameRun run)
@@ -24,18 +20,11 @@ public class WorldMapTests
 		File.WriteAllText(Path.Combine(run.DataDir, "Bundle", "filelist.txt"), "");
 	}
 
-	static string[] Map(params string[] steps)
-	{
-		var l = new System.Collections.Generic.List<string> { "wait 1.5", "click MainSceneMenuRoot/NewGameBtn", "wait 3" };
-		l.AddRange(steps);
-		return l.ToArray();
-	}
-
 	[Fact]
 	public void TapRunMeetAnEventArriveAndEnter()
 	{
-		GameRun run = Returning(3, 1);
-		string output = run.Play(Map("show ChooseMapBaseRoot", ToForest, "wait 2", "click " + Bottom, "wait 1", "show MapInfoRoot",
+		GameRun run = Returning(3, 1, 1, Rated);
+		string output = run.Play(FromMenu("show ChooseMapBaseRoot", ToForest, "wait 2", "click " + Bottom, "wait 1", "show MapInfoRoot",
 			"click MapInfoRoot/UnlockRoot/RunBtn", "wait 5", "show EventTipRoot", "click EventTipRoot/EventRoot/EventYesBtn",
 			"show EventTipRoot", "click EventTipRoot/ResultRoot/ResultYesBtn", "wait 3", "show ChooseMapBaseRoot",
 			"click EnableBtnList/RootObj/EnterBtnRoot", "wait 4", "show MiniMapRoot"));
@@ -58,8 +47,8 @@ public class WorldMapTests
 	[Fact]
 	public void MapTutorialPointsAtTheForestThenAtRun()
 	{
-		GameRun run = Returning(1, 1);
-		string output = run.Play(Map("show TutorialUIRoot", ToForest, "wait 2", "click " + Bottom, "wait 1", "show TutorialUIRoot",
+		GameRun run = Returning(1, 1, 1, Rated);
+		string output = run.Play(FromMenu("show TutorialUIRoot", ToForest, "wait 2", "click " + Bottom, "wait 1", "show TutorialUIRoot",
 			"click MapInfoRoot/UnlockRoot/RunBtn", "show TutorialUIRoot"));
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap the forest.", output);
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap Run to travel there.", output);
@@ -72,17 +61,17 @@ public class WorldMapTests
 	public void RunWithoutEnergyOffersEnergyForDiamonds()
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		string[] seed = { "i\tEnergy\t5", "s\tLastEnergyTime\t" + now, "i\tDiamond\t30" };
-		string[] steps = Map(ToForest, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/UnlockRoot/RunBtn", "show MessageBoxUIRoot",
+		string[] seed = { Rated, "i\tEnergy\t5", "s\tLastEnergyTime\t" + now, "i\tDiamond\t30" };
+		string[] steps = FromMenu(ToForest, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/UnlockRoot/RunBtn", "show MessageBoxUIRoot",
 			"click MessageBoxUIRoot/OKBtnRoot", "show ChooseMapBaseRoot");
-		GameRun paid = Returning(3, 1, seed);
+		GameRun paid = Returning(3, 1, 1, seed);
 		string output = paid.Play(steps);
 		Assert.Contains("MessageBoxUIRoot/MessageLabel: Not enough energy. Fill it up for 24 diamonds?", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
 		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 6", output);
 		Assert.Contains("i\tDiamond\t6", paid.Prefs());
 
-		GameRun poor = Returning(3, 1, "i\tEnergy\t5", "s\tLastEnergyTime\t" + now, "i\tDiamond\t10");
+		GameRun poor = Returning(3, 1, 1, Rated, "i\tEnergy\t5", "s\tLastEnergyTime\t" + now, "i\tDiamond\t10");
 		output = poor.Play(steps);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 5/100", output);
 		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 10", output);
@@ -92,12 +81,12 @@ public class WorldMapTests
 	[Fact]
 	public void TimeLockOpensOnlyOnItsDay()
 	{
-		string[] steps = Map(ToLake, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/TimeLockRoot/TimeUnLockBtn", "show MapInfoRoot");
-		string early = Returning(3, 1).Play(steps);
+		string[] steps = FromMenu(ToLake, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/TimeLockRoot/TimeUnLockBtn", "show MapInfoRoot");
+		string early = Returning(3, 1, 1, Rated).Play(steps);
 		Assert.Contains("MapInfoRoot/TimeLockRoot/TimeLockLabel: Unlock At Day 2", early);
 		Assert.DoesNotContain("WalkTimeLabel", early);
 
-		GameRun run = Returning(3, 3);
+		GameRun run = Returning(3, 1, 3, Rated);
 		string output = run.Play(steps);
 		Assert.Contains("MapInfoRoot/MapNameLabel: Frozen Lake", output);
 		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 73s", output);
@@ -107,15 +96,15 @@ public class WorldMapTests
 	[Fact]
 	public void ItemLockTakesTheItemsFromTheBackpack()
 	{
-		string[] steps = Map(ToQuarry, "wait 2", "click " + Bottom, "wait 1", "show MapInfoRoot/ItemLockRoot",
+		string[] steps = FromMenu(ToQuarry, "wait 2", "click " + Bottom, "wait 1", "show MapInfoRoot/ItemLockRoot",
 			"click MapInfoRoot/ItemLockRoot/ItemUnLockBtn", "show MapInfoRoot");
-		GameRun few = Returning(3, 1, "s\tBackPack\t0_100101_3_0");
+		GameRun few = Returning(3, 1, 1, Rated, "s\tBackPack\t0_100101_3_0");
 		Downloaded(few);
 		string output = few.Play(steps);
 		Assert.Contains("MapInfoRoot/ItemLockRoot/ItemLockNumLabel: [ff0000]3[-]/5", output);
 		Assert.DoesNotContain("WalkTimeLabel", output);
 
-		GameRun enough = Returning(3, 1, "s\tBackPack\t0_100101_5_0");
+		GameRun enough = Returning(3, 1, 1, Rated, "s\tBackPack\t0_100101_5_0");
 		Downloaded(enough);
 		output = enough.Play(steps);
 		Assert.Contains("MapInfoRoot/ItemLockRoot/ItemLockNumLabel: [6fa62f]5[-]/5", output);
@@ -126,14 +115,14 @@ public class WorldMapTests
 	[Fact]
 	public void WalkingCostsNoEnergyAndGoesOnAfterARestart()
 	{
-		GameRun run = Returning(3, 1);
-		string output = run.Play(Map(ToForest, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/UnlockRoot/WalkBtn", "wait 1",
+		GameRun run = Returning(3, 1, 1, Rated);
+		string output = run.Play(FromMenu(ToForest, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/UnlockRoot/WalkBtn", "wait 1",
 			"show ChooseMapBaseRoot", "key Escape", "click ExitRoot/YesBtn"));
 		Assert.Contains("ChooseMapBaseRoot/PlayerPic/RemainTimeLabel: 00:3", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
 		Assert.Contains("s\tLocation\t1_9_", run.Prefs());
 
-		output = run.Play(Map("show ChooseMapBaseRoot/PlayerPic"));
+		output = run.Play(FromMenu("show ChooseMapBaseRoot/PlayerPic"));
 		Assert.Contains("ChooseMapBaseRoot/PlayerPic/RemainTimeLabel: 00:", output);
 	}
 
@@ -142,11 +131,11 @@ public class WorldMapTests
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		string maps = "s\tChooseMapGameData\t1_" + now + "_72_1_0_0;9_" + now + "_72_1_0_0;96_";
-		string live = Returning(3, 1, maps + now + "_100_1_0_1").Play(Map("show ChooseMapBaseRoot/TipsPic"));
+		string live = Returning(3, 1, 1, Rated, maps + now + "_100_1_0_1").Play(FromMenu("show ChooseMapBaseRoot/TipsPic"));
 		Assert.Contains("ChooseMapBaseRoot/TipsPic/RemainTimeLabel: 01:3", live);
 
-		GameRun run = Returning(3, 1, maps + (now - 200) + "_100_1_0_1");
-		string gone = run.Play(Map("show ChooseMapBaseRoot/TipsPic"));
+		GameRun run = Returning(3, 1, 1, Rated, maps + (now - 200) + "_100_1_0_1");
+		string gone = run.Play(FromMenu("show ChooseMapBaseRoot/TipsPic"));
 		Assert.DoesNotContain("TipsPic/RemainTimeLabel", gone);
 		Assert.DoesNotContain(";96_", run.Prefs());
 	}
