@@ -2,7 +2,7 @@ public enum DAMAGE_TYPE
 {
 	NPC = 0,
 	GIVE_UP = 1,
-	CUT = 2,
+	CUT = NPC,
 	POISON = 3,
 	SICK = 4,
 	COLD = 5,

@@ -253,7 +253,7 @@ public class PlayerDataManager
 		}
 	}
 
-	/// <summary> Attack, defence and cold defence from the equipment, as MainPlayerCtl.GetPlayerAtk/GetPlayerDef count them. </summary>
+	/// <summary> Attack, defence and cold defence from the equipment but the quick-item slot, whose Atk is a bomb's blast, not a hit. </summary>
 	public void FreshPlayerInfo()
 	{
 		GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
@@ -263,7 +263,7 @@ public class PlayerDataManager
 		for (int i = 0; i < mEquipPackContainer.ItemList.Count; i++)
 		{
 			ItemDataGameData item = mEquipPackContainer.ItemList[i];
-			if (item.IsEmpty() || item.EquipData == null)
+			if (item.IsEmpty() || item.EquipData == null || i == (int)EQUIP_PART_TYPE.THROW_ITEM)
 			{
 				continue;
 			}
@@ -443,7 +443,7 @@ public class PlayerDataManager
 			return;
 		}
 		AddGold((day + 1) * 100);
-		PlayerPrefs.SetInt("DailyBonusDays", Platform.getBonusAlreadyGet() + 1);
+		PlayerPrefs.SetInt("DailyBonusDays", PlayerPrefs.GetInt("DailyBonusDays", 0) + 1);
 		PlayerPrefs.SetString("DailyBonusDate", System.DateTime.Now.ToString("yyyyMMdd"));
 	}
 	#endregion
@@ -487,6 +487,10 @@ public class PlayerDataManager
 	public void BuyEnergy()
 	{
 		UpdateEnergy();
+		if (Energy >= MaxEnergy)
+		{
+			return;
+		}
 		int cost = GameDefine.GetEnergyCost(MaxEnergy - Energy);
 		MessageBoxLogic.OpenOKCancelBox(string.Format("Not enough energy. Fill it up for {0} diamonds?", cost), "Energy", () =>
 		{

@@ -55,9 +55,14 @@ public class TutorialUIRootLogic : UIBase<TutorialUIRootLogic>
 		}
 	}
 
+	// A step registered after its window was closed (by a tap that came first) goes on at once.
 	public void RegisterTutorialEvent(TutorialManager.OnClickTutorialBtn tutorialEvent, int step)
 	{
 		mOnClickTutorialBtn = tutorialEvent;
+		if (!gameObject.activeInHierarchy)
+		{
+			FireEvent();
+		}
 	}
 
 	void Update()

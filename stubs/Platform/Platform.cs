@@ -63,14 +63,16 @@ public static class Platform
 	}
 
 	// Daily bonus: "DailyBonusDays" counts the days claimed, "DailyBonusDate" (yyyyMMdd) is the day of the last claim.
+	// Today's day index, or -1 once claimed today.
 	public static int getDailyBonusDay()
 	{
-		return PlayerPrefs.GetString("DailyBonusDate", "") == DateTime.Now.ToString("yyyyMMdd") ? -1 : getBonusAlreadyGet() % 7;
+		return PlayerPrefs.GetString("DailyBonusDate", "") == DateTime.Now.ToString("yyyyMMdd") ? -1 : (getBonusAlreadyGet() + 1) % 7;
 	}
 
+	// The index of the last day claimed, counted on over the weeks; -1 before the first claim.
 	public static int getBonusAlreadyGet()
 	{
-		return PlayerPrefs.GetInt("DailyBonusDays", 0);
+		return PlayerPrefs.GetInt("DailyBonusDays", 0) - 1;
 	}
 
 	public static bool canShowDailyBonus()

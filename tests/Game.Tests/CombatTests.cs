@@ -35,7 +35,8 @@ public class CombatTests
 	[Fact]
 	public void ClubFightKillsTheZombieWhoseLootBoxOpens()
 	{
-		string output = Seeded().Play(Steps(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
+		// Bombs in the quick slot add nothing to a club hit.
+		string output = Seeded("s\tEquipPack\t5_100004_2_1\n").Play(Steps(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
 			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 4", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "show BoxRoot"));
 		Assert.Contains("DamageBoardRoot/DamageBoard: -22", output);
 		Assert.Contains("PlayerInfoRoot/HpLabel: 92", output);
@@ -148,6 +149,7 @@ public class CombatTests
 			"click RelifeRoot/NoBtn", "wait 1", "show DeadUIRoot"));
 		Assert.Contains("RelifeRoot/MessageLabel: Revive now for diamonds?", poor.Split("> click RelifeRoot/NoBtn")[0].Split("> show RelifeRoot")[1]);
 		Assert.Contains("DeadUIRoot/KillZombieLabel: Kill Zombies: 0", poor);
+		Assert.Contains("DeadUIRoot/DieReasonLabel: You were killed.", poor);
 
 		string twice = Seeded().Play(Steps(ToZombie, "wait 30", "click RelifeRoot/YesBtn", "wait 40", "show"));
 		Assert.DoesNotContain("RelifeRoot", twice.Split("> show")[1]);

@@ -126,15 +126,21 @@ public class MenuTests
 	[Fact]
 	public void DailyRewardIsPaidOncePerDay()
 	{
-		GameRun run = Returning(11, 1, "i\tGold\t0");
-		string output = run.Play("wait 1.5", "click DailyRoot/Day1", "click DailyRoot/Day1", "click DailyRoot/Day2",
-			"click DailyRoot/CloseBtn", "show MainSceneTopLineRoot");
-		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 100", output);
-		Assert.Contains("i\tDailyBonusDays\t1", run.Prefs());
+		// Three days claimed: Day 4 is today's, unmarked until claimed; the circle stays on it after the claim.
+		GameRun run = Returning(11, 1, "i\tGold\t0", "i\tDailyBonusDays\t3");
+		string output = run.Play("wait 1.5", "show DailyRoot/Day4/FinishRootList", "click DailyRoot/Day4", "click DailyRoot/Day4",
+			"click DailyRoot/Day5", "show DailyRoot/Day4/FinishRootList", "show DailyRoot/Day5/SelectCircleList", "click DailyRoot/CloseBtn",
+			"show MainSceneTopLineRoot");
+		string[] claim = output.Split("> click DailyRoot/Day4");
+		Assert.Contains("! no active object at DailyRoot/Day4/FinishRootList", claim[0]);
+		Assert.DoesNotContain("! no active object at DailyRoot/Day4/FinishRootList", claim[2]);
+		Assert.Contains("! no active object at DailyRoot/Day5/SelectCircleList", claim[2]);
+		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 400", output);
+		Assert.Contains("i\tDailyBonusDays\t4", run.Prefs());
 
 		output = run.Play("wait 1.5", "show");
 		Assert.DoesNotContain("DailyRoot", output);
-		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 100", output);
+		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 400", output);
 	}
 
 	[Fact]

@@ -112,13 +112,14 @@ public class PlayMapTests
 		const string Collect = "PlayerCtlRoot/CollectBtnRoot/CollectBtnListener";
 		var hit = new[] { "press PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.7", "release PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.5" };
 		var run = new GameRun();
+		// The state tip is tapped away before its step registers (2 s after it shows); the step then goes on at once.
 		string tutorial = run.Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "press " + Collect, "release " + Collect, "wait 3",
 			"click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList",
 			"click BackPackRoot/ActBtnRootWidget/ActBtn", "click BackPackRoot/CloseRootWidget/CloseBtnWidget", "click PlayerCtlRoot/WorkShopRoot",
 			"click PackWorkShopRoot/UnlockRoot/ProduceBtn", "wait 3", "click PackWorkShopRoot/CloseBtnRootWidget", "click TaskInfoRoot/RootWidget", "wait 1",
 			Walk(0, 60, 16), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "click TaskInfoRoot/RootWidget", "wait 1",
 			Walk(0, 60, 18), "wait 1", hit, hit, hit, "wait 1", "click TaskInfoRoot/RootWidget", "wait 1.5", Walk(0, 60, 37), "press " + Collect,
-			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 6", "click TutorialUIRoot/MaskRoot", "wait 1.5", "show TutorialUIRoot",
+			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 2.5", "click TutorialUIRoot/MaskRoot", "wait 2.5", "show TutorialUIRoot",
 			Walk(0, 60, 43), "wait 4", "show"));
 		Assert.Contains("TutorialUIRoot/TipLabel: Walk to the exit to leave home.", tutorial);
 		Assert.Contains("ChooseMapBaseRoot/DateLabel", After(tutorial, "wait 4"));

@@ -76,8 +76,10 @@ public class WorldMapTests
 		string[] steps = Map(ToForest, "wait 2", "click " + Bottom, "wait 1", "click MapInfoRoot/UnlockRoot/RunBtn", "show MessageBoxUIRoot",
 			"click MessageBoxUIRoot/OKBtnRoot", "show ChooseMapBaseRoot");
 		GameRun paid = Returning(3, 1, seed);
-		string output = paid.Play(steps);
+		// Once full, the energy button sells nothing.
+		string output = paid.Play(GameRun.Steps(steps, "click ChooseMapBaseRoot/EnergyBtn", "click MessageBoxUIRoot/OKBtnRoot"));
 		Assert.Contains("MessageBoxUIRoot/MessageLabel: Not enough energy. Fill it up for 24 diamonds?", output);
+		Assert.Contains("! no active object at MessageBoxUIRoot/OKBtnRoot", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
 		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 6", output);
 		Assert.Contains("i\tDiamond\t6", paid.Prefs());
