@@ -25,7 +25,8 @@ public class CombatTests
 	[Fact]
 	public void ClubFightKillsTheZombieWhoseLootBoxOpens()
 	{
-		var run = Returning(1, 0, 0);
+		// Bombs in the quick slot add nothing to a club hit.
+		var run = Returning(1, 0, 0, "s\tEquipPack\t5_100004_2_1");
 		string output = run.Play(FromMenu(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
 			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 4", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "show BoxRoot",
 			"click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/ChangeMapBtn", "wait 1"));
@@ -144,6 +145,7 @@ public class CombatTests
 			"click RelifeRoot/NoBtn", "wait 1", "show DeadUIRoot"));
 		Assert.Contains("RelifeRoot/MessageLabel: Revive now for diamonds?", poor.Split("> click RelifeRoot/NoBtn")[0].Split("> show RelifeRoot")[1]);
 		Assert.Contains("DeadUIRoot/KillZombieLabel: Kill Zombies: 0", poor);
+		Assert.Contains("DeadUIRoot/DieReasonLabel: You were killed.", poor);
 
 		string twice = Returning(1, 0, 0).Play(FromMenu(ToZombie, "wait 30", "click RelifeRoot/YesBtn", "wait 40", "show"));
 		Assert.DoesNotContain("RelifeRoot", twice.Split("> show")[1]);

@@ -82,6 +82,7 @@ public class PlayMapTests
 		const string Collect = "PlayerCtlRoot/CollectBtnRoot/CollectBtnListener";
 		var hit = new[] { "press PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.7", "release PlayerCtlRoot/FireBtnRoot/FireBtnListener", "wait 0.5" };
 		var run = new GameRun();
+		// The state tip is tapped away before its step registers (2 s after it shows); the step then goes on at once.
 		string tutorial = run.Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", Walk(33, 50, 13), "show TutorialUIRoot", "press " + Collect,
 			"wait 0.5", "show ProgressLineRoot", "release " + Collect, "wait 2.5", "show BoxRoot", "click BoxRoot/TakeAllBtnRoot", "click BoxRoot/CloseBtnRoot",
 			"click PlayerCtlRoot/BagRoot", "click BackPackRoot/BackPackRoot/0/ItemUIList", "show BackPackRoot", "show TutorialUIRoot",
@@ -90,8 +91,8 @@ public class PlayMapTests
 			"click PackWorkShopRoot/CloseBtnRootWidget", "show TutorialUIRoot", "click TaskInfoRoot/RootWidget", "show", "wait 1",
 			Walk(0, 60, 16), "wait 1", "press " + Collect, "wait 2.5", "release " + Collect, "wait 2", "show", "click TaskInfoRoot/RootWidget", "wait 1",
 			Walk(0, 60, 18), "wait 1", hit, hit, hit, "wait 1", "click TaskInfoRoot/RootWidget", "wait 1.5", Walk(0, 60, 37), "press " + Collect,
-			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 6", "show TutorialTipRoot/TipPic", "click TutorialUIRoot/MaskRoot",
-			"wait 1.5", "show TutorialUIRoot", "show TutorialTipRoot", Walk(0, 60, 43), "wait 4", "show"));
+			"release " + Collect, "wait 3", "click BuildingRoot/BuildBtnWidget", "wait 2.5", "show TutorialTipRoot/TipPic", "click TutorialUIRoot/MaskRoot",
+			"wait 2.5", "show TutorialUIRoot", "show TutorialTipRoot", Walk(0, 60, 43), "wait 4", "show"));
 		string[] shows = tutorial.Split("> show");
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap to open the box.", shows[1]);
 		Assert.Contains("ProgressLineRoot/TipLabel: Opening...", shows[2]);
