@@ -68,6 +68,10 @@ public static class Program
 		case "show":
 			Show(arg);
 			break;
+		case "pos":
+			Transform t = Find(arg).transform;
+			Console.WriteLine(PathOf(t) + ": " + string.Format(CultureInfo.InvariantCulture, "{0:F2} {1:F2} {2:F2}", t.position.x, t.position.y, t.position.z));
+			break;
 		default:
 			Console.WriteLine("! unknown command: " + parts[0]);
 			break;
