@@ -44,11 +44,17 @@ public static class Program
 			Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 			break;
 		case "click":
+		case "dblclick":
 			GameObject target = Find(arg);
 			Touch(target);
-			UICamera.Notify(target, "OnPress", true);
-			UICamera.Notify(target, "OnPress", false);
-			UICamera.Notify(target, "OnClick", null);
+			for (int i = parts[0] == "click" ? 1 : 0; i < 2; i++)
+			{
+				UICamera.Notify(target, "OnPress", true);
+				UICamera.Notify(target, "OnPress", false);
+				UICamera.Notify(target, "OnClick", null);
+			}
+			if (parts[0] == "dblclick")
+				UICamera.Notify(target, "OnDoubleClick", null);
 			Wait(FrameTime);
 			break;
 		case "press":
@@ -60,6 +66,9 @@ public static class Program
 			break;
 		case "drag":
 			Drag(arg);
+			break;
+		case "pinch":
+			Pinch(float.Parse(arg, CultureInfo.InvariantCulture));
 			break;
 		case "key":
 			EngineHost.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), arg));
@@ -125,6 +134,23 @@ public static class Program
 		EngineHost.SetPointer(pos, false);
 		UICamera.Notify(go, "OnDragEnd", null);
 		UICamera.Notify(go, "OnPress", false);
+		EngineHost.Step();
+	}
+
+	// pinch <dgap>: two touches about the screen centre move apart (dgap > 0) or together by dgap pixels over ten frames.
+	static void Pinch(float gap)
+	{
+		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		const int steps = 10;
+		for (int i = 0; i <= steps; i++)
+		{
+			Vector2 half = new Vector2(200f + gap / 2f * i / steps, 0f);
+			EngineHost.SetPointer(centre - half, true);
+			EngineHost.SetSecondTouch(centre + half, true);
+			EngineHost.Step();
+		}
+		EngineHost.SetPointer(centre, false);
+		EngineHost.SetSecondTouch(centre, false);
 		EngineHost.Step();
 	}
 

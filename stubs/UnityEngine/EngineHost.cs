@@ -27,5 +27,7 @@ namespace UnityEngine
 		public static void KeyPress(KeyCode key) { Input.Queue(key); }
 
 		public static void SetPointer(Vector2 screenPos, bool down) { Input.Pointer(screenPos, down); }
+
+		public static void SetSecondTouch(Vector2 screenPos, bool down) { Input.SecondTouch(screenPos, down); }
 	}
 }

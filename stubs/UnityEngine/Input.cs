@@ -23,11 +23,12 @@ namespace UnityEngine
 	{
 		static readonly List<KeyCode> queued = new List<KeyCode>();
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		static Vector2 pendingPos, pos, lastPos;
-		static bool pendingPress, press, wasPress;
+		static Vector2 pendingPos, pos, lastPos, pending2, pos2, last2;
+		static bool pendingPress, press, wasPress, pendingPress2, press2, wasPress2;
 
 		internal static void Queue(KeyCode key) { queued.Add(key); }
 		internal static void Pointer(Vector2 p, bool pressed) { pendingPos = p; pendingPress = pressed; }
+		internal static void SecondTouch(Vector2 p, bool pressed) { pending2 = p; pendingPress2 = pressed; }
 
 		internal static void NextFrame()
 		{
@@ -40,13 +41,22 @@ namespace UnityEngine
 			wasPress = press;
 			pos = pendingPos;
 			press = pendingPress;
+			last2 = pos2;
+			wasPress2 = press2;
+			pos2 = pending2;
+			press2 = pendingPress2;
 		}
 
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k) || (k == KeyCode.Mouse0 && !press && wasPress); }
 		public static bool GetMouseButton(int b) { return b == 0 && press; }
 		public static Vector3 mousePosition { get { return pos; } }
-		public static int touchCount { get { return press || wasPress ? 1 : 0; } }
+		public static int touchCount { get { return (press || wasPress ? 1 : 0) + (press2 || wasPress2 ? 1 : 0); } }
 		public static Touch GetTouch(int i)
+		{
+			return i == 0 ? ReadTouch(pos, lastPos, press, wasPress) : ReadTouch(pos2, last2, press2, wasPress2);
+		}
+
+		static Touch ReadTouch(Vector2 pos, Vector2 lastPos, bool press, bool wasPress)
 		{
 			TouchPhase ph = !wasPress ? TouchPhase.Began : !press ? TouchPhase.Ended : pos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary;
 			return new Touch { position = pos, deltaPosition = wasPress ? pos - lastPos : Vector2.zero, deltaTime = Time.unscaledDeltaTime, phase = ph };

@@ -122,6 +122,18 @@ public class ItemsTests
 	}
 
 	[Fact]
+	public void DoubleTapEquipsFromTheBackpackAndTakesFromTheBox()
+	{
+		var run = Returning(1, 0, 0, "s\tBackPack\t0_100011_1_100");
+		string output = run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "dblclick " + Bag + "0/ItemUIList", "show BackPackRoot/PlayerModelUIRoot",
+			"click CloseRootWidget/CloseBtnWidget", Walk(33, 50, 13), "press " + Collect, "release " + Collect, "wait 3",
+			"dblclick BoxRoot/BoxRoot/1/ItemUIList", "show BoxRoot"));
+		Assert.Contains("PlayerModelUIRoot/DefLabel: 20%", output);
+		Assert.Contains("BoxRoot/BackPackRoot/0/ItemUIList/NumLabel: 3", output);
+		Assert.DoesNotContain("BoxRoot/BoxRoot/1/ItemUIList/NumLabel", output);
+	}
+
+	[Fact]
 	public void BackpackSortsOnOpeningMergesDraggedStacksAndDeletesAfterConfirming()
 	{
 		var run = Returning(1, 0, 0, "s\tBackPack\t0_100102_4_0;2_100101_3_0;3_100101_15_0");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -48,6 +49,16 @@ public class PlayMapTests
 		string turned = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", "drag BottomRoot/EventListener 340 0",
 			Walk(0, 60, 13), "show TutorialUIRoot"));
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap to open the box.", turned);
+	}
+
+	[Fact]
+	public void JumpLeavesTheGroundAndLands()
+	{
+		string output = Returning(1, 0, 0).Play(FromMenu("pos PlayerRoot", "click PlayerCtlRoot/JumpBtn", "wait 0.1", "pos PlayerRoot", "wait 1", "pos PlayerRoot"));
+		float[] heights = output.Split("> pos PlayerRoot\n").Skip(1).Select(p => float.Parse(p.Split(' ')[2], CultureInfo.InvariantCulture)).ToArray();
+		Assert.Equal(0f, heights[0]);
+		Assert.True(heights[1] > 0.2f);
+		Assert.Equal(0f, heights[2]);
 	}
 
 	[Fact]

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Xunit;
 using static GameRun;
 
@@ -42,6 +44,16 @@ public class WorldMapTests
 		Assert.Contains("i\tActiveEvent\t1", run.Prefs());
 		Assert.Contains("s\tArrivedMapId\t1;9", run.Prefs());
 		Assert.DoesNotContain("Error", output);
+	}
+
+	[Fact]
+	public void PinchApartBringsTheCameraNearerAndTogetherTakesItBack()
+	{
+		string output = Returning(3, 1, 1, Rated).Play(FromMenu("pos Main Camera", "pinch 100", "wait 1", "pos Main Camera", "pinch -100", "wait 1",
+			"pos Main Camera"));
+		float[] heights = output.Split("> pos Main Camera\n").Skip(1).Select(p => float.Parse(p.Split(' ')[3], CultureInfo.InvariantCulture)).ToArray();
+		Assert.True(heights[1] < heights[0] - 2f);
+		Assert.True(heights[2] > heights[0] + 2f);
 	}
 
 	[Fact]
