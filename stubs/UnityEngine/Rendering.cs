@@ -157,6 +157,7 @@ namespace UnityEngine
 		public float[] layerCullDistances = new float[32];
 		public bool layerCullSpherical;
 		public DepthTextureMode depthTextureMode;
+		public RenderTexture targetTexture;
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
 
 		public static Camera main

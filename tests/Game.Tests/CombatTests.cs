@@ -25,12 +25,18 @@ public class CombatTests
 	[Fact]
 	public void ClubFightKillsTheZombieWhoseLootBoxOpens()
 	{
-		// Bombs in the quick slot add nothing to a club hit.
+		// Bombs in the quick slot add nothing to a club hit. The zombie's minimap mark is named by kind and object id.
+		const string Mark = "pos MiniMapCtl/NPC_156";
 		var run = Returning(1, 0, 0, "s\tEquipPack\t5_100004_2_1");
-		string output = run.Play(FromMenu(ToZombie, "wait 1", Fire(3, "0.5"), "show PlayerInfoRoot",
+		string output = run.Play(FromMenu(Mark, ToZombie, "wait 1", Mark, "pos NPC", Fire(3, "0.5"), Mark, "show PlayerInfoRoot",
 			"press PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "wait 4", "release PlayerCtlRoot/CollectBtnRoot/CollectBtnListener", "show BoxRoot",
 			"click BoxRoot/CloseBtnRoot", "click PlayerCtlRoot/ChangeMapBtn", "wait 1"));
 		Assert.Contains("DamageBoardRoot/DamageBoard: -22", output);
+		// The mark was born over the zombie, kept 10 above it as it came to the player, and went with its death.
+		Assert.Contains("MiniMapCtl/NPC_156: -10.04 10.00 24.67", output);
+		Assert.Matches(@"MiniMapCtl/NPC_156: (\S+) 10\.00 (\S+)\n> pos NPC\nNPC: \1 0\.00 \2\n", output);
+		Assert.DoesNotContain("NPC: -10.04 0.00 24.67", output);
+		Assert.Contains("! no active object at MiniMapCtl/NPC_156", output);
 		Assert.Contains("PlayerInfoRoot/HpLabel: 92", output);
 		Assert.Contains("BoxRoot/BoxRoot/0/ItemUIList/NumLabel", output);
 		Assert.Contains("s\tSceneNpcData_600000\t\n", run.Prefs());
