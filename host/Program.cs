@@ -142,16 +142,13 @@ public static class Program
 	{
 		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		const int steps = 10;
-		for (int i = 0; i <= steps; i++)
+		for (int i = 0; i <= steps + 1; i++)
 		{
-			Vector2 half = new Vector2(200f + gap / 2f * i / steps, 0f);
-			EngineHost.SetPointer(centre - half, true);
-			EngineHost.SetSecondTouch(centre + half, true);
+			Vector2 half = new Vector2(200f + gap / 2f * Math.Min(i, steps) / steps, 0f);
+			EngineHost.SetPointer(centre - half, i <= steps);
+			EngineHost.SetSecondTouch(centre + half, i <= steps);
 			EngineHost.Step();
 		}
-		EngineHost.SetPointer(centre, false);
-		EngineHost.SetSecondTouch(centre, false);
-		EngineHost.Step();
 	}
 
 	// show [path]: the text of every active label under path, with its path.
