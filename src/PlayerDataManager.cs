@@ -492,7 +492,7 @@ public class PlayerDataManager
 			return;
 		}
 		int cost = GameDefine.GetEnergyCost(MaxEnergy - Energy);
-		MessageBoxLogic.OpenOKCancelBox(string.Format("Not enough energy. Fill it up for {0} diamonds?", cost), "Energy", () =>
+		MessageBoxLogic.OpenOKCancelBox(string.Format("Energy {0}/{1}. Fill it up for {2} diamonds?", Energy, MaxEnergy, cost), "Energy", () =>
 		{
 			if (ConsumeDiamond(cost))
 			{

@@ -58,6 +58,7 @@ public class ShopItemLogic : MonoBehaviour
 					pdm.BackPackContainer.AddItem(data);
 					GetItemTipLogic.GetItem(data.ItemId, data.StackNum, false);
 				}
+				LocalDataSaveManager.SetContainerData();
 				Platform.flurryLogEventMap(613, CurData.Data.ID.ToString());
 			}
 			else if(CurData.Data.TypeE == SHOP_TYPE.MAIL_BOX)

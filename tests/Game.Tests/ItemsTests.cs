@@ -73,12 +73,14 @@ public class ItemsTests
 	}
 
 	[Fact]
-	public void MedicineCuresSickness()
+	public void MedicineCuresSicknessAndPoison()
 	{
 		string berries = string.Join(";", Enumerable.Range(0, 9).Select(i => i + "_100201_1_0"));
-		var run = Returning(1, 0, 0, "s\tBackPack\t" + berries + ";9_100204_2_0", "i\tSick\t100");
-		run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "click " + Bag + "9/ItemUIList", "click ActBtnRootWidget/ActBtn",
-			"click CloseRootWidget/CloseBtnWidget", SaveByLeaving));
+		var run = Returning(1, 0, 0, "s\tBackPack\t" + berries + ";9_100204_2_0", "i\tSick\t100", "i\tPoison\t100");
+		string output = run.Play(FromMenu("click PlayerCtlRoot/BagRoot", "click " + Bag + "9/ItemUIList", "click ActBtnRootWidget/ActBtn",
+			"click CloseRootWidget/CloseBtnWidget", "pos PlayerInfoRoot/PoisonPicRoot", SaveByLeaving));
+		Assert.Contains("! no active object at PlayerInfoRoot/PoisonPicRoot", output);
+		Assert.Equal("0", Saved(run, "Poison"));
 		Assert.Equal("0", Saved(run, "Sick"));
 		Assert.Equal(berries + ";9_100204_1_0", Saved(run, "BackPack"));
 	}

@@ -41,9 +41,9 @@ public class MenuTests
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: NEW GAME", output);
 		Assert.Contains("i\tDeadFlag\t0", run.Prefs());
 
-		output = Returning(11, 3, 3, "i\tDeadFlag\t1", "i\tDeadType\t6").Play("wait 1.5", "click MainSceneMenuRoot/ContinueBtn", "wait 1",
+		output = Returning(11, 3, 3, "i\tDeadFlag\t1", "i\tDeadType\t7").Play("wait 1.5", "click MainSceneMenuRoot/ContinueBtn", "wait 1",
 			"show DeadUIRoot/DieReasonLabel");
-		Assert.Contains("DeadUIRoot/DieReasonLabel: You starved.", output);
+		Assert.Contains("DeadUIRoot/DieReasonLabel: You died of hunger or thirst.", output);
 	}
 
 	[Fact]
@@ -90,7 +90,8 @@ public class MenuTests
 	[Fact]
 	public void ShopSellsBoosterGoodsForTheirPriceAndRefreshes()
 	{
-		string output = Returning(11, 1, 1, "i\tGold\t5000", "i\tDiamond\t50").Play("wait 1.5", "click MainSceneTopLineRoot/ShopBtn",
+		GameRun run = Returning(11, 1, 1, "i\tGold\t5000", "i\tDiamond\t50");
+		string output = run.Play("wait 1.5", "click MainSceneTopLineRoot/ShopBtn",
 			"click ShopRoot/BosterBtn", "show ShopRoot", "click ShopRoot/NormalRoot/Item0/ItemList", "wait 0.1", "show",
 			"wait 20", "show ShopRoot/NormalRoot/NormalTimeLabel");
 		int cost = Number(output, "ShopRoot/NormalRoot/Item0/ItemList/CostLabel");
@@ -99,6 +100,9 @@ public class MenuTests
 		bool byGold = output.Contains("MainSceneTopLineRoot/GoldLabel: " + (5000 - cost));
 		bool byDiamond = output.Contains("MainSceneTopLineRoot/DiamondLabel: " + (50 - cost));
 		Assert.True(byGold ^ byDiamond);
+		// The goods are saved with the price, so a relaunch finds both.
+		Assert.Matches("s\tBackPack\t0_\\d+_\\d+_", run.Prefs());
+		Assert.Contains(byGold ? "i\tGold\t" + (5000 - cost) : "i\tDiamond\t" + (50 - cost), run.Prefs());
 		Assert.Contains("Refresh Time : 00:1", output.Substring(output.LastIndexOf("> show")));
 	}
 

@@ -79,7 +79,7 @@ public class WorldMapTests
 		GameRun paid = Returning(3, 1, 1, seed);
 		// Once full, the energy button sells nothing.
 		string output = paid.Play(Steps(steps, "click ChooseMapBaseRoot/EnergyBtn", "click MessageBoxUIRoot/OKBtnRoot"));
-		Assert.Contains("MessageBoxUIRoot/MessageLabel: Not enough energy. Fill it up for 24 diamonds?", output);
+		Assert.Contains("MessageBoxUIRoot/MessageLabel: Energy 5/100. Fill it up for 24 diamonds?", output);
 		Assert.Contains("! no active object at MessageBoxUIRoot/OKBtnRoot", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 100/100", output);
 		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 6", output);
@@ -90,6 +90,11 @@ public class WorldMapTests
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel: 5/100", output);
 		Assert.Contains("ChooseMapBaseRoot/DiamondValLabel: 10", output);
 		Assert.DoesNotContain("PlayerPic/RemainTimeLabel", output);
+
+		// Tapped by choice, the offer does not claim a lack.
+		output = Returning(3, 1, 1, Rated, "i\tEnergy\t95", "s\tLastEnergyTime\t" + now).Play(FromMenu("click ChooseMapBaseRoot/EnergyBtn",
+			"show MessageBoxUIRoot"));
+		Assert.Contains("MessageBoxUIRoot/MessageLabel: Energy 95/100. Fill it up for 2 diamonds?", output);
 	}
 
 	[Fact]
@@ -100,10 +105,10 @@ public class WorldMapTests
 		Assert.Contains("MapInfoRoot/TimeLockRoot/TimeLockLabel: Unlock At Day 2", early);
 		Assert.DoesNotContain("WalkTimeLabel", early);
 
-		GameRun run = Returning(3, 1, 3, Rated);
+		GameRun run = Returning(3, 1, 2, Rated);
 		string output = run.Play(steps);
 		Assert.Contains("MapInfoRoot/MapNameLabel: Frozen Lake", output);
-		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 73s", output);
+		Assert.Contains("MapInfoRoot/UnlockRoot/WalkTimeLabel: 72s", output);
 		Assert.Matches("ChooseMapGameData\t[^\\n]*;2_\\d+_\\d+_\\d+_0_", run.Prefs());
 	}
 
