@@ -41,7 +41,6 @@ public class BallisticEffect : MonoBehaviour
             {
                 finalPos = hit.point;
                 isCollision = true;
-                FinalPos = finalPos;
             }
 
             listPos.Add(finalPos);
@@ -53,6 +52,7 @@ public class BallisticEffect : MonoBehaviour
 
         }
 
+        FinalPos = finalPos;
         MoveTime = t;
         TargetPos.position = FinalPos;
         EffectLineRender.SetVertexCount(listPos.Count);

@@ -1,6 +1,6 @@
 /*
- * Rolls a drop table: for each of DropNum draws, one entry is picked by weight and turned into one
- * or more item stacks. Each draw removes its entry from working copies of the table, so one call
+ * Rolls a drop table: for each of DropNum draws, one entry is picked by weight (none once no
+ * weight is left) and turned into one or more item stacks. Each draw removes its entry from working copies of the table, so one call
  * never picks the same entry twice.
  */
 using UnityEngine;
@@ -53,6 +53,10 @@ public class DropTools
         }
 
         List<ItemDataGameData> dropItemList = new List<ItemDataGameData>();
+        if (endIndex == -1)
+        {
+            return dropItemList;
+        }
         ItemDataGameData item = new ItemDataGameData(ITEM_CONTAINER_TYPE.INVALID);
         item.ItemId = itemIdList[endIndex];
         if (item.ItemData.ItemTypeE == ITEM_TYPE.EQUIP)

@@ -59,6 +59,7 @@ public class EquipBaseGameData
     {
         mBackPackContainer = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.BACK_PACK);
         mItemData = data;
+        ID = Id;
     }
 
     public void OnReloadFinished()

@@ -72,14 +72,13 @@ public class ItemContainer
         if (list != null)
         {
             mContainerSize = list.Count;
+            mItemList = list;
         }
         else
         {
             mContainerSize = 0;
         }
         mContainerType = type;
-
-        mItemList = list;
     }
 
 
@@ -107,7 +106,7 @@ public class ItemContainer
         {
             if (!mItemList[i].IsEmpty())
             {
-                mItemList[GetFirstEmptyItemIndex()].UpdateItem(mItemList[i]);
+                mItemList[mItemList.FindIndex(0, cnt - num, item => item.IsEmpty())].UpdateItem(mItemList[i]);
             }
             mItemList.RemoveAt(i);
         }
@@ -284,7 +283,7 @@ public class ItemContainer
 
         if(targetIndex>=0&& targetIndex<mItemList.Count)
         {
-            if (mItemList[targetIndex].IsEmpty())
+            if (mItemList[targetIndex].IsEmpty() && itemGameData.StackNum <= itemData.Stack)
             {
                 mItemList[targetIndex].UpdateItem(itemGameData);
                 itemGameData.StackNum = 0 ;
@@ -295,7 +294,7 @@ public class ItemContainer
 
                 return true;
             }
-            else if (mItemList[targetIndex].ItemData.ID == itemGameData.ItemData.ID)
+            else if (!mItemList[targetIndex].IsEmpty() && mItemList[targetIndex].ItemData.ID == itemGameData.ItemData.ID)
             {
                 {
                     if (mItemList[targetIndex].GetItemLeftSpace() >= itemGameData.StackNum)
@@ -849,7 +848,7 @@ public class ItemContainer
     /// </summary>
     public float GetContainerUsePercent()
     {
-        return (float)(ContainerSize - GetContainerEmptyNum()) / ContainerSize;
+        return ContainerSize == 0 ? 0f : (float)(ContainerSize - GetContainerEmptyNum()) / ContainerSize;
     }
 }
 

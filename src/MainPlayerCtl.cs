@@ -980,7 +980,7 @@ public class MainPlayerCtl : CharacterRootCtl
         }
         mCurFightingState = fightingState;
         mAnimator.SetInteger(ParameterFightingStateHash, (int)fightingState);
-        if (fightingState != PLAYER_FIGHTING_STATE.IDLE || fightingState != PLAYER_FIGHTING_STATE.AIM) {
+        if (fightingState != PLAYER_FIGHTING_STATE.IDLE && fightingState != PLAYER_FIGHTING_STATE.AIM) {
             mAnimator.CrossFade("NotAttackedState", 0.1f);
         }
     }
@@ -1102,7 +1102,7 @@ public class MainPlayerCtl : CharacterRootCtl
                                     }
                                     if (mPreSelectTarget != null && mPreSelectTarget.ObjType == OBJ_TYPE.NPC) {
                                         float disSqrMagnitude = d.sqrMagnitude;
-                                        if (disSqrMagnitude < mCurWeaponObj.WeaponData.ItemData.EquipData.AtkDisMeter) {
+                                        if (disSqrMagnitude < mCurWeaponObj.WeaponData.ItemData.EquipData.AtkDisMeter * mCurWeaponObj.WeaponData.ItemData.EquipData.AtkDisMeter) {
                                             CharacterRootCtl tempNpcRootCtl = mPreSelectTarget as CharacterRootCtl;
                                             if (!mFireTarget.Contains(tempNpcRootCtl)) {
                                                 mFireTarget.Add(tempNpcRootCtl);
@@ -1958,10 +1958,10 @@ public class MainPlayerCtl : CharacterRootCtl
 
     public void EquipWeapon(EquipBaseGameData data) {
         if (data.ItemData.EquipData.WeaponTypeE == WEAPON_TYPE.NONE) {
-            EquipWeapon(mCurWeaponObj, data);
+            EquipWeapon(mCurGunWeaponObj != null ? mCurGunWeaponObj : mCurColdWeaponObj, data);
         }
         else if (data.ItemData.EquipData.WeaponTypeE == WEAPON_TYPE.PISTOL || data.ItemData.EquipData.WeaponTypeE == WEAPON_TYPE.RIFLE || data.ItemData.EquipData.WeaponTypeE == WEAPON_TYPE.SHOTGUN) {
-            EquipWeapon(mCurWeaponObj, data);
+            EquipWeapon(mCurGunWeaponObj != null ? mCurGunWeaponObj : mCurColdWeaponObj, data);
         }
         else if (data.ItemData.EquipData.WeaponTypeE == WEAPON_TYPE.BOMB) {
             EquipWeapon(mCurBombObj, data);
@@ -1978,8 +1978,13 @@ public class MainPlayerCtl : CharacterRootCtl
             else {
                 Destroy(curWeaponObj.gameObject);
                 curWeaponObj = null;
-                mCurGunWeaponObj = null;
-                mCurColdWeaponObj = null;
+                if (curData.ItemData.EquipData.WeaponTypeE == WEAPON_TYPE.BOMB) {
+                    mCurBombObj = null;
+                }
+                else {
+                    mCurGunWeaponObj = null;
+                    mCurColdWeaponObj = null;
+                }
             }
         }
         Singleton<ObjManager>.Instance.GetWeaponObj(curData, OnLoadWeaponFinished);

@@ -247,6 +247,7 @@ public class NPCCtl : CharacterRootCtl
 
         #region 初始技能
         SkillGameDataList.Clear();
+        EnableSkillIDList.Clear();
         if (mCurNpcData.SkillList != null)
         {
             for (int i = 0; i < mCurNpcData.SkillList.Count; i++)
@@ -799,8 +800,10 @@ public class NPCCtl : CharacterRootCtl
         {
             mAnimationLogic.AnimaObj.Stop();
         }
+        IsDie = false;
         CurAnimationState = ANIMATION_STATE.IDLE;
         AttributeGameData.CurHp = hp;
+        gameObject.GetComponent<CapsuleCollider>().enabled = true;
 
         EnableNavMeshAgent();
         ActiveHeadInfo();

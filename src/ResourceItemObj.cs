@@ -55,8 +55,7 @@ public class ResourceItemObj : SceneItemObj
     {
         if (CurData.ItemData.ResourceType == RESOURCE_TYPE.GRASS)
         {
-            RecycleItem();
-            return true;
+            return RecycleItem();
         }
         else if (CurData.ItemData.ResourceType == RESOURCE_TYPE.TREE)
         {
@@ -104,16 +103,17 @@ public class ResourceItemObj : SceneItemObj
                 CurData.HP -= damage;
                 if (CurData.HP <= 0)
                 {
-                    RecycleItem();
-                    return true;
+                    return RecycleItem();
                 }
             }
         }
         else if (CurData.ItemData.ResourceType == RESOURCE_TYPE.BERRY)
         {
-            SubObj.SetActive(false);
-            PreRecycleItem();
-            return true;
+            if (PreRecycleItem())
+            {
+                SubObj.SetActive(false);
+                return true;
+            }
         }
 
         return false;
@@ -130,13 +130,16 @@ public class ResourceItemObj : SceneItemObj
         return false;
     }
 
-    public void RecycleItem()
+    public bool RecycleItem()
     {
         if (AddItem())
         {
             gameObject.SetActive (false);
             SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.RescycleSceneItemObj(this);
+            return true;
         }
+
+        return false;
     }
 
     public bool AddItem()
