@@ -88,8 +88,8 @@ public class DoodleSimpleBundleTool
     /// </summary>
     private static List<string> mLoadingBundle = new List<string>();
     /// <summary>
-    /// Requests that arrived for a URL already in mLoadingBundle, keyed by that URL; drained only
-    /// when that download succeeds.
+    /// Requests that arrived for a URL already in mLoadingBundle, keyed by that URL; drained when
+    /// that download succeeds or fails.
     /// </summary>
     private static Dictionary<string, List<LoadBundleData>> mWaitingBundleDic = new Dictionary<string, List<LoadBundleData>>();
     /// <summary>
@@ -260,12 +260,22 @@ public class DoodleSimpleBundleTool
             }
             else
             {
-                // On failure only curData's OnLoadFail runs; parked requests for this URL stay in
-                // mWaitingBundleDic.
+                // On failure OnLoadFail runs for the parked requests for this URL, then for curData.
                 Debug.Log("load bundle fail : " + curData.LoadURL);
                 if (mLoadingBundle.Contains(loadUrl))
                 {
                     mLoadingBundle.Remove(loadUrl);
+                }
+                if (mWaitingBundleDic.ContainsKey(loadUrl))
+                {
+                    for (int i = 0; i < mWaitingBundleDic[loadUrl].Count; ++i)
+                    {
+                        if (mWaitingBundleDic[loadUrl][i].OnLoadFail != null)
+                        {
+                            mWaitingBundleDic[loadUrl][i].OnLoadFail();
+                        }
+                    }
+                    mWaitingBundleDic.Remove(loadUrl);
                 }
                 if (curData.OnLoadFail != null)
                 {
@@ -439,8 +449,8 @@ public class DoodleSimpleBundleTool
         yield return www;
         bool isSuccess = false;
         AssetBundle assetBundle = null;
-        // On error the callback still runs, with false and a null bundle.
-        if (string.IsNullOrEmpty(www.error))
+        // On error, or when the file is no bundle, the callback still runs, with false and a null bundle.
+        if (string.IsNullOrEmpty(www.error) && www.assetBundle != null)
         {
             assetBundle = www.assetBundle;
             assetBundle.LoadAll();

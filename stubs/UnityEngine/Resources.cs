@@ -135,11 +135,12 @@ namespace UnityEngine
 
 		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public string text { get { return data != null ? Encoding.UTF8.GetString(data) : ""; } }
+		// An empty file is no bundle.
 		public AssetBundle assetBundle
 		{
 			get
 			{
-				if (bundle == null && data != null) bundle = new AssetBundle { data = data, name = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).LocalPath : url) };
+				if (bundle == null && data != null && data.Length > 0) bundle = new AssetBundle { data = data, name = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).LocalPath : url) };
 				return bundle;
 			}
 		}

@@ -156,6 +156,14 @@ public class DownloadTests
 		Assert.Contains("Couldn't open file", output);
 		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel", output);
 		Assert.DoesNotContain("MiniMapRoot", output);
+
+		// A scene file that is no bundle goes back the same way.
+		GameRun run = Returning(31, 1, 1, "s\tLocation\t3_3_0_0_1_0_0_0");
+		Directory.CreateDirectory(Path.GetDirectoryName(Bundle(run, "Scene/QuarryScene.bundle")));
+		File.WriteAllText(Bundle(run, "Scene/QuarryScene.bundle"), "");
+		output = run.Play("wait 4", "click ContinueBtn", "wait 6", "click EnterBtnRoot", "wait 8", "show");
+		Assert.Contains("ChooseMapBaseRoot/EnergyValLabel", output);
+		Assert.DoesNotContain("MiniMapRoot", output);
 	}
 
 	[Fact]
