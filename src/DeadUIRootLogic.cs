@@ -201,8 +201,6 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
 			Platform.flurryLogEventMap(218);
 
 		}
-
-        SingletonDontDestoryUnity<SoundManager>.Instance.PlaySoundEffect(203);
     }
 
 
@@ -227,7 +225,7 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
             {
                 LevelUpLabel.text = string.Format("Lv.{0}", curLevel);
                 curLevel = curLevel + 1;
-                if (PlayerData.Level == GameDefine.MaxLevel) {
+                if (curLevel == GameDefine.MaxLevel) {
                     LevelLabel.text = "Lv.Max";
                 }
                 else {

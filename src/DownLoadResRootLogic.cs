@@ -165,6 +165,10 @@ public class DownLoadResRootLogic : SingletonUnity<DownLoadResRootLogic>
                         curAutoReDownloadTimes++;
                         ReDownLoad();
                     }
+                    else
+                    {
+                        MessageBoxLogic.OpenOKCancelBox("Download failed", "Download", ReDownLoad, OnClickExitGame, "Retry", "Exit");
+                    }
                 }
                 break;
             default:

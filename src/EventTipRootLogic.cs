@@ -194,7 +194,7 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 	public void OnClickEventYesBtn()
 	{
 		int targetType = 0;
-		if(Random.Range(0, mCurEventDataList[0].Yes_Sum_Chance) > mCurEventDataList[0].Yes_Chance[0])
+		if(Random.Range(0, mCurEventDataList[0].Yes_Sum_Chance) >= mCurEventDataList[0].Yes_Chance[0])
 		{
 			targetType = 1;
 		}
@@ -206,7 +206,7 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 	public void OnClickEventNoBtn()
 	{
 		int targetType = 0;
-		if(Random.Range(0, mCurEventDataList[0].No_Sum_Chance) > mCurEventDataList[0].No_Chance[0])
+		if(Random.Range(0, mCurEventDataList[0].No_Sum_Chance) >= mCurEventDataList[0].No_Chance[0])
 		{
 			targetType = 1;
 		}

@@ -38,7 +38,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
             selfXOffset = relatevePos.x + xOffset;
         }else
         {
-            selfXOffset = relatevePos.x - yOffset;
+            selfXOffset = relatevePos.x - xOffset;
         }
 
         if(relatevePos.y < 0)
@@ -53,8 +53,8 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
         mCurItemData = data;
 
-        ItemNameLabel.text = mCurItemData.ItemData.ItemName;
-        ItemDescLabel.text = mCurItemData.ItemData.Description;
+        ItemNameLabel.text = mCurItemData.ItemData.ItemNameS;
+        ItemDescLabel.text = mCurItemData.ItemData.DescriptionS;
 
         if(mCurItemData.ItemData.ItemTypeE == ITEM_TYPE.EQUIP)
         {
@@ -243,7 +243,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
     public void OnClickPickBtn()
     {
-        if (mCurItemData.IsInBag == false)
+        if (mCurItemData.IsInBag == false && PlayerData.BackPackContainer.IsContainerHaveEnoughSize (mCurItemData))
         {
             GetItemTipLogic.GetItem(mCurItemData.ItemId,mCurItemData.StackNum);
         }

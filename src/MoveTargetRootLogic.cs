@@ -59,6 +59,9 @@ public class MoveTargetRootLogic : UIBase<MoveTargetRootLogic>
 			TargetPic.enabled = true;		
 		}
 
+		if(ObjManager.Instance.MainPlayer != null){
+			mPlayerPos = ObjManager.Instance.MainPlayer.transform;
+		}
 		OnArriveTarget = onArriveTarget;
 		mCheckSqrDis = checkSqrDis;
 		delayCheck = 0;

@@ -309,7 +309,7 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
 				NGUITools.SetActive(EquipStatePicList[1].gameObject, true);
 
 				EquipStatePicList[0].spriteName = GameDefine.GetAttributeIcon(ATTRIBUTE_TYPE.DEF);
-				EquipStateLabelList[0].text = string.Format("+{0}", tempData.Atk);
+				EquipStateLabelList[0].text = string.Format("+{0}", tempData.Def);
 				EquipStatePicList[1].spriteName = GameDefine.GetAttributeIcon(ATTRIBUTE_TYPE.COLD_LIMIT);
 				EquipStateLabelList[1].text = string.Format("+{0}", tempData.ColdDefVal);
 

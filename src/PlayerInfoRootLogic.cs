@@ -271,6 +271,7 @@ public class PlayerInfoRootLogic : UIBase<PlayerInfoRootLogic>
 	public void UpdatePoisonUI(bool isPoison){
 		if(isPoison){
 			PoisonPicRoot.SetActive(true);
+			StatePicGrid.Reposition();
 		}else{
 			PoisonPicRoot.SetActive(false);
 			StatePicGrid.Reposition();

@@ -43,6 +43,7 @@ public class ReduceHpUILogic : UIBase<ReduceHpUILogic>
 	public void RecycleLine(ReduceHpLine hpLine)
 	{
 		hpLine.gameObject.SetActive(false);
+		EnableHpLineList.Remove(hpLine);
 		DisableHpLineList.Add(hpLine);
 	}
 }

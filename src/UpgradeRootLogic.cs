@@ -319,7 +319,7 @@ public class UpgradeRootLogic : UIBase<UpgradeRootLogic>
     public void FlashGeniusPage()
     {
         FlashPage(mGeniusShowList, false);
-        GeniusTog.value = false;
+        GeniusTog.value = true;
     }
     
     /// <summary>
