@@ -216,6 +216,7 @@ public class ChooseMapSceneManager : SceneManager
         if (!GameManager.Instance.IsTutorialFinish(TUTORIAL_TYPE.MAP_TUTORIAL))
         {
             TutorialManager.ShowTutorial(TUTORIAL_STEP.CLICK_MAP_TARGET);
+            Platform.showFullScreenSmall();
         }
         else
         {

@@ -201,6 +201,8 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
 			Platform.flurryLogEventMap(218);
 
 		}
+
+        SingletonDontDestoryUnity<SoundManager>.Instance.PlaySoundEffect(203);
     }
 
 
