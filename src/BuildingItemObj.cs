@@ -43,7 +43,7 @@ public class BuildingItemObj : SceneItemObj
 		Material mat = null;
 		for (int i = 0; i < RenderList.Count; i++)
 		{	
-			mat = RenderList[i].sharedMaterial;
+			mat = RenderList[i].material;
 			if (IsComplete)
 			{
 				mat.shader = Shader.Find("Diffuse");
@@ -138,7 +138,7 @@ public class BuildingItemObj : SceneItemObj
 	{
 		if(mCurData.BuildingData.BuildingFunctionTypeE == BUILDING_FUNCTION_TYPE.NORMAL)
 		{
-			if (mCurData.HP < 50)
+			if (!IsComplete)
 			{
 				SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.BuildingRoot, (a, b) =>
 				{

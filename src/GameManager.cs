@@ -138,7 +138,7 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
     {
         int lastLoginDay = PlayerPrefs.GetInt("LastLoginDay", -1);//第一次访问该游戏
         int curLoginDay = System.DateTime.Now.DayOfYear;
-        if (curLoginDay > lastLoginDay)
+        if (curLoginDay != lastLoginDay)
         {
             IsDayFirstEnterGame = true;
             PlayerPrefs.SetInt("LastLoginDay", curLoginDay);

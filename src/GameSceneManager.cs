@@ -308,8 +308,8 @@ public class GameSceneManager : SceneManager
 
                         if (resourceData.PosType == 0 || (mSceneItemPosData[x][y] & resourceData.PosType) != resourceData.PosType)
                         {
-                            float xPos = (x - mCurMapData.MapSizeX / 2) / 10;
-                            float zPos = (y - mCurMapData.MapSizeY / 2) / 10;
+                            float xPos = (x - mCurMapData.MapSizeX / 2) / 10f;
+                            float zPos = (y - mCurMapData.MapSizeY / 2) / 10f;
 
                             RaycastHit hitInfo;
                             if (SceneManager.GetSceneHitInfo(xPos, zPos, out hitInfo, -1))
@@ -494,8 +494,8 @@ public class GameSceneManager : SceneManager
                         int y = UnityEngine.Random.Range(yStart, yMax);
 
                         //get z 
-                        float xPos = (x - mCurMapData.MapSizeX / 2) / 10;
-                        float zPos = (y - mCurMapData.MapSizeY / 2) / 10;
+                        float xPos = (x - mCurMapData.MapSizeX / 2) / 10f;
+                        float zPos = (y - mCurMapData.MapSizeY / 2) / 10f;
 
                         //make npc init data , create npc
                         NPCInitData initData = new NPCInitData();
@@ -936,7 +936,7 @@ public class GameSceneManager : SceneManager
 
         int checkPosX = 0;
         int checkPosZ = 0;
-        if ((int)pos.x < mCurMapData.BlockSizeXMeter / 2)
+        if (((int)(pos.x * 10) + mCurMapData.MapSizeX / 2) % mCurMapData.BlockSizeX < mCurMapData.BlockSizeX / 2)
         {
             checkPosX = x - 1;
         }
@@ -944,7 +944,7 @@ public class GameSceneManager : SceneManager
         {
             checkPosX = x + 1;
         }
-        if ((int)pos.z < mCurMapData.BlockSizeYMeter / 2)
+        if (((int)(pos.z * 10) + mCurMapData.MapSizeY / 2) % mCurMapData.BlockSizeY < mCurMapData.BlockSizeY / 2)
         {
             checkPosZ = z - 1;
         }
@@ -1128,7 +1128,7 @@ public class GameSceneManager : SceneManager
             if (PlayerData.IsSick)
             {
                 mHungryStateReduceVal += GameDefine.SickStateHungryReduceVal;
-                mThistyStateReduceVal += GameDefine.SickStateHungryReduceVal;
+                mThistyStateReduceVal += GameDefine.SickStateThistyReduceVal;
             }
 
             if (PlayerData.IsCold)

@@ -25,7 +25,7 @@ public class GameSettingData
 
 	public static PHONE_CLASS GetPhoneClass()
 	{
-		if (IsEffectOn)
+		if (IsEffectOn && mPhoneClass == PHONE_CLASS.HIGH)
 			return PHONE_CLASS.HIGH;
 
 		return PHONE_CLASS.LOW;

@@ -219,11 +219,8 @@ public class LocalDataSaveManager
 
 		mPlayerData.Level = PlayerPrefs.GetInt("Level", 1);
 		mPlayerData.Exp = PlayerPrefs.GetInt("Exp", 0);
-		ExpData mExpData = DataManager.GetExpDataByLevel(mPlayerData.Level);
 		//MaxHp, Hungry, Thirsty
-		mPlayerData.AttributeGameData.MaxHp = int.MaxValue;
-		mPlayerData.MaxHungry = int.MaxValue;
-        mPlayerData.MaxThirsty = int.MaxValue;
+		mPlayerData.InitPlayerInfoData();
 		mPlayerData.AttributeGameData.CurHp = PlayerPrefs.GetInt("HP", 100);
         mPlayerData.Thirsty = PlayerPrefs.GetInt("Thirsty", 100);
         mPlayerData.Hungry = PlayerPrefs.GetInt("Hungry", 100);

@@ -40,10 +40,10 @@ public class MapFogEffects : MonoBehaviour
         {
             return;
         }
-        mEffectMaterial = new Material(effectShader);
         mCamera = gameObject.GetComponent<Camera>();
         // An early return leaves mIsInit false, so a later call can try again.
         if (mCamera == null) return;
+        mEffectMaterial = new Material(effectShader);
         mCamera.depthTextureMode = mCamera.depthTextureMode | DepthTextureMode.Depth;
 
         mFogPic = GetFogPic(posLIst);

@@ -306,7 +306,12 @@ public class PlayerLocationData
                 }
                 if (target == null)
                 {
+                    if (mCurEventPool.Count == 0)
+                    {
+                        break;
+                    }
                     target = mCurEventPool[mCurEventPool.Count - 1];
+                    mCurEventPool.RemoveAt(mCurEventPool.Count - 1);
                 }
                 mEventDataList.Add(target);
 

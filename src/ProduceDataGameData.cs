@@ -118,9 +118,9 @@ public class ProduceDataGameData
             if (remain > 0)
             {
                 // Example: ProduceTime 10, target 5, start 0 and now 23 give 2 finished and 27
-                // remaining, so the start becomes 23 - 7 = 16, the target becomes 3, and 2 is
+                // remaining, so the start becomes 0 + 2 * 10 = 20, the target becomes 3, and 2 is
                 // returned.
-                ProduceStartTime = TimeTools.GetCurSystemTimeTicks() - remain % mItemData.ProduceTime;
+                ProduceStartTime += curNum * mItemData.ProduceTime;
                 mProduceSetTime = Time.realtimeSinceStartup;
                 TargetProduceNum -= curNum;
                 return curNum;

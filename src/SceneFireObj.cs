@@ -10,6 +10,8 @@ public class SceneFireObj : BuildingItemObj
 
     float checkTime = 0;
 
+    bool mIsPlayerNear = false;
+
     public override void Reset(SceneItemGameData data)
     {
         base.Reset(data);
@@ -29,10 +31,12 @@ public class SceneFireObj : BuildingItemObj
             {
                 mMainPlayer.BreakCold();
 
+                mIsPlayerNear = true;
                 mMainPlayer.PlayerData.IsNearFire = true;
             }
-            else
+            else if (mIsPlayerNear)
             {
+                mIsPlayerNear = false;
                 mMainPlayer.PlayerData.IsNearFire = false;
             }
         }

@@ -29,7 +29,7 @@ public class TimeLimitSceneManager: GameSceneManager
         base.Update();
         UpdateTimeCount += Time.deltaTime;
 		
-        if (RemainTime >= 0 && UpdateTimeCount > 1.0f)
+        if (RemainTime > 0 && UpdateTimeCount > 1.0f)
         {
             UpdateTimeCount = UpdateTimeCount - 1;
             RemainTime = RemainTime - 1;

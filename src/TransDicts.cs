@@ -20,12 +20,12 @@ public class TransDicts : MonoBehaviour {
 		}
 		else
 		{
-			// Duplicate names in the list make Add throw.
+			// A duplicate name keeps the last transform of that name in the list.
 			if(TransDict.Count==0)
 			{
 				for (int i=0;i<boneList.Count;i++)
 				{
-					TransDict.Add (boneList[i].name,boneList[i]);
+					TransDict[boneList[i].name] = boneList[i];
 				}
 			}
 		}

@@ -14,14 +14,16 @@ public class MenuTests
 	[Fact]
 	public void MainMenuShowsTheTopLineAndGoesOnBySavedProgress()
 	{
-		string output = Returning(11, 2, 2, "i\tGold\t1234", "i\tDiamond\t56", "i\tLevel\t3", "i\tExp\t150").Play("wait 1.5", "show",
-			"click MainSceneMenuRoot/NewGameBtn", "wait 3", "show ChooseMapBaseRoot");
+		// Last played late in the year before: today is still the day's first start.
+		GameRun run = Returning(11, 2, 2, "i\tGold\t1234", "i\tDiamond\t56", "i\tLevel\t3", "i\tExp\t150", "i\tLastLoginDay\t366");
+		string output = run.Play("wait 1.5", "show", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "show ChooseMapBaseRoot");
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: CONTINUE", output);
 		Assert.Contains("MainSceneTopLineRoot/GoldLabel: 1234", output);
 		Assert.Contains("MainSceneTopLineRoot/DiamondLabel: 56", output);
 		Assert.Contains("MainSceneTopLineRoot/LevelLabel: Lv.3", output);
 		Assert.Contains("ChooseMapBaseRoot/DateLabel: DAY[0acab6]2[-]", output);
 		Assert.DoesNotContain("Error", output);
+		Assert.Contains("i\tLastLoginDay\t" + DateTime.Now.DayOfYear + "\n", run.Prefs());
 
 		output = Returning(1, 0, 0).Play("wait 1.5", "show MainSceneMenuRoot", "click MainSceneMenuRoot/NewGameBtn", "wait 3", "show MiniMapRoot");
 		Assert.Contains("MainSceneMenuRoot/NewGameBtn/NewGameLabel: NEW GAME", output);

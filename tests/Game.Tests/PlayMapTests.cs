@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
@@ -49,6 +50,15 @@ public class PlayMapTests
 		string turned = new GameRun().Play(Steps("wait 4", "click BeginGameRoot/CloseBtn", "drag BottomRoot/EventListener 340 0",
 			Walk(0, 60, 13), "show TutorialUIRoot"));
 		Assert.Contains("TutorialUIRoot/TipLabel: Tap to open the box.", turned);
+	}
+
+	// The block's grid is in tenths of a metre, and so are the places the resources it spawns stand on.
+	[Fact]
+	public void SpawnedResourcesStandOnTheirTenthOfAMetreGrid()
+	{
+		string output = Returning(1, 0, 0).Play(FromMenu(Enumerable.Range(146, 5).Select(id => "pos MiniMapCtl/RESOURCE_" + id)));
+		Assert.Equal(5, Regex.Matches(output, @"MiniMapCtl/RESOURCE_\d+: ").Count);
+		Assert.Matches(@"MiniMapCtl/RESOURCE_\d+: -?\d+\.[1-9]", output);
 	}
 
 	[Fact]
