@@ -1,7 +1,7 @@
 /*
  * Rolls a drop table: for each of DropNum draws, one entry is picked by weight (none once no
- * weight is left) and turned into one or more item stacks. Each draw removes its entry from working copies of the table, so one call
- * never picks the same entry twice.
+ * weight is left) and turned into one or more item stacks. Each draw removes its entry from
+ * working copies of the table, so one call never picks the same entry twice.
  */
 using UnityEngine;
 using System.Collections;
