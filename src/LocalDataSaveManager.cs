@@ -77,8 +77,8 @@ public class LocalDataSaveManager
 		PlayerPrefs.DeleteKey("EquipPack");
 		PlayerPrefs.DeleteKey("BackPack");
 
-		PlayerPrefs.DeleteKey(string.Format("ProduceData{0}",(int)2004));
-		PlayerPrefs.DeleteKey(string.Format("ProduceData{0}",(int)2003));
+		PlayerPrefs.DeleteKey(string.Format("ProduceData{0}",(int)BUILDING_TYPE.IRON_HOUSE));
+		PlayerPrefs.DeleteKey(string.Format("ProduceData{0}",(int)BUILDING_TYPE.ITEM_HOUSE));
 
 		PlayerPrefs.DeleteKey("HP");
 		PlayerPrefs.DeleteKey("Thirsty");
@@ -279,7 +279,7 @@ public class LocalDataSaveManager
 
 		var count = mPlayerData.StoreHouseContainerNum;
 		for (int i = 0; i < count; i++ ) {
-			string storeHouseKey = string.Format("StoreHouse{0}",(int)i);
+			string storeHouseKey = string.Format("StoreHouse{0}",i);
 			str = GetItemConternerItemStr(mPlayerData.StoreHouseContainer[i]);
 			PlayerPrefs.SetString(storeHouseKey, str);
 		}
@@ -303,7 +303,7 @@ public class LocalDataSaveManager
 		curBackPack.ContainerSize = 0;
 		curBackPack.ItemList.Clear();
 		curBackPack.AddContainerSize(mPlayerData.CurLevelPackNum);
-        ItemDataGameData mBaseFourPackData = curEquipPack.GetItemByIndex(3);
+        ItemDataGameData mBaseFourPackData = curEquipPack.GetItemByIndex((int)EQUIP_PART_TYPE.BAG);
         if (mBaseFourPackData != null && !mBaseFourPackData.IsEmpty())
         {
             curBackPack.AddContainerSize(mBaseFourPackData.EquipData.BulletNum);
@@ -317,7 +317,7 @@ public class LocalDataSaveManager
 			mPlayerData.StoreHouseContainer[i].AddContainerSize(ItemContainer.STOREHOUSE_SIZE - mPlayerData.StoreHouseContainer[i].ContainerSize);
 		}
 		for(int i = 0;i <count ;i++ ) {
-			string storeHouseKey = string.Format("StoreHouse{0}", (int)i);
+			string storeHouseKey = string.Format("StoreHouse{0}", i);
 			str = PlayerPrefs.GetString(storeHouseKey, string.Empty);
 			SetContainerData(str, mPlayerData.StoreHouseContainer[i]);
 		}
@@ -386,12 +386,12 @@ public class LocalDataSaveManager
 			sb.Length = 0;
 			//家中默认设定
 			List<SceneItemGameData> mList = new List<SceneItemGameData>();
-			BuildingData curData = DataManager.GetBuildingDataById(2003);
-			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", 2003, 0, curData.PosX, curData.PosY, curData.PosZ, curData.AngleY);
-			BuildingData curData2 = DataManager.GetBuildingDataById(2004);
-			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", 2004, 0, curData2.PosX, curData2.PosY, curData2.PosZ, curData2.AngleY);
-			BuildingData curData3 = DataManager.GetBuildingDataById(2007);
-			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", 2007, 0, curData3.PosX, curData3.PosY, curData3.PosZ, curData3.AngleY);
+			BuildingData curData = DataManager.GetBuildingDataById((int)BUILDING_TYPE.ITEM_HOUSE);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.ITEM_HOUSE, 0, curData.PosX, curData.PosY, curData.PosZ, curData.AngleY);
+			BuildingData curData2 = DataManager.GetBuildingDataById((int)BUILDING_TYPE.IRON_HOUSE);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.IRON_HOUSE, 0, curData2.PosX, curData2.PosY, curData2.PosZ, curData2.AngleY);
+			BuildingData curData3 = DataManager.GetBuildingDataById((int)BUILDING_TYPE.STORE_HOUSE);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.STORE_HOUSE, 0, curData3.PosX, curData3.PosY, curData3.PosZ, curData3.AngleY);
 			sb.Remove(sb.Length - 1, 1);
             PlayerPrefs.SetString(string.Format("SceneItemData_{0}", 600000), sb.ToString());
 		}
@@ -530,8 +530,8 @@ public class LocalDataSaveManager
 	#region produce data
 	public static void SaveProduceData()
 	{
-		PlayerPrefs.SetString(string.Format("ProduceData{0}", 2004), GetProduceDataStr(BUILDING_TYPE.IRON_HOUSE));
-		PlayerPrefs.SetString(string.Format("ProduceData{0}", 2003), GetProduceDataStr(BUILDING_TYPE.ITEM_HOUSE));
+		PlayerPrefs.SetString(string.Format("ProduceData{0}", (int)BUILDING_TYPE.IRON_HOUSE), GetProduceDataStr(BUILDING_TYPE.IRON_HOUSE));
+		PlayerPrefs.SetString(string.Format("ProduceData{0}", (int)BUILDING_TYPE.ITEM_HOUSE), GetProduceDataStr(BUILDING_TYPE.ITEM_HOUSE));
 	}
 
 	private static string GetProduceDataStr(BUILDING_TYPE type)
