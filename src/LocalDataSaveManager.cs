@@ -47,11 +47,11 @@ public class LocalDataSaveManager
 		SetSceneEnterCount();
 	}
 	public static void SetDeadData(){
-		var mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
-		PlayerPrefs.SetInt("Gold",mPlayerData.Gold);
-		PlayerPrefs.SetInt("Diamond",mPlayerData.Diamond);
-		PlayerPrefs.SetInt("Level", mPlayerData.Level);
-		PlayerPrefs.SetInt("Exp", mPlayerData.Exp);
+		var playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerPrefs.SetInt("Gold",playerData.Gold);
+		PlayerPrefs.SetInt("Diamond",playerData.Diamond);
+		PlayerPrefs.SetInt("Level", playerData.Level);
+		PlayerPrefs.SetInt("Exp", playerData.Exp);
 	}
 	public static void SetGoldData(){
 		PlayerPrefs.SetInt("Gold",SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.Gold);
@@ -103,21 +103,21 @@ public class LocalDataSaveManager
 		PlayerPrefs.DeleteKey("Task");
 		PlayerPrefs.DeleteKey("TaskVal");
 
-		var flag = DataManager.GetMapDataIdList();
-		for (int i = 0; i < flag.Count; i++)
+		var mapIdList = DataManager.GetMapDataIdList();
+		for (int i = 0; i < mapIdList.Count; i++)
 		{
-			PlayerPrefs.DeleteKey(string.Format("SceneNpcData_{0}", flag[i]));
+			PlayerPrefs.DeleteKey(string.Format("SceneNpcData_{0}", mapIdList[i]));
 			if (SingletonDontDestoryUnity<GameManager>.Instance.IsTutorialFinish(TUTORIAL_TYPE.START_TUTORIAL)
 				&&
-					(flag[i] == 600000
-					|| flag[i] == 600001)
+					(mapIdList[i] == 600000
+					|| mapIdList[i] == 600001)
 				)
 			{
 				continue;
 			}
 		
-			PlayerPrefs.DeleteKey(string.Format("SceneItemData_{0}", flag[i]));
-			PlayerPrefs.DeleteKey(string.Format("SceneEnterCount_{0}", flag[i]));
+			PlayerPrefs.DeleteKey(string.Format("SceneItemData_{0}", mapIdList[i]));
+			PlayerPrefs.DeleteKey(string.Format("SceneEnterCount_{0}", mapIdList[i]));
 
 		}
 
@@ -215,50 +215,50 @@ public class LocalDataSaveManager
 	#region Player info
 	public static void GetPlayerStateData()
 	{
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
 
-		mPlayerData.Level = PlayerPrefs.GetInt("Level", 1);
-		mPlayerData.Exp = PlayerPrefs.GetInt("Exp", 0);
+		playerData.Level = PlayerPrefs.GetInt("Level", 1);
+		playerData.Exp = PlayerPrefs.GetInt("Exp", 0);
 		//MaxHp, Hungry, Thirsty
-		mPlayerData.InitPlayerInfoData();
-		mPlayerData.AttributeGameData.CurHp = PlayerPrefs.GetInt("HP", 100);
-        mPlayerData.Thirsty = PlayerPrefs.GetInt("Thirsty", 100);
-        mPlayerData.Hungry = PlayerPrefs.GetInt("Hungry", 100);
-		mPlayerData.Energy = PlayerPrefs.GetInt("Energy", 100);
-        mPlayerData.RelifeTimes = PlayerPrefs.GetInt("RelifeTimes", 1);
-		mPlayerData.LastAddEnergyTimeTick = long.Parse(PlayerPrefs.GetString("LastEnergyTime", "0"));
-		mPlayerData.PoisonVal = PlayerPrefs.GetInt("Poison", 0);
-		mPlayerData.SickVal = PlayerPrefs.GetInt("Sick", 0);
-		mPlayerData.CurTaskId = PlayerPrefs.GetInt("Task", GameDefine.TaskStartId);
-		mPlayerData.CurTaskVal = PlayerPrefs.GetInt("TaskVal", 0);
-		mPlayerData.KillZombieNum = PlayerPrefs.GetInt("KillZombie",0);
-		mPlayerData.ActiveEventNum = PlayerPrefs.GetInt("ActiveEvent",0);
-		mPlayerData.Gold = PlayerPrefs.GetInt("Gold",GameDefine.BeginGameCoin);
-		mPlayerData.Diamond = PlayerPrefs.GetInt("Diamond",GameDefine.BeginGameGold);
-		mPlayerData.ColdVal = PlayerPrefs.GetInt("Cold",0);
+		playerData.InitPlayerInfoData();
+		playerData.AttributeGameData.CurHp = PlayerPrefs.GetInt("HP", 100);
+        playerData.Thirsty = PlayerPrefs.GetInt("Thirsty", 100);
+        playerData.Hungry = PlayerPrefs.GetInt("Hungry", 100);
+		playerData.Energy = PlayerPrefs.GetInt("Energy", 100);
+        playerData.RelifeTimes = PlayerPrefs.GetInt("RelifeTimes", 1);
+		playerData.LastAddEnergyTimeTick = long.Parse(PlayerPrefs.GetString("LastEnergyTime", "0"));
+		playerData.PoisonVal = PlayerPrefs.GetInt("Poison", 0);
+		playerData.SickVal = PlayerPrefs.GetInt("Sick", 0);
+		playerData.CurTaskId = PlayerPrefs.GetInt("Task", GameDefine.TaskStartId);
+		playerData.CurTaskVal = PlayerPrefs.GetInt("TaskVal", 0);
+		playerData.KillZombieNum = PlayerPrefs.GetInt("KillZombie",0);
+		playerData.ActiveEventNum = PlayerPrefs.GetInt("ActiveEvent",0);
+		playerData.Gold = PlayerPrefs.GetInt("Gold",GameDefine.BeginGameCoin);
+		playerData.Diamond = PlayerPrefs.GetInt("Diamond",GameDefine.BeginGameGold);
+		playerData.ColdVal = PlayerPrefs.GetInt("Cold",0);
 	}
 
 	public static void SetPlayerStateData()
 	{
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
-		PlayerPrefs.SetInt("HP", (mPlayerData.AttributeGameData.CurHp > 0) ? mPlayerData.AttributeGameData.CurHp : mPlayerData.AttributeGameData.MaxHp);
-        PlayerPrefs.SetInt("Thirsty", mPlayerData.Thirsty);
-        PlayerPrefs.SetInt("Hungry", mPlayerData.Hungry);
-		PlayerPrefs.SetInt("Cold", mPlayerData.ColdVal);
-        SetRelifeTimes(mPlayerData.RelifeTimes);
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerPrefs.SetInt("HP", (playerData.AttributeGameData.CurHp > 0) ? playerData.AttributeGameData.CurHp : playerData.AttributeGameData.MaxHp);
+        PlayerPrefs.SetInt("Thirsty", playerData.Thirsty);
+        PlayerPrefs.SetInt("Hungry", playerData.Hungry);
+		PlayerPrefs.SetInt("Cold", playerData.ColdVal);
+        SetRelifeTimes(playerData.RelifeTimes);
 
-		PlayerPrefs.SetInt("Level", mPlayerData.Level);
-		PlayerPrefs.SetInt("Exp", mPlayerData.Exp);
-		PlayerPrefs.SetInt("Energy", mPlayerData.Energy);
-		PlayerPrefs.SetString("LastEnergyTime", mPlayerData.LastAddEnergyTimeTick.ToString());
-		PlayerPrefs.SetInt("Poison", mPlayerData.PoisonVal);
-		PlayerPrefs.SetInt("Sick", mPlayerData.SickVal);
-		PlayerPrefs.SetInt("Task", mPlayerData.CurTaskId);
-		PlayerPrefs.SetInt("TaskVal", mPlayerData.CurTaskVal);
-		PlayerPrefs.SetInt("KillZombie", mPlayerData.KillZombieNum);
-		PlayerPrefs.SetInt("ActiveEvent", mPlayerData.ActiveEventNum);
-		PlayerPrefs.SetInt("Gold",mPlayerData.Gold);
-		PlayerPrefs.SetInt("Diamond",mPlayerData.Diamond);
+		PlayerPrefs.SetInt("Level", playerData.Level);
+		PlayerPrefs.SetInt("Exp", playerData.Exp);
+		PlayerPrefs.SetInt("Energy", playerData.Energy);
+		PlayerPrefs.SetString("LastEnergyTime", playerData.LastAddEnergyTimeTick.ToString());
+		PlayerPrefs.SetInt("Poison", playerData.PoisonVal);
+		PlayerPrefs.SetInt("Sick", playerData.SickVal);
+		PlayerPrefs.SetInt("Task", playerData.CurTaskId);
+		PlayerPrefs.SetInt("TaskVal", playerData.CurTaskVal);
+		PlayerPrefs.SetInt("KillZombie", playerData.KillZombieNum);
+		PlayerPrefs.SetInt("ActiveEvent", playerData.ActiveEventNum);
+		PlayerPrefs.SetInt("Gold",playerData.Gold);
+		PlayerPrefs.SetInt("Diamond",playerData.Diamond);
 	}
 	public static void SetRelifeTimes(int val){
 		PlayerPrefs.SetInt("RelifeTimes",val);
@@ -269,18 +269,18 @@ public class LocalDataSaveManager
 	#region  container
 	public static void SetContainerData()
 	{
-		var mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		var playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
 
-		string str = GetItemConternerItemStr(mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.EQUIP_PACK));
+		string str = GetItemConternerItemStr(playerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.EQUIP_PACK));
 		PlayerPrefs.SetString("EquipPack", str);
 
-		str = GetItemConternerItemStr(mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.BACK_PACK));
+		str = GetItemConternerItemStr(playerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.BACK_PACK));
 		PlayerPrefs.SetString("BackPack", str);
 
-		var count = mPlayerData.StoreHouseContainerNum;
+		var count = playerData.StoreHouseContainerNum;
 		for (int i = 0; i < count; i++ ) {
 			string storeHouseKey = string.Format("StoreHouse{0}",i);
-			str = GetItemConternerItemStr(mPlayerData.StoreHouseContainer[i]);
+			str = GetItemConternerItemStr(playerData.StoreHouseContainer[i]);
 			PlayerPrefs.SetString(storeHouseKey, str);
 		}
 	}
@@ -293,20 +293,20 @@ public class LocalDataSaveManager
 
 	public static void GetContainerData()
 	{
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
 
-		ItemContainer curEquipPack = mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.EQUIP_PACK);
+		ItemContainer curEquipPack = playerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.EQUIP_PACK);
 		string str = PlayerPrefs.GetString("EquipPack", string.Empty);
 		SetContainerData(str, curEquipPack);
 
-		ItemContainer curBackPack = mPlayerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.BACK_PACK);
+		ItemContainer curBackPack = playerData.GetItemContainerByType(ITEM_CONTAINER_TYPE.BACK_PACK);
 		curBackPack.ContainerSize = 0;
 		curBackPack.ItemList.Clear();
-		curBackPack.AddContainerSize(mPlayerData.CurLevelPackNum);
-        ItemDataGameData mBaseFourPackData = curEquipPack.GetItemByIndex((int)EQUIP_PART_TYPE.BAG);
-        if (mBaseFourPackData != null && !mBaseFourPackData.IsEmpty())
+		curBackPack.AddContainerSize(playerData.CurLevelPackNum);
+        ItemDataGameData bagData = curEquipPack.GetItemByIndex((int)EQUIP_PART_TYPE.BAG);
+        if (bagData != null && !bagData.IsEmpty())
         {
-            curBackPack.AddContainerSize(mBaseFourPackData.EquipData.BulletNum);
+            curBackPack.AddContainerSize(bagData.EquipData.BulletNum);
         }
 
 		str = PlayerPrefs.GetString("BackPack", string.Empty);
@@ -314,12 +314,12 @@ public class LocalDataSaveManager
 
 		var count = GetSotreHouseNum();
 		for(int i = 0;i<count;i++ ) {
-			mPlayerData.StoreHouseContainer[i].AddContainerSize(ItemContainer.STOREHOUSE_SIZE - mPlayerData.StoreHouseContainer[i].ContainerSize);
+			playerData.StoreHouseContainer[i].AddContainerSize(ItemContainer.STOREHOUSE_SIZE - playerData.StoreHouseContainer[i].ContainerSize);
 		}
 		for(int i = 0;i <count ;i++ ) {
 			string storeHouseKey = string.Format("StoreHouse{0}", i);
 			str = PlayerPrefs.GetString(storeHouseKey, string.Empty);
-			SetContainerData(str, mPlayerData.StoreHouseContainer[i]);
+			SetContainerData(str, playerData.StoreHouseContainer[i]);
 		}
 	}
 
@@ -332,12 +332,12 @@ public class LocalDataSaveManager
 			for (int i = 0; i < tmpStrArr.Length; i++)
 			{
 				tmpSubStrArr = tmpStrArr[i].Split(new char[] { '_' });
-				ItemDataGameData mItemDataGame = new ItemDataGameData(ITEM_CONTAINER_TYPE.INVALID);
+				ItemDataGameData itemData = new ItemDataGameData(ITEM_CONTAINER_TYPE.INVALID);
 				var index = int.Parse(tmpSubStrArr[0]);
-				mItemDataGame.ItemId = int.Parse(tmpSubStrArr[1]);
-				mItemDataGame.StackNum = int.Parse(tmpSubStrArr[2]);
-				mItemDataGame.Endurance = int.Parse(tmpSubStrArr[3]);
-				curContainer.SetItemByIndex(index, mItemDataGame);
+				itemData.ItemId = int.Parse(tmpSubStrArr[1]);
+				itemData.StackNum = int.Parse(tmpSubStrArr[2]);
+				itemData.Endurance = int.Parse(tmpSubStrArr[3]);
+				curContainer.SetItemByIndex(index, itemData);
 			}
 		}else{
 			curContainer.ClearContainer();
@@ -385,13 +385,13 @@ public class LocalDataSaveManager
 		{
 			sb.Length = 0;
 			//家中默认设定
-			List<SceneItemGameData> mList = new List<SceneItemGameData>();
-			BuildingData curData = DataManager.GetBuildingDataById((int)BUILDING_TYPE.ITEM_HOUSE);
-			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.ITEM_HOUSE, 0, curData.PosX, curData.PosY, curData.PosZ, curData.AngleY);
-			BuildingData curData2 = DataManager.GetBuildingDataById((int)BUILDING_TYPE.IRON_HOUSE);
-			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.IRON_HOUSE, 0, curData2.PosX, curData2.PosY, curData2.PosZ, curData2.AngleY);
-			BuildingData curData3 = DataManager.GetBuildingDataById((int)BUILDING_TYPE.STORE_HOUSE);
-			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.STORE_HOUSE, 0, curData3.PosX, curData3.PosY, curData3.PosZ, curData3.AngleY);
+			List<SceneItemGameData> sceneItemList = new List<SceneItemGameData>();
+			BuildingData itemHouseData = DataManager.GetBuildingDataById((int)BUILDING_TYPE.ITEM_HOUSE);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.ITEM_HOUSE, 0, itemHouseData.PosX, itemHouseData.PosY, itemHouseData.PosZ, itemHouseData.AngleY);
+			BuildingData ironHouseData = DataManager.GetBuildingDataById((int)BUILDING_TYPE.IRON_HOUSE);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.IRON_HOUSE, 0, ironHouseData.PosX, ironHouseData.PosY, ironHouseData.PosZ, ironHouseData.AngleY);
+			BuildingData storeHouseData = DataManager.GetBuildingDataById((int)BUILDING_TYPE.STORE_HOUSE);
+			sb.AppendFormat("{0}_{1}_{2}_{3}_{4}_{5};", (int)BUILDING_TYPE.STORE_HOUSE, 0, storeHouseData.PosX, storeHouseData.PosY, storeHouseData.PosZ, storeHouseData.AngleY);
 			sb.Remove(sb.Length - 1, 1);
             PlayerPrefs.SetString(string.Format("SceneItemData_{0}", 600000), sb.ToString());
 		}
@@ -403,32 +403,32 @@ public class LocalDataSaveManager
 
 		if (!string.IsNullOrEmpty(str))
 		{
-			List<SceneItemGameData> mList = new List<SceneItemGameData>();
+			List<SceneItemGameData> sceneItemList = new List<SceneItemGameData>();
 
 			string[] arrStr = str.Split(new char[] { ';' });
 			for (int i = 0; i < arrStr.Length; i++)
 			{
 				
-				string[] arrStri = arrStr[i].Split(new char[] { '_' });
-				SceneItemGameData mData = new SceneItemGameData();
-				mData.ItemData = DataManager.GetSceneItemDataById(int.Parse(arrStri[0]));
-				mData.HP = int.Parse(arrStri[1]);
-				mData.Pos = new Vector3(int.Parse(arrStri[2]) / 10f, int.Parse(arrStri[3]) / 10f, int.Parse(arrStri[4]) / 10f);
-				mData.AnglesY = int.Parse(arrStri[5]);
-				mData.IsNeedSave = true;
-				mList.Add(mData);
+				string[] fieldStrArr = arrStr[i].Split(new char[] { '_' });
+				SceneItemGameData sceneItemData = new SceneItemGameData();
+				sceneItemData.ItemData = DataManager.GetSceneItemDataById(int.Parse(fieldStrArr[0]));
+				sceneItemData.HP = int.Parse(fieldStrArr[1]);
+				sceneItemData.Pos = new Vector3(int.Parse(fieldStrArr[2]) / 10f, int.Parse(fieldStrArr[3]) / 10f, int.Parse(fieldStrArr[4]) / 10f);
+				sceneItemData.AnglesY = int.Parse(fieldStrArr[5]);
+				sceneItemData.IsNeedSave = true;
+				sceneItemList.Add(sceneItemData);
 
 
 			}
-			return mList;
+			return sceneItemList;
 		}
 		return null;
 	}
 	public static string GetCurSceneItemStr()
 	{
 		sb.Length = 0;
-		var mSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
-		var curSceneItemObjList = mSceneManager.CurSceneItemObjList;
+		var sceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
+		var curSceneItemObjList = sceneManager.CurSceneItemObjList;
 		for (int i = 0; i < curSceneItemObjList.Count; i++)
 		{
 			var curData = curSceneItemObjList[i].CurData;
@@ -468,8 +468,8 @@ public class LocalDataSaveManager
 	}
 	public static void SetSceneEnterCount()
 	{
-		var mSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
-		PlayerPrefs.SetInt(string.Format("SceneEnterCount_{0}", mSceneManager.CurMapData.ID), mSceneManager.SceneEnterCount);
+		var sceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
+		PlayerPrefs.SetInt(string.Format("SceneEnterCount_{0}", sceneManager.CurMapData.ID), sceneManager.SceneEnterCount);
 	}
 	#endregion
 	#region SceneNpc
@@ -478,20 +478,20 @@ public class LocalDataSaveManager
 		string str = PlayerPrefs.GetString(string.Format("SceneNpcData_{0}", mapId), string.Empty);
 		if (!string.IsNullOrEmpty(str))
 		{
-			List<NPCInitData> mList = new List<NPCInitData>();
+			List<NPCInitData> npcList = new List<NPCInitData>();
 			string[] dataArrStr = str.Split(new char[] { ';' });
 			for (int i = 0; i < dataArrStr.Length; i++)
 			{
 				string[] tmpStrArr = dataArrStr[i].Split(new char[] { '_' });
-				NPCInitData mData = new NPCInitData();
-				mData.NpcDataId = int.Parse(tmpStrArr[0]);
-				mData.Hp = int.Parse(tmpStrArr[1]);
-				mData.Pos = new Vector3(int.Parse(tmpStrArr[2]) / 10f, 0, int.Parse(tmpStrArr[3]) / 10f);
-				mData.Angle = new UnityEngine.Vector3(0,UnityEngine.Random.Range(0,360), 0);
-				mData.IsNeedSave = true;
-				mList.Add(mData);
+				NPCInitData npcData = new NPCInitData();
+				npcData.NpcDataId = int.Parse(tmpStrArr[0]);
+				npcData.Hp = int.Parse(tmpStrArr[1]);
+				npcData.Pos = new Vector3(int.Parse(tmpStrArr[2]) / 10f, 0, int.Parse(tmpStrArr[3]) / 10f);
+				npcData.Angle = new UnityEngine.Vector3(0,UnityEngine.Random.Range(0,360), 0);
+				npcData.IsNeedSave = true;
+				npcList.Add(npcData);
 			}
-			return mList;
+			return npcList;
 		}
 		return null;
 	}
@@ -499,8 +499,8 @@ public class LocalDataSaveManager
 	public static string GetCurSceneNpcStr()
 	{
 		sb.Length = 0;
-		var mSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
-		var curSceneNpcList = mSceneManager.CurSceneNpcList;
+		var sceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager;
+		var curSceneNpcList = sceneManager.CurSceneNpcList;
 		for (int i = 0; i < curSceneNpcList.Count; i++)
 		{
 			var curCharacter = curSceneNpcList[i];
@@ -537,12 +537,12 @@ public class LocalDataSaveManager
 	private static string GetProduceDataStr(BUILDING_TYPE type)
 	{
 		sb.Length = 0;
-		List<ProduceDataGameData> mList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.GetProduceDataGameDataList(type);
-		if (mList.Count > 0)
+		List<ProduceDataGameData> produceList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.GetProduceDataGameDataList(type);
+		if (produceList.Count > 0)
 		{
-			for (int i = 0; i < mList.Count; i++)
+			for (int i = 0; i < produceList.Count; i++)
 			{
-				sb.AppendFormat("{0}_{1}_{2};", mList[i].ItemId, mList[i].TargetProduceNum, mList[i].ProduceStartTime);
+				sb.AppendFormat("{0}_{1}_{2};", produceList[i].ItemId, produceList[i].TargetProduceNum, produceList[i].ProduceStartTime);
 			}
 			if (sb.Length > 0)
 			{
@@ -576,8 +576,8 @@ public class LocalDataSaveManager
 				for (int i = 0; i < dataArrStr.Length; i++)
 				{
 					string[] tmpStrArr = dataArrStr[i].Split(new char[] { '_' });
-					ProduceDataGameData mData = new ProduceDataGameData(int.Parse(tmpStrArr[0]), int.Parse(tmpStrArr[1]), long.Parse(tmpStrArr[2]));
-					curList.Add(mData);
+					ProduceDataGameData produceData = new ProduceDataGameData(int.Parse(tmpStrArr[0]), int.Parse(tmpStrArr[1]), long.Parse(tmpStrArr[2]));
+					curList.Add(produceData);
 				}
 			}
 		}
@@ -588,7 +588,7 @@ public class LocalDataSaveManager
 	#region map
 	public static void GetArrivedMapList()
 	{
-		List<int> mList = new List<int>();
+		List<int> arrivedMapIdList = new List<int>();
 		var str = PlayerPrefs.GetString("ArrivedMapId",GameDefine.NewUserChooseMapId.ToString());
 		if (!string.IsNullOrEmpty(str))
 		{
@@ -596,23 +596,23 @@ public class LocalDataSaveManager
 			var strArr = str.Split(new char[] { ';' });
 			for (int i = 0; i < strArr.Length; i++)
 			{
-				mList.Add(int.Parse(strArr[i]));
+				arrivedMapIdList.Add(int.Parse(strArr[i]));
 			}
 			
 		}
-		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ArrivedChooseMapIdList = mList;
+		SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ArrivedChooseMapIdList = arrivedMapIdList;
 	}
 	public static void SetArrivedMap()
 	{
-		List<int> mList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ArrivedChooseMapIdList;
+		List<int> arrivedMapIdList = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.ArrivedChooseMapIdList;
 		StringBuilder sb = new StringBuilder();
 		sb.Length = 0;
-		sb.Append(mList[0]);
-		if (mList.Count > 1)
+		sb.Append(arrivedMapIdList[0]);
+		if (arrivedMapIdList.Count > 1)
 		{
 			string formatStr = ";{0}";
-			for (int i  =1;i<mList.Count;i++ ) {
-				sb.AppendFormat(formatStr, mList[i]);
+			for (int i  =1;i<arrivedMapIdList.Count;i++ ) {
+				sb.AppendFormat(formatStr, arrivedMapIdList[i]);
 			}
 		}
 		
@@ -621,13 +621,13 @@ public class LocalDataSaveManager
 
 	public static void GetShowMapGameDataList(List<int> idList)
 	{
-		GameManager mGameManager = SingletonDontDestoryUnity<GameManager>.Instance;
-		if (!mGameManager.IsNeedDownloadRes && mGameManager.CurGameProcess - mGameManager.PlayerData.LocationData.LastBonusMapShowTime >= GameDefine.BonusMapInterval)
+		GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+		if (!gameManager.IsNeedDownloadRes && gameManager.CurGameProcess - gameManager.PlayerData.LocationData.LastBonusMapShowTime >= GameDefine.BonusMapInterval)
 		{
 			if (UnityEngine.Random.Range(0, 100) < GameDefine.BonusMapRate)
 			{
 				idList.Add(GameDefine.BonusChooseMapId[UnityEngine.Random.Range(0, GameDefine.BonusChooseMapId.Count)]);
-				mGameManager.PlayerData.LocationData.LastBonusMapShowTime = mGameManager.CurGameProcess;
+				gameManager.PlayerData.LocationData.LastBonusMapShowTime = gameManager.CurGameProcess;
 			}
 			
 		}
@@ -637,59 +637,59 @@ public class LocalDataSaveManager
 		{
 			for (int i = 0; i < idList.Count; i++)
 			{
-				var mChooseMapData = DataManager.GetChooseMapDataById(idList[i]);
+				var chooseMapData = DataManager.GetChooseMapDataById(idList[i]);
 				long startTick = TimeTools.GetCurSystemTimeTicks();
 				WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
 				WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
 				int duration = Mathf.FloorToInt(GameDefine.ChooseMapRunMaxTime);
-				ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
-				if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
-					|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+				ChooseMapGameData chooseMapGameData = new ChooseMapGameData(chooseMapData, startTick, duration, weatherType, false);
+				if (chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+					|| chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
 				{
 					if (!SingletonDontDestoryUnity<GameManager>.Instance.IsDebugBuild)
                     {
-                        mChooseMapGameData.IsLock = true;
+                        chooseMapGameData.IsLock = true;
                     }
 					else
 					{
-						mChooseMapGameData.IsLock = false;
+						chooseMapGameData.IsLock = false;
 					}
 		
 				}
-				if (!mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(idList[i]))
+				if (!gameManager.PlayerData.ArrivedChooseMapIdList.Contains(idList[i]))
 				{
-					mChooseMapGameData.IsNew = true;
+					chooseMapGameData.IsNew = true;
 				}
-				resultList.Add(mChooseMapGameData);
+				resultList.Add(chooseMapGameData);
 			}
 		}
 		else
 		{
 			string[] dataStrList = str.Split(new char[] { ';' });
-			bool ishasBonus = false;
+			bool isHasBonus = false;
 			for (int i = 0; i < dataStrList.Length; i++)
 			{
 				string[] iDataStrList = dataStrList[i].Split(new char[] { '_' });
-				var mChooseMapData = DataManager.GetChooseMapDataById(int.Parse(iDataStrList[0]));
+				var chooseMapData = DataManager.GetChooseMapDataById(int.Parse(iDataStrList[0]));
 				long startTick = long.Parse(iDataStrList[1]);
 				int duration = int.Parse(iDataStrList[2]);
-				if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+				if (chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
 				{
-					if (mGameManager.PlayerData.LocationData.CurChooseMapId != mChooseMapData.ID 
-						&& mGameManager.PlayerData.LocationData.TargetChooseMapId != mChooseMapData.ID
+					if (gameManager.PlayerData.LocationData.CurChooseMapId != chooseMapData.ID 
+						&& gameManager.PlayerData.LocationData.TargetChooseMapId != chooseMapData.ID
 						)
 					{
-						if (TimeTools.GetCurSystemTimeTicks() - startTick >= duration || mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(mChooseMapData.ID))
+						if (TimeTools.GetCurSystemTimeTicks() - startTick >= duration || gameManager.PlayerData.ArrivedChooseMapIdList.Contains(chooseMapData.ID))
 						{
 							continue;
 						}
 					}
-					ishasBonus = true;
+					isHasBonus = true;
 					
 				}
-				else if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ONCE)
+				else if (chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ONCE)
 				{
-					if (!idList.Contains(mChooseMapData.ID))
+					if (!idList.Contains(chooseMapData.ID))
 					{
 						continue;
 					}
@@ -698,13 +698,13 @@ public class LocalDataSaveManager
 				WEATHER_TYPE weatherType = (WEATHER_TYPE)int.Parse(iDataStrList[3]);
 				bool isLock = int.Parse(iDataStrList[4]) == 1 ? true : false;
 				bool isNew = int.Parse(iDataStrList[5]) == 1 ? true : false;
-				if (mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(mChooseMapData.ID))
+				if (gameManager.PlayerData.ArrivedChooseMapIdList.Contains(chooseMapData.ID))
 				{
 					isNew = false;
 				}
-				ChooseMapGameData mCMGD = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, isLock);
-				mCMGD.IsNew = isNew;
-				resultList.Add(mCMGD);
+				ChooseMapGameData chooseMapGameData = new ChooseMapGameData(chooseMapData, startTick, duration, weatherType, isLock);
+				chooseMapGameData.IsNew = isNew;
+				resultList.Add(chooseMapGameData);
 			}
 
 			bool isHasData = false;
@@ -721,30 +721,30 @@ public class LocalDataSaveManager
 				}
 				if (!isHasData)
 				{
-					var mChooseMapData = DataManager.GetChooseMapDataById(idList[i]);
-					if(mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+					var chooseMapData = DataManager.GetChooseMapDataById(idList[i]);
+					if(chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
 					{
-						if(ishasBonus)
+						if(isHasBonus)
 						{
 							continue;
 						}
-						ishasBonus = true;
+						isHasBonus = true;
 					}
 					long startTick = TimeTools.GetCurSystemTimeTicks();
 					WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
 					WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
 					int duration = Mathf.FloorToInt(GameDefine.ChooseMapRunMaxTime);
-					ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
-					if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
-						|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+					ChooseMapGameData chooseMapGameData = new ChooseMapGameData(chooseMapData, startTick, duration, weatherType, false);
+					if (chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+						|| chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
 					{
-						mChooseMapGameData.IsLock = true;
+						chooseMapGameData.IsLock = true;
 					}
-					if (!mGameManager.PlayerData.ArrivedChooseMapIdList.Contains(idList[i]))
+					if (!gameManager.PlayerData.ArrivedChooseMapIdList.Contains(idList[i]))
 					{
-						mChooseMapGameData.IsNew = true;
+						chooseMapGameData.IsNew = true;
 					}
-					resultList.Add(mChooseMapGameData);
+					resultList.Add(chooseMapGameData);
 				}
 				
 			}
@@ -757,27 +757,27 @@ public class LocalDataSaveManager
 	{
 		List<ChooseMapGameData> resultList = new List<ChooseMapGameData>();
 		var str = PlayerPrefs.GetString("ChooseMapGameData", string.Empty);
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
 		if (string.IsNullOrEmpty(str))
 		{
 			for (int i = 0; i < mapDataList.Count; i++)
 			{
-				var mChooseMapData = DataManager.GetChooseMapDataById(mapDataList[i].ID);
+				var chooseMapData = DataManager.GetChooseMapDataById(mapDataList[i].ID);
 				long startTick = TimeTools.GetCurSystemTimeTicks();
 				WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
 				WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
 				int duration = UnityEngine.Random.Range(weatherData.DurationMin, weatherData.DurationMax);
-				ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
-				if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
-					|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+				ChooseMapGameData chooseMapGameData = new ChooseMapGameData(chooseMapData, startTick, duration, weatherType, false);
+				if (chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+					|| chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
 				{
-					mChooseMapGameData.IsLock = true;
+					chooseMapGameData.IsLock = true;
 				}
-				if (!mPlayerData.ArrivedChooseMapIdList.Contains(mapDataList[i].ID))
+				if (!playerData.ArrivedChooseMapIdList.Contains(mapDataList[i].ID))
 				{
-					mChooseMapGameData.IsNew = true;
+					chooseMapGameData.IsNew = true;
 				}
-				resultList.Add(mChooseMapGameData);
+				resultList.Add(chooseMapGameData);
 			}
 		}
 		else
@@ -786,15 +786,15 @@ public class LocalDataSaveManager
 			for (int i = 0; i < dataStrList.Length; i++)
 			{
 				string[] iDataStrList = dataStrList[i].Split(new char[] { '_' });
-				var mChooseMapData = DataManager.GetChooseMapDataById(int.Parse(iDataStrList[0]));
+				var chooseMapData = DataManager.GetChooseMapDataById(int.Parse(iDataStrList[0]));
 				long startTick = long.Parse(iDataStrList[1]);
 				int duration = int.Parse(iDataStrList[2]);
 				WEATHER_TYPE weatherType = (WEATHER_TYPE)int.Parse(iDataStrList[3]);
 				bool isLock = int.Parse(iDataStrList[4]) == 1 ? true : false;
 				bool isNew = int.Parse(iDataStrList[5]) == 1 ? true : false;
-				ChooseMapGameData mCMGD = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, isLock);
-				mCMGD.IsNew = isNew;
-				resultList.Add(mCMGD);
+				ChooseMapGameData chooseMapGameData = new ChooseMapGameData(chooseMapData, startTick, duration, weatherType, isLock);
+				chooseMapGameData.IsNew = isNew;
+				resultList.Add(chooseMapGameData);
 			}
 
 			bool isHasData = false;
@@ -811,23 +811,23 @@ public class LocalDataSaveManager
 				}
 				if (!isHasData)
 				{
-					var mChooseMapData = DataManager.GetChooseMapDataById(mapDataList[i].ID);
+					var chooseMapData = DataManager.GetChooseMapDataById(mapDataList[i].ID);
 					long startTick = TimeTools.GetCurSystemTimeTicks();
 					WEATHER_TYPE weatherType = ChooseMapGameData.GenerateMapWeather(WEATHER_TYPE.INVALIDE);
 					WeatherData weatherData = DataManager.GetWeatherDataById((int)weatherType);
 					int duration = UnityEngine.Random.Range(weatherData.DurationMin, weatherData.DurationMax);
 
-					ChooseMapGameData mChooseMapGameData = new ChooseMapGameData(mChooseMapData, startTick, duration, weatherType, false);
-					if (mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
-						|| mChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
+					ChooseMapGameData chooseMapGameData = new ChooseMapGameData(chooseMapData, startTick, duration, weatherType, false);
+					if (chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ITEM_LOCK
+						|| chooseMapData.MapTypeE == CHOOSE_MAP_TYPE.TIME_LOCK)
 					{
-						mChooseMapGameData.IsLock = true;
+						chooseMapGameData.IsLock = true;
 					}
-					if (!mPlayerData.ArrivedChooseMapIdList.Contains(mapDataList[i].ID))
+					if (!playerData.ArrivedChooseMapIdList.Contains(mapDataList[i].ID))
 					{
-						mChooseMapGameData.IsNew = true;
+						chooseMapGameData.IsNew = true;
 					}
-					resultList.Add(mChooseMapGameData);
+					resultList.Add(chooseMapGameData);
 				}
 
 			}
@@ -877,17 +877,17 @@ public class LocalDataSaveManager
 	#region location
 	public static void SetPlayerLocationData()
 	{
-		PlayerLocationData mLocationData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.LocationData;
-		if (mLocationData.EventIndex < mLocationData.EventDataList.Count)
+		PlayerLocationData locationData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.LocationData;
+		if (locationData.EventIndex < locationData.EventDataList.Count)
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.Length = 0;
-			sb.AppendFormat("{0}", mLocationData.EventDataList[0].ID);
-			if (mLocationData.EventDataList.Count > 1)
+			sb.AppendFormat("{0}", locationData.EventDataList[0].ID);
+			if (locationData.EventDataList.Count > 1)
 			{
-				for (int i = 1; i < mLocationData.EventDataList.Count; i++)
+				for (int i = 1; i < locationData.EventDataList.Count; i++)
 				{
-					sb.AppendFormat(";{0}", mLocationData.EventDataList[i].ID);
+					sb.AppendFormat(";{0}", locationData.EventDataList[i].ID);
 				}
 			}
 			PlayerPrefs.SetString("EventList", sb.ToString());
@@ -898,56 +898,56 @@ public class LocalDataSaveManager
 		}
 
 		string str = string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}"
-			, mLocationData.CurChooseMapId
-			, mLocationData.TargetChooseMapId
-			, mLocationData.MovingStartTime
-			, mLocationData.IsRun ? 1 : 0
-			, mLocationData.LastEnterChooseMapId
-			, mLocationData.EventIndex
-			, mLocationData.EventProgressIndex
-			, mLocationData.LastBonusMapShowTime);
+			, locationData.CurChooseMapId
+			, locationData.TargetChooseMapId
+			, locationData.MovingStartTime
+			, locationData.IsRun ? 1 : 0
+			, locationData.LastEnterChooseMapId
+			, locationData.EventIndex
+			, locationData.EventProgressIndex
+			, locationData.LastBonusMapShowTime);
 
 		PlayerPrefs.SetString("Location", str);
 	}
 	public static void GetPlayerLocationData()
 	{
-		PlayerLocationData mLocationData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.LocationData;
+		PlayerLocationData locationData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.LocationData;
 		
 		var str = PlayerPrefs.GetString("Location", string.Empty);
 		if (string.IsNullOrEmpty(str))
 		{
-			mLocationData.CurChooseMapId = GameDefine.NewUserChooseMapId;
-			mLocationData.TargetChooseMapId = GameDefine.NewUserChooseMapId;
-			mLocationData.MovingStartTime = 0;
-			mLocationData.LastEnterChooseMapId = GameDefine.NewUserChooseMapId;
-			mLocationData.EventIndex = 0;
-			mLocationData.EventDataList.Clear();
-			mLocationData.EventProgressIndex = 0;
-			mLocationData.LastBonusMapShowTime = 0;
+			locationData.CurChooseMapId = GameDefine.NewUserChooseMapId;
+			locationData.TargetChooseMapId = GameDefine.NewUserChooseMapId;
+			locationData.MovingStartTime = 0;
+			locationData.LastEnterChooseMapId = GameDefine.NewUserChooseMapId;
+			locationData.EventIndex = 0;
+			locationData.EventDataList.Clear();
+			locationData.EventProgressIndex = 0;
+			locationData.LastBonusMapShowTime = 0;
 		}
 		else
 		{
-			var mlocationDataStrArr = str.Split(new char[] { '_' });
-			mLocationData.CurChooseMapId = int.Parse(mlocationDataStrArr[0]);
-			mLocationData.TargetChooseMapId = int.Parse(mlocationDataStrArr[1]);
-			mLocationData.MovingStartTime = long.Parse(mlocationDataStrArr[2]);
-			mLocationData.MovingStartUnityTimeTick = TimeTools.GetCurSystemTimeTicks();
-			mLocationData.MovingStartUnityTime = Time.realtimeSinceStartup;
-			mLocationData.IsRun = int.Parse(mlocationDataStrArr[3]) == 1 ? true : false;
-			mLocationData.LastEnterChooseMapId = int.Parse(mlocationDataStrArr[4]);
+			var locationDataStrArr = str.Split(new char[] { '_' });
+			locationData.CurChooseMapId = int.Parse(locationDataStrArr[0]);
+			locationData.TargetChooseMapId = int.Parse(locationDataStrArr[1]);
+			locationData.MovingStartTime = long.Parse(locationDataStrArr[2]);
+			locationData.MovingStartUnityTimeTick = TimeTools.GetCurSystemTimeTicks();
+			locationData.MovingStartUnityTime = Time.realtimeSinceStartup;
+			locationData.IsRun = int.Parse(locationDataStrArr[3]) == 1 ? true : false;
+			locationData.LastEnterChooseMapId = int.Parse(locationDataStrArr[4]);
 			//增加活动进度
-			mLocationData.EventIndex = int.Parse(mlocationDataStrArr[5]);
-			mLocationData.EventProgressIndex = int.Parse(mlocationDataStrArr[6]);
-			mLocationData.LastBonusMapShowTime = int.Parse(mlocationDataStrArr[7]);
+			locationData.EventIndex = int.Parse(locationDataStrArr[5]);
+			locationData.EventProgressIndex = int.Parse(locationDataStrArr[6]);
+			locationData.LastBonusMapShowTime = int.Parse(locationDataStrArr[7]);
 
 			str = PlayerPrefs.GetString("EventList", string.Empty);
 			if (!string.IsNullOrEmpty(str))
 			{
-				mLocationData.EventDataList.Clear();
-				var StrArr = str.Split(new char[] { ';' });
-				for (int i = 0; i < StrArr.Length; i++)
+				locationData.EventDataList.Clear();
+				var eventIdStrArr = str.Split(new char[] { ';' });
+				for (int i = 0; i < eventIdStrArr.Length; i++)
 				{
-					mLocationData.EventDataList.Add(DataManager.GetEventDataById(int.Parse(StrArr[i])));
+					locationData.EventDataList.Add(DataManager.GetEventDataById(int.Parse(eventIdStrArr[i])));
 				}
 			}
 		}
@@ -958,51 +958,51 @@ public class LocalDataSaveManager
 	#region food
 	public static void GetFoodInfo()
 	{
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
 
-		mPlayerData.FoodData.CurFoodId = PlayerPrefs.GetInt("FoodId", DataManager.GetExpDataByLevel(1).FoodId);
-		mPlayerData.FoodData.CurFoodNum = PlayerPrefs.GetInt("FoodNum", 0);
+		playerData.FoodData.CurFoodId = PlayerPrefs.GetInt("FoodId", DataManager.GetExpDataByLevel(1).FoodId);
+		playerData.FoodData.CurFoodNum = PlayerPrefs.GetInt("FoodNum", 0);
 		var str = PlayerPrefs.GetString("FoodTimeTick", string.Empty);
 		if (string.IsNullOrEmpty(str))
 		{
-			mPlayerData.FoodData.LastFoodTimeTick = TimeTools.GetCurSystemTimeTicks();
+			playerData.FoodData.LastFoodTimeTick = TimeTools.GetCurSystemTimeTicks();
 		}
 		else
 		{
-			mPlayerData.FoodData.LastFoodTimeTick = long.Parse(str);
+			playerData.FoodData.LastFoodTimeTick = long.Parse(str);
 		}
-		ExpData mExpData = DataManager.GetExpDataByLevel(mPlayerData.Level);
-		if (mExpData.WaterId != -1)
+		ExpData expData = DataManager.GetExpDataByLevel(playerData.Level);
+		if (expData.WaterId != -1)
 		{
-			mPlayerData.FoodData.CurWaterId = PlayerPrefs.GetInt("WaterId", mExpData.WaterId);
-			mPlayerData.FoodData.CurWaterNum = PlayerPrefs.GetInt("WaterNum", 0);
-			var str2 = PlayerPrefs.GetString("WaterTimeTick", string.Empty);
-			if (string.IsNullOrEmpty(str2))
+			playerData.FoodData.CurWaterId = PlayerPrefs.GetInt("WaterId", expData.WaterId);
+			playerData.FoodData.CurWaterNum = PlayerPrefs.GetInt("WaterNum", 0);
+			var waterTickStr = PlayerPrefs.GetString("WaterTimeTick", string.Empty);
+			if (string.IsNullOrEmpty(waterTickStr))
 			{
-				mPlayerData.FoodData.LastWaterTimeTick = TimeTools.GetCurSystemTimeTicks();
+				playerData.FoodData.LastWaterTimeTick = TimeTools.GetCurSystemTimeTicks();
 			}
 			else
 			{
-				mPlayerData.FoodData.LastWaterTimeTick = long.Parse(str2);
+				playerData.FoodData.LastWaterTimeTick = long.Parse(waterTickStr);
 			}
 			
 		}
 
-		mPlayerData.FoodData.UpdateFoodInfo();
+		playerData.FoodData.UpdateFoodInfo();
 	}
 
 	public static void SetFoodInfo()
 	{
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
-		PlayerPrefs.SetInt("FoodId", mPlayerData.FoodData.CurFoodId);
-		PlayerPrefs.SetInt("FoodNum", mPlayerData.FoodData.CurFoodNum);
-		PlayerPrefs.SetString("FoodTimeTick", mPlayerData.FoodData.LastFoodTimeTick.ToString());
-		ExpData mExpData = DataManager.GetExpDataByLevel(mPlayerData.Level);
-		if (mExpData.WaterId != -1)
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		PlayerPrefs.SetInt("FoodId", playerData.FoodData.CurFoodId);
+		PlayerPrefs.SetInt("FoodNum", playerData.FoodData.CurFoodNum);
+		PlayerPrefs.SetString("FoodTimeTick", playerData.FoodData.LastFoodTimeTick.ToString());
+		ExpData expData = DataManager.GetExpDataByLevel(playerData.Level);
+		if (expData.WaterId != -1)
 		{
-			PlayerPrefs.SetInt("WaterId", mPlayerData.FoodData.CurWaterId);
-			PlayerPrefs.SetInt("WaterNum", mPlayerData.FoodData.CurWaterNum);
-			PlayerPrefs.SetString("WaterTimeTick", mPlayerData.FoodData.LastWaterTimeTick.ToString());
+			PlayerPrefs.SetInt("WaterId", playerData.FoodData.CurWaterId);
+			PlayerPrefs.SetInt("WaterNum", playerData.FoodData.CurWaterNum);
+			PlayerPrefs.SetString("WaterTimeTick", playerData.FoodData.LastWaterTimeTick.ToString());
 		}
 	}
 	#endregion
@@ -1010,34 +1010,34 @@ public class LocalDataSaveManager
 	#region Player upgrade
 	public static void GetPlayerUpgreadeInfo()
 	{
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
-		mPlayerData.PlayerUpgradeDataList = new List<int>();
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		playerData.PlayerUpgradeDataList = new List<int>();
 		string str = PlayerPrefs.GetString("PlayerUpgradeData", string.Empty);
 		if(!string.IsNullOrEmpty(str))
 		{
 			string[] tmpStrArr = str.Split(new char[] { ';' });
 			for (int i = 0; i < tmpStrArr.Length; i++)
 			{
-				mPlayerData.PlayerUpgradeDataList.Add(int.Parse(tmpStrArr[i]));
+				playerData.PlayerUpgradeDataList.Add(int.Parse(tmpStrArr[i]));
 			}
 		}
-		mPlayerData.InitPlayerInfoData();
+		playerData.InitPlayerInfoData();
 	}
 
 	public static void SetPlayerUpgradeInfo()
 	{
-		PlayerDataManager mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
-		List<int> curPlayerUpgreadeList = mPlayerData.PlayerUpgradeDataList;
-		StringBuilder mStr = new StringBuilder();
-		mStr.Length = 0;
+		PlayerDataManager playerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+		List<int> curPlayerUpgreadeList = playerData.PlayerUpgradeDataList;
+		StringBuilder upgradeStr = new StringBuilder();
+		upgradeStr.Length = 0;
 		for (int i = 0; i < curPlayerUpgreadeList.Count; i++)
 		{
-			mStr.AppendFormat("{0};", curPlayerUpgreadeList[i]);
+			upgradeStr.AppendFormat("{0};", curPlayerUpgreadeList[i]);
 		}
 		if (curPlayerUpgreadeList.Count > 0)
-		mStr.Length = mStr.Length - 1;
+		upgradeStr.Length = upgradeStr.Length - 1;
 
-		PlayerPrefs.SetString("PlayerUpgradeData",mStr.ToString());
+		PlayerPrefs.SetString("PlayerUpgradeData",upgradeStr.ToString());
 	}
 	#endregion
 
@@ -1165,9 +1165,9 @@ public class LocalDataSaveManager
 	#region shop
 	public static void GetShopData()
 	{
-		GameManager mGameManager = SingletonDontDestoryUnity<GameManager>.Instance;
-		mGameManager.FlashMailBoxShopList();
-        mGameManager.FlashBosterBoxShopList();
+		GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+		gameManager.FlashMailBoxShopList();
+        gameManager.FlashBosterBoxShopList();
 	} 
 	#endregion
 
