@@ -317,17 +317,17 @@ public class GameSceneManager : SceneManager
                                 //先判断这个点下面的layer是否为regionCollider，如果是则创建，不是则
                                 if (hitInfo.collider.gameObject.layer == (int)LAYER_TYPE.REGION_COLLIDER)
                                 {
-                                    SceneItemGameData rsd = new SceneItemGameData();
-                                    rsd.Pos = hitInfo.point;
-                                    rsd.AnglesY = UnityEngine.Random.Range(0, 360);
-                                    rsd.UpDir = hitInfo.normal;
-                                    rsd.ItemData = resourceData;
-                                    rsd.HP = resourceData.MaxHP;
-                                    rsd.BlockX = mCurMapData.ResourceBlockGameData[i].X;
-                                    rsd.BlockY = mCurMapData.ResourceBlockGameData[i].Y;
+                                    SceneItemGameData sceneItemGameData = new SceneItemGameData();
+                                    sceneItemGameData.Pos = hitInfo.point;
+                                    sceneItemGameData.AnglesY = UnityEngine.Random.Range(0, 360);
+                                    sceneItemGameData.UpDir = hitInfo.normal;
+                                    sceneItemGameData.ItemData = resourceData;
+                                    sceneItemGameData.HP = resourceData.MaxHP;
+                                    sceneItemGameData.BlockX = mCurMapData.ResourceBlockGameData[i].X;
+                                    sceneItemGameData.BlockY = mCurMapData.ResourceBlockGameData[i].Y;
 
-                                    rsd.IsNeedSave = false;
-                                    Singleton<ObjManager>.Instance.GetSceneItemObj(rsd, OnLoadSceneItemFinished);
+                                    sceneItemGameData.IsNeedSave = false;
+                                    Singleton<ObjManager>.Instance.GetSceneItemObj(sceneItemGameData, OnLoadSceneItemFinished);
                                     SetResourcePos(x, y, resourceData);
                                 }
                                 else
@@ -535,16 +535,16 @@ public class GameSceneManager : SceneManager
             }
         }
 
-        PlayerInitData initData0 = new PlayerInitData(mCurMapData.PlayerPos, mCurMapData.PlayerAngle, 100);
-        Singleton<ObjManager>.Instance.CreateMainPlayer(initData0);
+        PlayerInitData playerInitData = new PlayerInitData(mCurMapData.PlayerPos, mCurMapData.PlayerAngle, 100);
+        Singleton<ObjManager>.Instance.CreateMainPlayer(playerInitData);
         mMainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
 
         //天气效果
         mCurWeatherManager = new WeatherEffectManager();
         mCurWeatherManager.Init();
-        GameManager gameManger = SingletonDontDestoryUnity<GameManager>.Instance;
-        WEATHER_TYPE type = gameManger.CurSceneWeatherType;
-        if (!gameManger.IsNight)
+        GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+        WEATHER_TYPE type = gameManager.CurSceneWeatherType;
+        if (!gameManager.IsNight)
         {
             type += GameDefine.WEATHER_NIGHT_DIF;
         }
@@ -563,9 +563,9 @@ public class GameSceneManager : SceneManager
         {
             mCurWeatherManager = new WeatherEffectManager();
             mCurWeatherManager.Init();
-            GameManager gameManger = SingletonDontDestoryUnity<GameManager>.Instance;
-            WEATHER_TYPE type = gameManger.CurSceneWeatherType;
-            if (!gameManger.IsNight)
+            GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+            WEATHER_TYPE type = gameManager.CurSceneWeatherType;
+            if (!gameManager.IsNight)
             {
                 type += GameDefine.WEATHER_NIGHT_DIF;
             }
@@ -1052,7 +1052,7 @@ public class GameSceneManager : SceneManager
     /// 设置资源碰撞
     /// </summary>
     /// <param name="x"></param>
-    /// <param name="z"></param>
+    /// <param name="y"></param>
     /// <param name="data"></param>
     private void SetResourcePos(int x, int y, SceneItemData data)
     {
