@@ -163,8 +163,8 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
     /// <summary> 判断教程是否完成 </summary>
     public bool IsTutorialFinish(TUTORIAL_TYPE type)
     {
-        int temp = (1 << (int)type);
-        if ((temp & TutorialFinishState) != 0)
+        int typeFlag = (1 << (int)type);
+        if ((typeFlag & TutorialFinishState) != 0)
         {
             return true;
         }
@@ -179,8 +179,8 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
     /// </summary>
     public void SetTutorialFinish(TUTORIAL_TYPE type)
     {
-        int typeInt = (1 << (int)type);
-        TutorialFinishState |= typeInt;
+        int typeFlag = (1 << (int)type);
+        TutorialFinishState |= typeFlag;
         LocalDataSaveManager.SetTutorialFinish(TutorialFinishState);
     }
 
@@ -305,8 +305,8 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
     public void InitScene(int mapId)
     {
         /// 场景管理器
-        MapData mData = DataManager.GetMapDataById(mapId);
-        switch (mData.MapTypeE)
+        MapData mapData = DataManager.GetMapDataById(mapId);
+        switch (mapData.MapTypeE)
         {
             case MAP_TYPE.HOME_MAP:
                 mCurSceneManager = new HomeSceneManager();
@@ -377,10 +377,10 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
         CurGameProcess += 1;
 
         //检测跳天
-        GameProcessData _curDataProcess = DataManager.GetGameProcessDataByID(CurGameProcess);
-        if (_curDataProcess != null)
+        GameProcessData curProcessData = DataManager.GetGameProcessDataByID(CurGameProcess);
+        if (curProcessData != null)
         {
-            CurDayTime = _curDataProcess.DayTime;
+            CurDayTime = curProcessData.DayTime;
         }
         else
         {
@@ -390,16 +390,16 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
 
         LocalDataSaveManager.SetGameProcessData();
 
-        List<ShopData> mShopData = DataManager.GetShopDataListByType( SHOP_TYPE.MAIL_SEND );
+        List<ShopData> mailShopDataList = DataManager.GetShopDataListByType( SHOP_TYPE.MAIL_SEND );
 
         // 邮件检测
-        if ( null != mShopData )
+        if ( null != mailShopDataList )
         {
-            for ( int i = 0; i < mShopData.Count; i++ )
+            for ( int i = 0; i < mailShopDataList.Count; i++ )
             {
-                if ( mShopData[i].Cost_Num == ( CurDayTime - 1 ) )
+                if ( mailShopDataList[i].Cost_Num == ( CurDayTime - 1 ) )
                 {
-                    PlayerData.ReceiveMail( mShopData[i].Mail_Id, mShopData[i].ItemIdList, mShopData[i].ItemNumList, false );
+                    PlayerData.ReceiveMail( mailShopDataList[i].Mail_Id, mailShopDataList[i].ItemIdList, mailShopDataList[i].ItemNumList, false );
                     LocalDataSaveManager.SetMailData();
                     break;
                 }
@@ -494,8 +494,7 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
         {
             DoodleSimpleBundleTool.LoadBundleInList(data.LoadingPic, "LightMap", (objBundle, paramArray) =>
             {
-                Texture2D t2d = (objBundle as Texture2D);
-                LoadingPic = t2d;
+                LoadingPic = objBundle as Texture2D;
                 if (DoodleSimpleBundleTool.LoadingBundleList.Count > 0)
                 {
                     mLoadingSceneFlag = true;
