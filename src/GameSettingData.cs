@@ -77,18 +77,18 @@ public class GameSettingData
 
 	public static void EnableEffect()
 	{
-		GameManager GameMgr = SingletonDontDestoryUnity<GameManager>.Instance;
-		if (GameMgr.CurSceneManager == null) return;
+		GameManager gameMgr = SingletonDontDestoryUnity<GameManager>.Instance;
+		if (gameMgr.CurSceneManager == null) return;
 
-		if (GameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.CHOOSE_MAP)
+		if (gameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.CHOOSE_MAP)
 		{
 			MapFogEffects fog = Camera.main.gameObject.GetComponent<MapFogEffects>();
 			if (fog != null)
 				fog.enabled = true;
 		}
-		else if (GameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.GAME_MAP || GameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.SIMPLE_RESOURCE_MAP)
+		else if (gameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.GAME_MAP || gameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.SIMPLE_RESOURCE_MAP)
 		{
-			(GameMgr.CurSceneManager as GameSceneManager).EnableWeather();
+			(gameMgr.CurSceneManager as GameSceneManager).EnableWeather();
 
 			if (!SingletonUnity<RealTimeShadow>.Exists)
 			{
@@ -107,15 +107,15 @@ public class GameSettingData
 
 	public static void DisableEffect()
 	{
-		GameManager GameMgr = SingletonDontDestoryUnity<GameManager>.Instance;
-		if (GameMgr.CurSceneManager == null) return;
-		if (GameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.CHOOSE_MAP)
+		GameManager gameMgr = SingletonDontDestoryUnity<GameManager>.Instance;
+		if (gameMgr.CurSceneManager == null) return;
+		if (gameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.CHOOSE_MAP)
 		{
 			Camera.main.gameObject.GetComponent<MapFogEffects>().enabled = false;
 		}
-		else if (GameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.GAME_MAP || GameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.SIMPLE_RESOURCE_MAP)
+		else if (gameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.GAME_MAP || gameMgr.CurSceneManager.CurMapData.MapTypeE == MAP_TYPE.SIMPLE_RESOURCE_MAP)
 		{
-			(GameMgr.CurSceneManager as GameSceneManager).DisableWeather();
+			(gameMgr.CurSceneManager as GameSceneManager).DisableWeather();
 
 			SingletonUnity<RealTimeShadow>.Instance.gameObject.SetActive(false);
 
