@@ -22,13 +22,13 @@ public class GenerateFOVPic
         PicSize = picSize;
         LineRadius = lineRadius;
         
-        Texture2D spus = new Texture2D(picSize, picSize, TextureFormat.Alpha8, false);
-        spus.wrapMode = TextureWrapMode.Clamp;
+        Texture2D pic = new Texture2D(picSize, picSize, TextureFormat.Alpha8, false);
+        pic.wrapMode = TextureWrapMode.Clamp;
         
         // Starts fully transparent so only drawn pixels show.
         Color[] colArray = new Color[picSize * picSize];
         for (int x = 0; x < colArray.Length; x++) colArray[x] = Color.clear;
-        spus.SetPixels(colArray);
+        pic.SetPixels(colArray);
 
         MathUtil.SortPolygonPoint(posList);
         
@@ -36,14 +36,14 @@ public class GenerateFOVPic
         // and closes the outline.
         for (int iEdge = 0, iPrevEdge = posList.Count - 1; iEdge < posList.Count; iPrevEdge = iEdge++)
         {
-            DrawLine(posList[iEdge], posList[iPrevEdge], spus);
+            DrawLine(posList[iEdge], posList[iPrevEdge], pic);
         }
         // Filling runs after the strokes and writes opaque white, covering the inner half of each
         // soft stroke.
-        DrawPolygon(posList, spus);
+        DrawPolygon(posList, pic);
         
-        spus.Apply();
-        return spus;
+        pic.Apply();
+        return pic;
     }
     
     static void DrawPolygon(List<Vector2> posList, Texture2D pic)
@@ -153,9 +153,9 @@ public class GenerateFOVPic
         int tx = -dy;
         int ty = dx;
         
-        Vector2 temp = new Vector2(tx, ty).normalized;
-        tx = Mathf.FloorToInt((temp * Width).x);
-        ty = Mathf.FloorToInt((temp * Width).y);
+        Vector2 perpDir = new Vector2(tx, ty).normalized;
+        tx = Mathf.FloorToInt((perpDir * Width).x);
+        ty = Mathf.FloorToInt((perpDir * Width).y);
         
         int p1x = startX + tx;
         int p1y = startY + ty;
@@ -196,7 +196,7 @@ public class GenerateFOVPic
             topY = Mathf.Clamp(startY - Width, 0, PicSize);
         }
 
-        float tempVal = (dx * dx + dy * dy) * (Width * Width);
+        float maxDotSqr = (dx * dx + dy * dy) * (Width * Width);
         Color color = Color.clear;
         
         for (int x = topX; x < btmX; x++)
@@ -219,8 +219,8 @@ public class GenerateFOVPic
                 // from the line, so dividing its square by length squared times Width squared
                 // leaves (distance/Width)². E.g. dx 10, dy 0, Width 4, pixel 2 above: 20² /
                 // (100·16) = 0.25, alpha 0.75, matching the caps.
-                int v2 = MathUtil.GetVector2Dot(-dy, dx, x - startX, y - startY);
-                color.a = 1 - Mathf.Abs(v2 * v2 / tempVal);
+                int dot = MathUtil.GetVector2Dot(-dy, dx, x - startX, y - startY);
+                color.a = 1 - Mathf.Abs(dot * dot / maxDotSqr);
                 if (targetPic.GetPixel(x, y).a < color.a)
                 {
                     targetPic.SetPixel(x, y, color);
