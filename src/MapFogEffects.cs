@@ -33,7 +33,7 @@ public class MapFogEffects : MonoBehaviour
         return GenerateFOVPic.CreatePic(posList, mFogLineSize, mFogPicSize);
     }
 
-    public void Init(List<Vector2> posLIst)
+    public void Init(List<Vector2> posList)
     {
         if (mIsInit) return;
         if (effectShader == null || !effectShader.isSupported)
@@ -46,7 +46,7 @@ public class MapFogEffects : MonoBehaviour
         mEffectMaterial = new Material(effectShader);
         mCamera.depthTextureMode = mCamera.depthTextureMode | DepthTextureMode.Depth;
 
-        mFogPic = GetFogPic(posLIst);
+        mFogPic = GetFogPic(posList);
         fov = mCamera.fieldOfView;
         near = mCamera.nearClipPlane;
         aspect = mCamera.aspect;
@@ -62,8 +62,8 @@ public class MapFogEffects : MonoBehaviour
         if (!mIsInit) return true;
         // Maps world x and z, centered on the origin, to texture pixels: with MapSizeX 100 and
         // mFogPicSize 256, x = 0 gives (0 + 50) / 100 × 256 = 128.
-        int x = Mathf.FloorToInt((float)(position.x + MapSizeX / 2) / (float)MapSizeX * (float)mFogPicSize);
-        int y = Mathf.FloorToInt((float)(position.z + MapSizeY / 2) / (float)MapSizeY * (float)mFogPicSize);
+        int x = Mathf.FloorToInt((position.x + MapSizeX / 2) / MapSizeX * mFogPicSize);
+        int y = Mathf.FloorToInt((position.z + MapSizeY / 2) / MapSizeY * mFogPicSize);
         return mFogPic.GetPixel(x, y).a > 0;
     }
 
