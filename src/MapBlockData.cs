@@ -44,13 +44,13 @@ public class MapBlockData
                 mBlockDataNumList = new List<int>();
 
                 // The format is "id,num;id,num": "12,3;15,1" gives ids [12, 15] and counts [3, 1].
-                // A part without a comma makes id[1] throw IndexOutOfRangeException.
+                // A part without a comma makes pair[1] throw IndexOutOfRangeException.
                 string[] idAndNum = BlockData.Split(';');
                 for (int i = 0; i < idAndNum.Length; ++i)
                 {
-                    string[] id = idAndNum[i].Split(',');
-                    mBlockDataIdList.Add(int.Parse(id[0]));
-                    mBlockDataNumList.Add(int.Parse(id[1]));
+                    string[] pair = idAndNum[i].Split(',');
+                    mBlockDataIdList.Add(int.Parse(pair[0]));
+                    mBlockDataNumList.Add(int.Parse(pair[1]));
                 }
             }
         }
