@@ -123,11 +123,11 @@ public class BuildingItemObj : SceneItemObj
 		else
 		{
 			//取得建筑物到玩家的方向
-			Vector3 dis = (mainPlayer.transform.position - transform.position).normalized;
-			Vector3 targetPos = transform.position + dis;
+			Vector3 dir = (mainPlayer.transform.position - transform.position).normalized;
+			Vector3 targetPos = transform.position + dir;
 			
 			mainPlayer.MoveTo(targetPos , CurData.BuildingData.RadiusMeter, () => {
-	            mainPlayer.transform.forward = -dis;
+	            mainPlayer.transform.forward = -dir;
 				ArrivedAction();
 			});
 		}
