@@ -60,13 +60,13 @@ public class ChooseMapSceneManager : SceneManager
         }
 
         //刷新 当前地图数据并生成游戏数据
-        ChooseMapGameData tempData = null;
+        ChooseMapGameData mapGameData = null;
         for (int i = 0; i < mPlayerData.CurMapGameDataList.Count; i++)
         {
-            tempData = mPlayerData.CurMapGameDataList[i];
+            mapGameData = mPlayerData.CurMapGameDataList[i];
             // Weather is re-checked on every entry before the list is saved, so the stored data
             // holds the refreshed weather.
-            tempData.CheckWeather();
+            mapGameData.CheckWeather();
         }
         LocalDataSaveManager.SaveChooseMapGameDataList();
 
