@@ -9,7 +9,7 @@ using DG.Tweening;
 public class CameraCtl : SingletonUnity<CameraCtl>
 {
     public Transform LookTarget;
-    private Transform CamTrans;
+    private Transform mCamTrans;
 
     private float mDeltaX;
     private float mDeltaY;
@@ -20,7 +20,7 @@ public class CameraCtl : SingletonUnity<CameraCtl>
         {
             LookTarget = GameObject.Find("CameraTargetObj").transform;
         }
-        CamTrans = transform.GetChild(0);
+        mCamTrans = transform.GetChild(0);
 	}
 
     void Update()
@@ -48,17 +48,17 @@ public class CameraCtl : SingletonUnity<CameraCtl>
         // DOTween.Clear kills every running tween, not only camera ones; the zero-duration tweens
         // then snap the camera to its new parent's origin.
         DOTween.Clear();
-        CamTrans.parent = target;
-        CamTrans.DOLocalMove(Vector3.zero, 0.0f).SetUpdate(true);
-        CamTrans.DOLocalRotateQuaternion(Quaternion.identity, 0.0f).SetUpdate(true); 
+        mCamTrans.parent = target;
+        mCamTrans.DOLocalMove(Vector3.zero, 0.0f).SetUpdate(true);
+        mCamTrans.DOLocalRotateQuaternion(Quaternion.identity, 0.0f).SetUpdate(true); 
     }
 
     public void LerpBack()
     {
         DOTween.Clear();
-        CamTrans.parent = transform;
-        CamTrans.DOLocalMove(Vector3.zero, 0.0f);
-        CamTrans.DOLocalRotateQuaternion(Quaternion.identity, 0.0f);
+        mCamTrans.parent = transform;
+        mCamTrans.DOLocalMove(Vector3.zero, 0.0f);
+        mCamTrans.DOLocalRotateQuaternion(Quaternion.identity, 0.0f);
     }
 
 }

@@ -34,7 +34,7 @@ public class ChooseMapCamMoveCtl :SingletonUnity<ChooseMapCamMoveCtl>
         if (mIsMoving == false)
         {
             mIsMoving = false;
-            moveTime = 0;
+            mMoveTime = 0;
             mMoveSpeed = new Vector3(delta.x, 0, delta.y);
             mOnMove = null;
         }
@@ -50,7 +50,7 @@ public class ChooseMapCamMoveCtl :SingletonUnity<ChooseMapCamMoveCtl>
         mMoveSpeed = Vector3.zero;
         mOnMove = onMove;
     }
-    float moveTime = 0f;
+    float mMoveTime = 0f;
     void Update()
     {
         if (mIsMoving == false)
@@ -77,10 +77,10 @@ public class ChooseMapCamMoveCtl :SingletonUnity<ChooseMapCamMoveCtl>
                 }
 
                 // Lerp clamps its factor to 0..1, so the decay grows stronger each frame. With
-                // moveTime rising by half of deltaTime, the velocity reaches zero after about two
+                // mMoveTime rising by half of deltaTime, the velocity reaches zero after about two
                 // seconds.
-                mMoveSpeed = Vector3.Lerp(mMoveSpeed, Vector3.zero, moveTime);
-                moveTime += Time.deltaTime/2;
+                mMoveSpeed = Vector3.Lerp(mMoveSpeed, Vector3.zero, mMoveTime);
+                mMoveTime += Time.deltaTime/2;
             }
         }
         else

@@ -9,7 +9,7 @@ public class MapItemObj : MonoBehaviour {
 
     public ChooseMapScreenBtn mInSceneMapBtn;
 
-    private PlayerDataManager PlayerData;
+    private PlayerDataManager mPlayerData;
 
     public void Reset(ChooseMapGameData curData, int layer)
     {
@@ -49,7 +49,7 @@ public class MapItemObj : MonoBehaviour {
             }
         }
 
-        PlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
+        mPlayerData = SingletonDontDestoryUnity<GameManager>.Instance.PlayerData;
         UpdateBtn();
     }
 
@@ -123,7 +123,7 @@ public class MapItemObj : MonoBehaviour {
         if (!gameManager.PlayerData.LocationData.StartRunMove(gameManager.PlayerData.LocationData.TargetChooseMapId, 
             SingletonUnity<PlayerChooseMapObj>.Instance.PlayerObj.transform.position, transform.position))
         {
-            PlayerData.BuyEnergy();
+            mPlayerData.BuyEnergy();
         }
     }
 
@@ -134,11 +134,11 @@ public class MapItemObj : MonoBehaviour {
             return;
         }
 
-        if (PlayerData.LocationData.IsMoving)
+        if (mPlayerData.LocationData.IsMoving)
         {
-            if (PlayerData.LocationData.TargetChooseMapId == mCurData.ChooseMapData.ID)
+            if (mPlayerData.LocationData.TargetChooseMapId == mCurData.ChooseMapData.ID)
             {
-                if (!PlayerData.LocationData.IsRun)
+                if (!mPlayerData.LocationData.IsRun)
                 {
                     if (SingletonUnity<PlayerChooseMapObj>.Exists && SingletonUnity<PlayerChooseMapObj>.Instance.gameObject.activeInHierarchy)
                     {   
@@ -162,7 +162,7 @@ public class MapItemObj : MonoBehaviour {
                 mInSceneMapBtn.HideBtn();
                 if (mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
                 {
-                    if (PlayerData.LocationData.CurChooseMapId != mCurData.ChooseMapData.ID)
+                    if (mPlayerData.LocationData.CurChooseMapId != mCurData.ChooseMapData.ID)
                     {
                         int restTime = mCurData.RestTime;
                         if (restTime > 0)
@@ -171,7 +171,7 @@ public class MapItemObj : MonoBehaviour {
                         }
                         else
                         {
-                            PlayerData.ArrivedChooseMapIdList.Remove(mCurData.ChooseMapData.ID);
+                            mPlayerData.ArrivedChooseMapIdList.Remove(mCurData.ChooseMapData.ID);
                             LocalDataSaveManager.SetArrivedMap();
                             ChooseMapSceneManager chooseMapSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager as ChooseMapSceneManager;
                             chooseMapSceneManager.RecycleMapItemObj(this);
@@ -186,9 +186,9 @@ public class MapItemObj : MonoBehaviour {
         }
         else
         {
-            if (PlayerData.LocationData.CurChooseMapId == mCurData.ChooseMapData.ID)
+            if (mPlayerData.LocationData.CurChooseMapId == mCurData.ChooseMapData.ID)
             {
-                if (PlayerData.LocationData.LastEnterChooseMapId != mCurData.ChooseMapData.ID)
+                if (mPlayerData.LocationData.LastEnterChooseMapId != mCurData.ChooseMapData.ID)
                 {
                     mInSceneMapBtn.UpdateBtn(false, 0);
                 }
@@ -201,10 +201,10 @@ public class MapItemObj : MonoBehaviour {
                     int restTime = mCurData.RestTime;
                     if (restTime > 0)
                     {
-                        if (PlayerData.ArrivedChooseMapIdList.Contains(mCurData.ChooseMapData.ID))
+                        if (mPlayerData.ArrivedChooseMapIdList.Contains(mCurData.ChooseMapData.ID))
                         {
-                            PlayerData.ArrivedChooseMapIdList.Remove(mCurData.ChooseMapData.ID);
-                            PlayerData.ShowChooseMapIdList.Remove(mCurData.ChooseMapData.ID);
+                            mPlayerData.ArrivedChooseMapIdList.Remove(mCurData.ChooseMapData.ID);
+                            mPlayerData.ShowChooseMapIdList.Remove(mCurData.ChooseMapData.ID);
                             LocalDataSaveManager.SetArrivedMap();
                             ChooseMapSceneManager chooseMapSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager as ChooseMapSceneManager;
                             chooseMapSceneManager.RecycleMapItemObj(this);
@@ -222,7 +222,7 @@ public class MapItemObj : MonoBehaviour {
                 }
                 else if (mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.ONCE)
                 {
-                    if (PlayerData.ArrivedChooseMapIdList.Contains(mCurData.ChooseMapData.ID))
+                    if (mPlayerData.ArrivedChooseMapIdList.Contains(mCurData.ChooseMapData.ID))
                     {
                         ChooseMapSceneManager chooseMapSceneManager = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager as ChooseMapSceneManager;
                         chooseMapSceneManager.RecycleMapItemObj(this);
@@ -274,25 +274,25 @@ public class MapItemObj : MonoBehaviour {
         }
     }
 
-    float timeCount = 0;
+    float mTimeCount = 0;
 
     void Update()
     {
-        if (PlayerData.LocationData.TargetChooseMapId == mCurData.ChooseMapData.ID && PlayerData.LocationData.IsMoving)
+        if (mPlayerData.LocationData.TargetChooseMapId == mCurData.ChooseMapData.ID && mPlayerData.LocationData.IsMoving)
         {
-            timeCount += Time.deltaTime;
-            if (timeCount > 1)
+            mTimeCount += Time.deltaTime;
+            if (mTimeCount > 1)
             {
-                timeCount--;
+                mTimeCount--;
                 UpdateBtn();
             }
         }
         else if (mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
         {
-            timeCount += Time.deltaTime;
-            if (timeCount > 1)
+            mTimeCount += Time.deltaTime;
+            if (mTimeCount > 1)
             {
-                timeCount--;
+                mTimeCount--;
                 UpdateBtn();
             }
         }
