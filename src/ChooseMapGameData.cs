@@ -13,7 +13,7 @@ public class ChooseMapGameData
     public int Duration;
 
     //用于检查当前地图天气
-    private DelegateDefine.NoParamDelegate onChangeWeather;
+    private DelegateDefine.NoParamDelegate mOnChangeWeather;
 
     private bool mIsLock;
     /// <summary>
@@ -100,7 +100,7 @@ public class ChooseMapGameData
 
     public void OnChangeWeather(DelegateDefine.NoParamDelegate func)
     {
-        onChangeWeather = func;
+        mOnChangeWeather = func;
     }
 
     public static WEATHER_TYPE GenerateMapWeather(WEATHER_TYPE excludeWeather = WEATHER_TYPE.INVALIDE)

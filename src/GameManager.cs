@@ -465,7 +465,7 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
 
         mCurSceneManager = null;
 
-        NewMapData = DataManager.GetMapDataById(newMapId);
+        mNewMapData = DataManager.GetMapDataById(newMapId);
     }
 
     public void NormalLeaveGameScene()
@@ -547,17 +547,17 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
         }
     }
 
-    MapData NewMapData;
+    MapData mNewMapData;
     /// <summary>
     /// 异步场景管理器的实例化
     /// </summary>
     public void LoadScenneManager()
     {
-        if (NewMapData == null)
+        if (mNewMapData == null)
         {
             return;
         }
-        switch (NewMapData.MapTypeE)
+        switch (mNewMapData.MapTypeE)
         {
             case MAP_TYPE.HOME_MAP:
                 mCurSceneManager = new HomeSceneManager();
@@ -572,7 +572,7 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
                 mCurSceneManager = new SceneManager();
                 break;
         }
-        mCurSceneManager.Init(NewMapData.ID);
+        mCurSceneManager.Init(mNewMapData.ID);
 
     }
 
@@ -841,13 +841,13 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
         Platform.SetNotification();
     }
 
-    static bool islostfocus = false;
+    static bool mIsLostFocus = false;
 
-    private void OnApplicationFocus(bool isfocus)
+    private void OnApplicationFocus(bool isFocus)
     {
-        if (isfocus)
+        if (isFocus)
         {
-            if (islostfocus)
+            if (mIsLostFocus)
             {
                 Platform.internalCancelNotification();
             }
@@ -855,7 +855,7 @@ public class GameManager : SingletonDontDestoryUnity<GameManager>
         else
         {
             Platform.SetNotification();
-            islostfocus = true;
+            mIsLostFocus = true;
         }
     }
 
