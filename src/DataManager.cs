@@ -110,7 +110,9 @@ public class DataManager
     /// <summary>
     /// Replaces every bulk-loaded cache with a freshly loaded dictionary. The Clear calls run
     /// first, so code still holding one of the old dictionaries, such as one returned by
-    /// GetMapDataDic or read from a public field, sees it emptied rather than stale.
+    /// GetMapDataDic or read from a public field, sees it emptied rather than stale. The
+    /// BuildingData dictionary is the exception: ClearAllList leaves it out, so an old one keeps
+    /// its rows.
     /// </summary>
     static void OnLoadBundleFinished()
     {        
