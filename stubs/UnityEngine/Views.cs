@@ -1,4 +1,4 @@
-// Stands in for Unity's scene and prefab files: loads views, the plain text form DESIGN.md describes.
+// Stands in for Unity's scene and prefab files: loads views, the plain text form described below.
 // One GameObject a line, two spaces of indent per level: Name [: Component ...] [key=value ...]; "quoted name"; # starts a comment line.
 // key=value sets a field or settable property of the line's components: number, string, bool, enum member (A|B), x,y[,z[,w]] for
 // vectors and colours, a comma list (';' between vectors) for arrays and lists, or the '/'-path of an object in the view (null: left empty, not bound).
