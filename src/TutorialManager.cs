@@ -402,11 +402,11 @@ public class TutorialManager
             }
         }
         tutorialTarget.RegisterTutorialEvent(MoveNext);
-        GameObject wheelbtn = tutorialTarget.EnterBtnRoot;
+        GameObject enterBtn = tutorialTarget.EnterBtnRoot;
         UIWidget widget = tutorialTarget.EnterBtnRoot.GetComponent<UIWidget>();
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
-        TutorialUIRootLogic.ShowChangePannelTutorial(wheelbtn, widgetList, widget.width, widget.height,
+        TutorialUIRootLogic.ShowChangePannelTutorial(enterBtn, widgetList, widget.width, widget.height,
            DataManager.GetTextById(4025), SCREEN_DIRECTION.TOP, true, true, true,
            showNextBtnFlag: true, caredCameraSize: true);
     }
@@ -424,11 +424,11 @@ public class TutorialManager
         SingletonUnity<UIManager>.Instance.CloseUI(UIInfo.MoveTargetRoot);
         MapInfoRootLogic mapInfoRootLogic = SingletonUnity<MapInfoRootLogic>.Instance;
         mapInfoRootLogic.RegisterTutorialEvent(MoveNext);
-        GameObject wheelbtn = mapInfoRootLogic.RunBtnRoot.gameObject;
+        GameObject runBtn = mapInfoRootLogic.RunBtnRoot.gameObject;
         UIWidget widget = mapInfoRootLogic.RunBtnRoot;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
-        TutorialUIRootLogic.ShowChangePannelTutorial(wheelbtn, widgetList, widget.width, widget.height,
+        TutorialUIRootLogic.ShowChangePannelTutorial(runBtn, widgetList, widget.width, widget.height,
             DataManager.GetTextById(4025), SCREEN_DIRECTION.TOP, true, true, true,
             showNextBtnFlag: true, caredCameraSize: true);
     }
@@ -538,10 +538,10 @@ public class TutorialManager
         Platform.flurryLogEventMap(124);
 
         MainPlayerCtl player = Singleton<ObjManager>.Instance.MainPlayer;
-        Obj targetTree = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
+        Obj targetStore = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
             .GetNearestItemObjByType(player.transform.position, 0, 2007);
-        BuildingItemObj buildIngItem = targetTree as BuildingItemObj;
-        buildIngItem.RegisterTutorialEvent(MoveNext);
+        BuildingItemObj buildingItem = targetStore as BuildingItemObj;
+        buildingItem.RegisterTutorialEvent(MoveNext);
     }
     #endregion
 
@@ -552,9 +552,9 @@ public class TutorialManager
         Platform.flurryLogEventMap(123);
 
         MainPlayerCtl mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
-        Obj targetTree = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
+        Obj targetStore = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
             .GetNearestItemObjByType(mainPlayer.transform.position, 0, 2007);
-        mainPlayer.SelectTarget(targetTree);
+        mainPlayer.SelectTarget(targetStore);
         SingletonUnity<CtlBtnLogic>.Instance.RegisterTutorialEvent(MoveNext);
         SingletonUnity<CtlBtnLogic>.Instance.CollectBtnRoot.SetActive(true);
         GameObject collectBtn = SingletonUnity<CtlBtnLogic>.Instance.CollectBtnRoot;
@@ -575,12 +575,12 @@ public class TutorialManager
         Platform.flurryLogEventMap(122);
 
         MainPlayerCtl mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
-        Obj targetTree = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
+        Obj targetStore = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
             .GetNearestItemObjByType(mainPlayer.transform.position, 0, 2007);
-        SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetTree.transform.position, 1);
+        SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetStore.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, () => MoveNext(), checkSqrDis: 4f);
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetStore.transform, true, () => MoveNext(), checkSqrDis: 4f);
         });
         TutorialUIRootLogic.ShowTutorialPos(Vector3.up * 50,
             0, 0, // 展示大小
@@ -598,10 +598,10 @@ public class TutorialManager
 
         SingletonUnity<MoveTargetRootLogic>.Instance.HideMoveTarget();
         SingletonUnity<UIManager>.Instance.CloseUI(UIInfo.MoveTargetRoot);
-        TaskInfoRootLogic taskSTep = SingletonUnity<TaskInfoRootLogic>.Instance;
-        taskSTep.RegisterTutorialEvent(MoveNext);
-        GameObject taskobj = taskSTep.RootWidget.gameObject;
-        UIWidget widget = taskSTep.RootWidget;
+        TaskInfoRootLogic taskInfoRoot = SingletonUnity<TaskInfoRootLogic>.Instance;
+        taskInfoRoot.RegisterTutorialEvent(MoveNext);
+        GameObject taskobj = taskInfoRoot.RootWidget.gameObject;
+        UIWidget widget = taskInfoRoot.RootWidget;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
         TutorialUIRootLogic.ShowChangePannelTutorial(taskobj, widgetList, widget.width, widget.height,
@@ -615,11 +615,11 @@ public class TutorialManager
         Platform.flurryLogEventMap(120);
 
         MainPlayerCtl player = Singleton<ObjManager>.Instance.MainPlayer;
-        Obj targetTree = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.CurSceneNpcList[0];
-        SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetTree.transform.position, 1);
+        Obj targetNpc = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.CurSceneNpcList[0];
+        SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetNpc.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, checkSqrDis: 9f,
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetNpc.transform, checkSqrDis: 9f,
                 isShowUITip: true);
         });
         TutorialUIRootLogic.ShowTutorialPos(Vector3.up * 50,
@@ -629,7 +629,7 @@ public class TutorialManager
             false, // 不定位目标对象
             false,
             true); // 是否允许点击随意位置关闭弹框，点击一次自动展示下一条教程。对于别的需求点击关闭的，可以修改参数为false、默认为false
-        (targetTree as NPCCtl).RegisterTutorialEvent(MoveNext);
+        (targetNpc as NPCCtl).RegisterTutorialEvent(MoveNext);
         SingletonUnity<CtlBtnLogic>.Instance.FireBtnRoot.SetActive(true);
     }
     #endregion
@@ -652,11 +652,11 @@ public class TutorialManager
 
         BackPackRootLogic bs = SingletonUnity<BackPackRootLogic>.Instance;
         bs.RegisterTutorialEvent(MoveNext);
-        GameObject escroll = bs.ActBtnRootWidget.gameObject;
+        GameObject equipBtn = bs.ActBtnRootWidget.gameObject;
         UIWidget widget = bs.ActBtnRootWidget;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
-        TutorialUIRootLogic.ShowChangePannelTutorial(escroll, widgetList, widget.width, widget.height,
+        TutorialUIRootLogic.ShowChangePannelTutorial(equipBtn, widgetList, widget.width, widget.height,
             DataManager.GetTextById(4009), SCREEN_DIRECTION.TOP_RIGHT, true, true, true, showNextBtnFlag: true,
              caredCameraSize: true);
     }
@@ -961,11 +961,11 @@ public class TutorialManager
 
         BoxRootLogic boxRootLogic = SingletonUnity<BoxRootLogic>.Instance;
         boxRootLogic.RegisterTutorialEvent(MoveNext);
-        GameObject player = boxRootLogic.CloseBtnPic.gameObject;
+        GameObject closeBtn = boxRootLogic.CloseBtnPic.gameObject;
         UIWidget widget = boxRootLogic.CloseBtnRoot;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
-        TutorialUIRootLogic.ShowChangePannelTutorial(player, // 不定位目标对象
+        TutorialUIRootLogic.ShowChangePannelTutorial(closeBtn, // 不定位目标对象
             widgetList, // 不使用定位对象列表
             widget.width, widget.height, // 展示大小
             DataManager.GetTextById(4006), // 提示文字
@@ -983,11 +983,11 @@ public class TutorialManager
 
         BoxRootLogic ba = SingletonUnity<BoxRootLogic>.Instance;
         ba.RegisterTutorialEvent(MoveNext);
-        GameObject boxRootLogic = ba.TakeAllBtnRoot.gameObject;
+        GameObject takeAllBtn = ba.TakeAllBtnRoot.gameObject;
         UIWidget widget = ba.TakeAllBtnRoot;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
-        TutorialUIRootLogic.ShowChangePannelTutorial(boxRootLogic,
+        TutorialUIRootLogic.ShowChangePannelTutorial(takeAllBtn,
             widgetList, widget.width, widget.height,
             DataManager.GetTextById(4005), SCREEN_DIRECTION.TOP, true, showNextBtnFlag: true,
              caredCameraSize: true);
@@ -1038,7 +1038,7 @@ public class TutorialManager
     {
         Platform.flurryLogEventMap(102);
 
-        GameManager mGameManager = SingletonDontDestoryUnity<GameManager>.Instance;
+        GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
         MainPlayerCtl mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
         TutorialUIRootLogic.ShowTutorial(SingletonUnity<JoyStickLogic>.Instance.BottomContainer.gameObject,
             Mathf.FloorToInt(Screen.width * 1.0f / Screen.height * 240),
@@ -1057,8 +1057,8 @@ public class TutorialManager
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
             //展示第一个指向路标
-            Obj targetTree = mGameManager.CurSceneManager.GetNearestItemObjByType(mainPlayer.transform.position, 0, 3001);
-            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetTree.transform, true, () => MoveNext(), checkSqrDis: 9f, isShowUITip: true);
+            Obj targetBox = gameManager.CurSceneManager.GetNearestItemObjByType(mainPlayer.transform.position, 0, 3001);
+            SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetBox.transform, true, () => MoveNext(), checkSqrDis: 9f, isShowUITip: true);
         });
     }
 
