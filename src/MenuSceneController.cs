@@ -9,7 +9,7 @@ public class MenuSceneController : MonoBehaviour {
     public Gradient LightCol;
 	//场景初始化
 	private void InitObj() {
-        SingletonDontDestoryUnity<GameManager>.Instance.ChangeScene(999);
+        SingletonDontDestoryUnity<GameManager>.Instance.ChangeScene(GameDefine.ChooseMapScene);
 		SingletonDontDestoryUnity<GameManager>.Instance.LoadScenneManager();
 	}
 

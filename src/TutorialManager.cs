@@ -539,7 +539,7 @@ public class TutorialManager
 
         MainPlayerCtl player = Singleton<ObjManager>.Instance.MainPlayer;
         Obj targetStore = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
-            .GetNearestItemObjByType(player.transform.position, 0, 2007);
+            .GetNearestItemObjByType(player.transform.position, MAP_OBJECT_TYPE.BUILDING_OBJ, (int)BUILDING_TYPE.STORE_HOUSE);
         BuildingItemObj buildingItem = targetStore as BuildingItemObj;
         buildingItem.RegisterTutorialEvent(MoveNext);
     }
@@ -553,7 +553,7 @@ public class TutorialManager
 
         MainPlayerCtl mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
         Obj targetStore = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
-            .GetNearestItemObjByType(mainPlayer.transform.position, 0, 2007);
+            .GetNearestItemObjByType(mainPlayer.transform.position, MAP_OBJECT_TYPE.BUILDING_OBJ, (int)BUILDING_TYPE.STORE_HOUSE);
         mainPlayer.SelectTarget(targetStore);
         SingletonUnity<CtlBtnLogic>.Instance.RegisterTutorialEvent(MoveNext);
         SingletonUnity<CtlBtnLogic>.Instance.CollectBtnRoot.SetActive(true);
@@ -576,7 +576,7 @@ public class TutorialManager
 
         MainPlayerCtl mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
         Obj targetStore = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
-            .GetNearestItemObjByType(mainPlayer.transform.position, 0, 2007);
+            .GetNearestItemObjByType(mainPlayer.transform.position, MAP_OBJECT_TYPE.BUILDING_OBJ, (int)BUILDING_TYPE.STORE_HOUSE);
         SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetStore.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
@@ -858,7 +858,7 @@ public class TutorialManager
 
         MainPlayerCtl mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
         Obj targetTree = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager
-            .GetNearestItemObjByType(mainPlayer.transform.position, 1, 0);
+            .GetNearestItemObjByType(mainPlayer.transform.position, (int)OBJ_TYPE.RESOURCE, (int)RESOURCE_TYPE.TREE);
         SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetTree.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
@@ -1057,7 +1057,7 @@ public class TutorialManager
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
         {
             //展示第一个指向路标
-            Obj targetBox = gameManager.CurSceneManager.GetNearestItemObjByType(mainPlayer.transform.position, 0, 3001);
+            Obj targetBox = gameManager.CurSceneManager.GetNearestItemObjByType(mainPlayer.transform.position, MAP_OBJECT_TYPE.BUILDING_OBJ, 3001);
             SingletonUnity<MoveTargetRootLogic>.Instance.ShowMoveTarget(targetBox.transform, true, () => MoveNext(), checkSqrDis: 9f, isShowUITip: true);
         });
     }
