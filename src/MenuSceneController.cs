@@ -43,8 +43,8 @@ public class MenuSceneController : MonoBehaviour {
 	private void Start () {
         if (GameSettingData.GetPhoneClass() == PHONE_CLASS.HIGH)
         {
-            GameObject shodowObj = new GameObject("shodowObj");
-            mShadowCtl = shodowObj.AddComponent<RealTimeShadow>();
+            GameObject shadowObj = new GameObject("shodowObj");
+            mShadowCtl = shadowObj.AddComponent<RealTimeShadow>();
             mShadowCtl.Reset(GameObject.Find("CameraCenterPos"));
         }
         DirLight = GameObject.Find("Directional light").GetComponent<Light>();

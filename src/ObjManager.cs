@@ -308,8 +308,8 @@ public class ObjManager : Singleton<ObjManager> {
                 if (GameSettingData.GetPhoneClass() == PHONE_CLASS.HIGH) {
                     if (!SingletonUnity<RealTimeShadow>.Exists)
                     {
-                        GameObject shodowObj = new GameObject("RealTimeShadow");
-                        RealTimeShadow shadowCom=shodowObj.AddComponent<RealTimeShadow>();
+                        GameObject shadowObj = new GameObject("RealTimeShadow");
+                        RealTimeShadow shadowCom=shadowObj.AddComponent<RealTimeShadow>();
                         shadowCom.Reset(player.gameObject);
                     }
                     else
