@@ -34,7 +34,7 @@ public class PlayerChooseMapObj : SingletonUnity<PlayerChooseMapObj>
     }
 
     float prePercent;
-    float deltaT;
+    float preTime;
 
     public void UpdatePlayerPos()
     {
@@ -42,7 +42,7 @@ public class PlayerChooseMapObj : SingletonUnity<PlayerChooseMapObj>
         {
             float percent = mPlayerLocationData.GetMovePercent();
             prePercent = percent;
-            deltaT = Time.time;
+            preTime = Time.time;
 
             Vector3 tempForward = new Vector3();
             Vector3 pos = GetPlayerPos(percent, ref tempForward);
@@ -78,8 +78,8 @@ public class PlayerChooseMapObj : SingletonUnity<PlayerChooseMapObj>
         Vector3 startPos = mPlayerLocationData.CurChooseMapData.V3Pos;
         Vector3 endPos = mPlayerLocationData.TargetChooseMapData.V3Pos;
         Vector3 tempDir = (endPos - startPos).normalized;
-        Vector3 anthor = new Vector3(tempDir.z, 0, -tempDir.x) * 5 + Vector3.Lerp(endPos, startPos, 0.5f);
-        mPlayerMovePosList = Bezier.GetBezierPointList(startPos, anthor, endPos, 10);
+        Vector3 controlPos = new Vector3(tempDir.z, 0, -tempDir.x) * 5 + Vector3.Lerp(endPos, startPos, 0.5f);
+        mPlayerMovePosList = Bezier.GetBezierPointList(startPos, controlPos, endPos, 10);
 
         List<Vector3> forwards = new List<Vector3>();
         RaycastHit outHit;
@@ -105,9 +105,9 @@ public class PlayerChooseMapObj : SingletonUnity<PlayerChooseMapObj>
         Vector3 startPos = mPlayerLocationData.CurChooseMapData.V3Pos;
         Vector3 endPos = mPlayerLocationData.TargetChooseMapData.V3Pos;
         Vector3 tempDir = (endPos - startPos).normalized;
-        Vector3 anthor = new Vector3(tempDir.z, 0, -tempDir.x) * 5 + Vector3.Lerp(endPos, startPos, 0.5f);
-        Vector3 des = Bezier.CalculateCubicBezierPoint(percent, startPos, anthor, endPos);
-        forward = Bezier.CalculateCubicBezierDir(percent, startPos, anthor, endPos);
+        Vector3 controlPos = new Vector3(tempDir.z, 0, -tempDir.x) * 5 + Vector3.Lerp(endPos, startPos, 0.5f);
+        Vector3 des = Bezier.CalculateCubicBezierPoint(percent, startPos, controlPos, endPos);
+        forward = Bezier.CalculateCubicBezierDir(percent, startPos, controlPos, endPos);
         return des + Vector3.up * 2;
     }
 
