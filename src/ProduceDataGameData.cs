@@ -98,7 +98,7 @@ public class ProduceDataGameData
     /// </summary>
     public int GetRemainTime()
     {
-        int ret = (int)((long)ProduceStartTime + GetProduceTime() - TimeTools.GetCurSystemTimeTicks());
+        int ret = (int)(ProduceStartTime + GetProduceTime() - TimeTools.GetCurSystemTimeTicks());
         if (ret < 0)
         {
             ret = 0;
