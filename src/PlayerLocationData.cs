@@ -508,8 +508,7 @@ public class PlayerLocationData
         Pos1 = Pos1 - Pos1.y * Vector3.up;
         Pos2 = Pos2 - Pos2.y * Vector3.up;
         float distance = Vector3.Distance(Pos1, Pos2);
-        int t = Mathf.CeilToInt((distance / GameDefine.MapLength * GameDefine.ChooseMapRunMaxTime + SingletonDontDestoryUnity<GameManager>.Instance.CurDayTime * 1.0f /5f) * (1f - SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.WorldSpeed / 100f));
-        return t;
+        return Mathf.CeilToInt((distance / GameDefine.MapLength * GameDefine.ChooseMapRunMaxTime + SingletonDontDestoryUnity<GameManager>.Instance.CurDayTime * 1.0f /5f) * (1f - SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.WorldSpeed / 100f));
     }
 
     public static int GetWalkTime(Vector3 Pos1, Vector3 Pos2, float param)
@@ -517,7 +516,6 @@ public class PlayerLocationData
         Pos1 = Pos1 - Pos1.y * Vector3.up;
         Pos2 = Pos2 - Pos2.y * Vector3.up;
         float distance = Vector3.Distance(Pos1, Pos2);
-        int t = Mathf.FloorToInt((distance / GameDefine.MapLength * GameDefine.ChooseMapWalkMaxTime * param * ((SingletonDontDestoryUnity<GameManager>.Instance.CurDayTime / 100f) + 1f)) * (1f - SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.WorldSpeed / 100f));
-        return t;
+        return Mathf.FloorToInt((distance / GameDefine.MapLength * GameDefine.ChooseMapWalkMaxTime * param * ((SingletonDontDestoryUnity<GameManager>.Instance.CurDayTime / 100f) + 1f)) * (1f - SingletonDontDestoryUnity<GameManager>.Instance.PlayerData.WorldSpeed / 100f));
     }
 }
