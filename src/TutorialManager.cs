@@ -499,7 +499,6 @@ public class TutorialManager
     {
         Platform.flurryLogEventMap(126);
 
-        ProgressLineLogic progressLinLogic = SingletonUnity<ProgressLineLogic>.Instance;
         List<UIWidget> widgetList = new List<UIWidget>();
         TutorialUIRootLogic.ShowChangePannelTutorial(null, // 不定位目标对象
             widgetList, // 不使用定位对象列表
@@ -614,7 +613,6 @@ public class TutorialManager
     {
         Platform.flurryLogEventMap(120);
 
-        MainPlayerCtl player = Singleton<ObjManager>.Instance.MainPlayer;
         Obj targetNpc = SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager.CurSceneNpcList[0];
         SingletonUnity<CameraCtl>.Instance.SetLookAtLerp(targetNpc.transform.position, 1);
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.MoveTargetRoot, (bln, paraObj) =>
@@ -941,7 +939,6 @@ public class TutorialManager
     {
         Platform.flurryLogEventMap(104);
 
-        ProgressLineLogic progressLinLogic = SingletonUnity<ProgressLineLogic>.Instance;
         List<UIWidget> widgetList = new List<UIWidget>();
         TutorialUIRootLogic.ShowChangePannelTutorial(null, // 不定位目标对象
             widgetList, // 不使用定位对象列表
