@@ -220,11 +220,11 @@ public class WeatherEffectBase : MonoBehaviour {
         // With int bounds Range leaves out the maximum, so this is 0 or 1, and it picks both
         // lightmaps and sky dome to keep them matched: 1 gives LightMap1 and Skymap1, 0 gives
         // LightMap2 and Skymap2.
-        int seedDouble = UnityEngine.Random.Range(0, 2);
+        int coinFlip = UnityEngine.Random.Range(0, 2);
 
         for (int lightMapIndex = 0; lightMapIndex < lightMapNum; lightMapIndex++)
         {
-            string lightMapName = seedDouble > 0 ? mCurEffectData.LightMap1 : mCurEffectData.LightMap2;
+            string lightMapName = coinFlip > 0 ? mCurEffectData.LightMap1 : mCurEffectData.LightMap2;
             // With LightMapNum 2 in scene A this loads A_set_0 and A_set_1, where set is the
             // chosen lightmap name.
             DoodleSimpleBundleTool.LoadBundleInList(string.Format("{0}_{1}_{2}", sceneName, lightMapName, lightMapIndex), "LightMap",
@@ -258,7 +258,7 @@ public class WeatherEffectBase : MonoBehaviour {
                 }, null);
         }
 
-        string skymapName = seedDouble > 0 ? mCurEffectData.Skymap1 : mCurEffectData.Skymap2;
+        string skymapName = coinFlip > 0 ? mCurEffectData.Skymap1 : mCurEffectData.Skymap2;
         GameObject skyDomeGo = ResourcesManager.LoadAndInstantiate(string.Format("skymap/{0}", skymapName)) as GameObject;
         skyDomeGo.transform.position = Vector3.zero;
         skyDomeGo.transform.rotation = Quaternion.identity;
