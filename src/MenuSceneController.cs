@@ -9,7 +9,7 @@ public class MenuSceneController : MonoBehaviour {
     public Gradient LightCol;
 	//场景初始化
 	private void InitObj() {
-        SingletonDontDestoryUnity<GameManager>.Instance.ChangeScene(999);
+        SingletonDontDestoryUnity<GameManager>.Instance.ChangeScene(GameDefine.ChooseMapScene);
 		SingletonDontDestoryUnity<GameManager>.Instance.LoadScenneManager();
 	}
 
@@ -43,8 +43,8 @@ public class MenuSceneController : MonoBehaviour {
 	private void Start () {
         if (GameSettingData.GetPhoneClass() == PHONE_CLASS.HIGH)
         {
-            GameObject shodowObj = new GameObject("shodowObj");
-            mShadowCtl = shodowObj.AddComponent<RealTimeShadow>();
+            GameObject shadowObj = new GameObject("shodowObj");
+            mShadowCtl = shadowObj.AddComponent<RealTimeShadow>();
             mShadowCtl.Reset(GameObject.Find("CameraCenterPos"));
         }
         DirLight = GameObject.Find("Directional light").GetComponent<Light>();
