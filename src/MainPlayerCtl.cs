@@ -743,9 +743,9 @@ public class MainPlayerCtl : CharacterRootCtl
     //检测下蹲
     private void PreventStandingInLowHeadroom() {
         if (!mCrouching) {
-            Ray cra = new Ray(mRigidbody.position + Vector3.up * mCapsule.radius * 0.5f, Vector3.up);
-            float crad = mCapsuleHeight - mCapsule.radius * 0.5f;
-            if (Physics.SphereCast(cra, mCapsule.radius * 0.5f, crad, -1)) {
+            Ray headRoomRay = new Ray(mRigidbody.position + Vector3.up * mCapsule.radius * 0.5f, Vector3.up);
+            float headRoomLength = mCapsuleHeight - mCapsule.radius * 0.5f;
+            if (Physics.SphereCast(headRoomRay, mCapsule.radius * 0.5f, headRoomLength, -1)) {
                 mCrouching = true;
             }
         }
