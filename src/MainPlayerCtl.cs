@@ -191,15 +191,7 @@ public class MainPlayerCtl : CharacterRootCtl
         }
     }
     public Transform HeadRoot;
-    private WeaponBaseObj mmCurColdWeaponObj;
-    private WeaponBaseObj mCurColdWeaponObj {
-        get {
-            return mmCurColdWeaponObj;
-        }
-        set {
-            mmCurColdWeaponObj = value;
-        }
-    }
+    private WeaponBaseObj mCurColdWeaponObj;
     public WeaponBaseObj CurColdWeaponObj {
         get {
             return mCurColdWeaponObj;
