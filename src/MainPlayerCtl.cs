@@ -328,8 +328,8 @@ public class MainPlayerCtl : CharacterRootCtl
         get {
             if (mBombBallisticEffect == null)
             {
-                GameObject temp = ResourcesManager.LoadAndInstantiate("Items/BallisticEffect") as GameObject;
-                mBombBallisticEffect = temp.GetComponent<BallisticEffect>();
+                GameObject effectObj = ResourcesManager.LoadAndInstantiate("Items/BallisticEffect") as GameObject;
+                mBombBallisticEffect = effectObj.GetComponent<BallisticEffect>();
             }
             return mBombBallisticEffect;
         }
@@ -589,14 +589,14 @@ public class MainPlayerCtl : CharacterRootCtl
         if (IsInGrounded() && jump) {
             Vector3 rayStart = transform.position + Vector3.up * mPlayerHeight;
             Vector3 rayDir = transform.forward;
-            RaycastHit temphit;
-            if (Physics.Raycast(rayStart, rayDir, out temphit, mForwardJumpRayCheckDis, mJumpRayCheckLayer)) {
-                if (Mathf.Abs(temphit.normal.normalized.y) < 0.1f) {
-                    RaycastHit newHit;
-                    Vector3 rayDown = temphit.point + Vector3.up * (mPlayerJumpHighMaxHeight - mPlayerHeight) - temphit.normal * 0.1f;
-                    if (Physics.Raycast(rayDown, Vector3.down, out newHit, mPlayerJumpHighMaxHeight - mPlayerJumpHighMinHeight, mJumpRayCheckLayer)) {
-                        mJumpHighTargetPos = newHit.point;
-                        mJumpHighTargetQua = Quaternion.LookRotation(-temphit.normal, Vector3.up);
+            RaycastHit forwardHit;
+            if (Physics.Raycast(rayStart, rayDir, out forwardHit, mForwardJumpRayCheckDis, mJumpRayCheckLayer)) {
+                if (Mathf.Abs(forwardHit.normal.normalized.y) < 0.1f) {
+                    RaycastHit downHit;
+                    Vector3 downRayStart = forwardHit.point + Vector3.up * (mPlayerJumpHighMaxHeight - mPlayerHeight) - forwardHit.normal * 0.1f;
+                    if (Physics.Raycast(downRayStart, Vector3.down, out downHit, mPlayerJumpHighMaxHeight - mPlayerJumpHighMinHeight, mJumpRayCheckLayer)) {
+                        mJumpHighTargetPos = downHit.point;
+                        mJumpHighTargetQua = Quaternion.LookRotation(-forwardHit.normal, Vector3.up);
                         if (mCurMovingAnimatorState == PLAYER_MOVING_ANIMATOR_STATE.GROUNDED) {
                             mIsGrounded = false;
                             mAnimator.SetBool(ParameterJumpHighBoolHash, true);
@@ -1020,9 +1020,9 @@ public class MainPlayerCtl : CharacterRootCtl
                             mLastFireTime = Time.time;
                             RaycastHit hit = new RaycastHit();
                             for (int k = 0; k < mCurWeaponObj.WeaponData.ItemData.EquipData.ShotBulletNum; k++) {
-                                float key = GetCurGunFireDifAngle();
-                                float angleX = Random.Range(-key, key);
-                                float angleY = Random.Range(-key, key);
+                                float difAngle = GetCurGunFireDifAngle();
+                                float angleX = Random.Range(-difAngle, difAngle);
+                                float angleY = Random.Range(-difAngle, difAngle);
                                 Vector3 forward = Quaternion.Euler(angleX, angleY, 0f) * mMainCamera.transform.forward;
                                 if (Physics.Raycast(mMainCamera.transform.position, forward, out hit, mCurWeaponObj.WeaponData.ItemData.EquipData.AtkDisMeter, int.MaxValue)) {
                                     if (hit.collider.gameObject.layer == 30) {
@@ -1126,8 +1126,8 @@ public class MainPlayerCtl : CharacterRootCtl
                             mFireTarget.Clear();
                             if (mPreSelectTarget != null && mPreSelectTarget.ObjType == OBJ_TYPE.NPC) {
                                 Vector3 dir = transform.position - mPreSelectTarget.Position;
-                                float disSqrMagitude = dir.sqrMagnitude;
-                                if (disSqrMagitude < 4) {
+                                float disSqrMagnitude = dir.sqrMagnitude;
+                                if (disSqrMagnitude < 4) {
                                     mLastFireTime = Time.time;
 
                                     transform.DORotate(Quaternion.LookRotation(-(dir - dir.y * Vector3.up), Vector3.up).eulerAngles, 0.5f);
@@ -1135,7 +1135,7 @@ public class MainPlayerCtl : CharacterRootCtl
                                     for (int i = 0; i < tempList.Count; i++) {
                                         mFireTarget.Add(tempList[i]);
                                     }
-                                    if (mPreSelectTarget != null && mPreSelectTarget.ObjType == OBJ_TYPE.NPC && disSqrMagitude < 4) {
+                                    if (mPreSelectTarget != null && mPreSelectTarget.ObjType == OBJ_TYPE.NPC && disSqrMagnitude < 4) {
                                         CharacterRootCtl tempNpcRootCtl = mPreSelectTarget as CharacterRootCtl;
                                         if (!mFireTarget.Contains(tempNpcRootCtl)) {
                                             mFireTarget.Add(tempNpcRootCtl);
@@ -1267,10 +1267,10 @@ public class MainPlayerCtl : CharacterRootCtl
     }
 
     private void FireBomb() {
-        PlayerBombObj temp = SingletonUnity<BulletPool>.Instance.GetPlayerBomb();
-        float disLimit = 3.5f;
-        temp.ResetLogicPlayerBomb(BombBallisticEffect.StartPos, BombBallisticEffect.FinalPos, BombBallisticEffect.SpeedDir, mCurBombObj.WeaponData.ItemData.EquipData.AtkDisMeter,
-            mCurBombObj.WeaponData.ItemData.EquipData.ExploreTimeS, mCurBombObj.WeaponData.ItemData.EquipData.Atk, BombBallisticEffect.MoveTime > disLimit ? disLimit : BombBallisticEffect.MoveTime);
+        PlayerBombObj bomb = SingletonUnity<BulletPool>.Instance.GetPlayerBomb();
+        float moveTimeLimit = 3.5f;
+        bomb.ResetLogicPlayerBomb(BombBallisticEffect.StartPos, BombBallisticEffect.FinalPos, BombBallisticEffect.SpeedDir, mCurBombObj.WeaponData.ItemData.EquipData.AtkDisMeter,
+            mCurBombObj.WeaponData.ItemData.EquipData.ExploreTimeS, mCurBombObj.WeaponData.ItemData.EquipData.Atk, BombBallisticEffect.MoveTime > moveTimeLimit ? moveTimeLimit : BombBallisticEffect.MoveTime);
         if (BombBallisticEffect.gameObject.activeInHierarchy) {
             BombBallisticEffect.gameObject.SetActive(false);
         }
@@ -1900,10 +1900,10 @@ public class MainPlayerCtl : CharacterRootCtl
                 mLowerBodyForward = mLowerBodyForwardTarget;
                 mLowerBodyDeltaAngle = Mathf.LerpAngle(mLowerBodyDeltaAngle, 0, Time.deltaTime);
             }
-            Quaternion temp = Quaternion.Euler(0f, mLowerBodyDeltaAngle, 0f);
-            RootBone.rotation = temp * RootBone.rotation;
+            Quaternion lowerBodyTurn = Quaternion.Euler(0f, mLowerBodyDeltaAngle, 0f);
+            RootBone.rotation = lowerBodyTurn * RootBone.rotation;
             if (!mIsForceForwardRun) {
-                upperBodyBone.rotation = Quaternion.Inverse(temp) * upperBodyBone.rotation;
+                upperBodyBone.rotation = Quaternion.Inverse(lowerBodyTurn) * upperBodyBone.rotation;
             }
         }
         else {
@@ -2037,20 +2037,20 @@ public class MainPlayerCtl : CharacterRootCtl
         else if (target.ObjType == OBJ_TYPE.RESOURCE) {
             ResourceItemObj tempItemObj = target as ResourceItemObj;
             if (tempItemObj.CurData.ItemData.ResourceType == RESOURCE_TYPE.STONE) {
-                ItemDataGameData mCurPickaxeGameData = null;
-                if (IsHaveTargetResourceWeapon(tempItemObj.CurData.ItemData.ResourceType, out mCurPickaxeGameData)) {
+                ItemDataGameData curPickaxeGameData = null;
+                if (IsHaveTargetResourceWeapon(tempItemObj.CurData.ItemData.ResourceType, out curPickaxeGameData)) {
                     SingletonUnity<CtlBtnLogic>.Instance.EnableCollectBtn(RESOURCE_TYPE.STONE);
-                    SingletonUnity<CtlBtnLogic>.Instance.UpdateCollectEndurance(mCurPickaxeGameData.GetEndurancePercent());
+                    SingletonUnity<CtlBtnLogic>.Instance.UpdateCollectEndurance(curPickaxeGameData.GetEndurancePercent());
                 }
                 else {
                     SingletonUnity<CtlBtnLogic>.Instance.EnableCollectBtn(RESOURCE_TYPE.GRASS);
                 }
             }
             else if (tempItemObj.CurData.ItemData.ResourceType == RESOURCE_TYPE.TREE) {
-                ItemDataGameData mCurAxeGameData = null;
-                if (IsHaveTargetResourceWeapon(tempItemObj.CurData.ItemData.ResourceType, out mCurAxeGameData)) {
+                ItemDataGameData curAxeGameData = null;
+                if (IsHaveTargetResourceWeapon(tempItemObj.CurData.ItemData.ResourceType, out curAxeGameData)) {
                     SingletonUnity<CtlBtnLogic>.Instance.EnableCollectBtn(RESOURCE_TYPE.TREE);
-                    SingletonUnity<CtlBtnLogic>.Instance.UpdateCollectEndurance(mCurAxeGameData.GetEndurancePercent());
+                    SingletonUnity<CtlBtnLogic>.Instance.UpdateCollectEndurance(curAxeGameData.GetEndurancePercent());
                 }
                 else {
                     SingletonUnity<CtlBtnLogic>.Instance.EnableCollectBtn(RESOURCE_TYPE.GRASS);
@@ -2103,27 +2103,27 @@ public class MainPlayerCtl : CharacterRootCtl
     }
 
     public void UpdateAttributeVal() {
-        int tempVal = 0;
+        int defVal = 0;
         ItemDataGameData head = EquipPackContainer.GetItemByIndex((int)EQUIP_PART_TYPE.HEAD);
         ItemDataGameData body = EquipPackContainer.GetItemByIndex((int)EQUIP_PART_TYPE.BODY);
         ItemDataGameData leg = EquipPackContainer.GetItemByIndex((int)EQUIP_PART_TYPE.LEG);
 
-        int tempVal2 = PlayerData.ColdDefVal;
+        int coldDefVal = PlayerData.ColdDefVal;
         if (!head.IsEmpty()) {
-            tempVal += head.EquipData.Def;
-            tempVal2 += head.EquipData.ColdDefVal;
+            defVal += head.EquipData.Def;
+            coldDefVal += head.EquipData.ColdDefVal;
         }
         if (!body.IsEmpty()) {
-            tempVal += body.EquipData.Def;
-            tempVal2 += body.EquipData.ColdDefVal;
+            defVal += body.EquipData.Def;
+            coldDefVal += body.EquipData.ColdDefVal;
         }
         if (!leg.IsEmpty()) {
-            tempVal += leg.EquipData.Def;
-            tempVal2 += leg.EquipData.ColdDefVal;
+            defVal += leg.EquipData.Def;
+            coldDefVal += leg.EquipData.ColdDefVal;
         }
-        AttributeGameData.CurDef = tempVal;
+        AttributeGameData.CurDef = defVal;
 
-        PlayerData.ColdDefVal = tempVal2;
+        PlayerData.ColdDefVal = coldDefVal;
     }
 
     public override void ChangeHP(int newHP, DAMAGE_TYPE type, int param = 0) {
@@ -2473,8 +2473,8 @@ public class MainPlayerCtl : CharacterRootCtl
     }
 
     public void UpdatePlayerMesh() {
-        var s = EquipPackContainer.GetEquipModelList();
-        Singleton<ObjManager>.Instance.LoadPlayerVisual(this, s[3], s[0], s[1], s[2]);
+        var modelNames = EquipPackContainer.GetEquipModelList();
+        Singleton<ObjManager>.Instance.LoadPlayerVisual(this, modelNames[3], modelNames[0], modelNames[1], modelNames[2]);
     }
 
     public void PlayBuildingLoopAnim(BuildingData data, DelegateDefine.NoParamDelegate onFinish, string progressStr) {
@@ -2551,15 +2551,15 @@ public class MainPlayerCtl : CharacterRootCtl
         }
     }
 
-    public void PlayLoopAnima(string animaName, float loopTime, DelegateDefine.NoParamDelegate onLoopSuccess, DelegateDefine.NoParamDelegate onLoopFail, bool showProgressLine, string ProgressStr) {
+    public void PlayLoopAnima(string animaName, float loopTime, DelegateDefine.NoParamDelegate onLoopSuccess, DelegateDefine.NoParamDelegate onLoopFail, bool showProgressLine, string progressStr) {
         mLoopAnimaFlag = true;
         SetLayerWeight(1, 1f, 0f, 0.3f);
         mAnimator.CrossFade(animaName, 0.3f);
         if (showProgressLine) {
             SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ProgressLineRoot, (bool a, object v) => {
                 SingletonUnity<ProgressLineLogic>.Instance.SetTargetProgressTime(loopTime, true);
-                if (!string.IsNullOrEmpty(ProgressStr)) {
-                    SingletonUnity<ProgressLineLogic>.Instance.ResetLabel(ProgressStr);
+                if (!string.IsNullOrEmpty(progressStr)) {
+                    SingletonUnity<ProgressLineLogic>.Instance.ResetLabel(progressStr);
                 }
             });
         }
