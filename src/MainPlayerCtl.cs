@@ -2306,12 +2306,12 @@ public class MainPlayerCtl : CharacterRootCtl
         }
 
 
-        ItemDataGameData curEquipItem = EquipPackContainer.GetItemByIndex((int)tempItem.ItemData.SubType);
+        ItemDataGameData curEquipItem = EquipPackContainer.GetItemByIndex(tempItem.ItemData.SubType);
         int dif = 0;
-        if (tempItem.ItemData.ItemTypeE == ITEM_TYPE.EQUIP && tempItem.ItemData.SubType == 3) {
+        if (tempItem.ItemData.ItemTypeE == ITEM_TYPE.EQUIP && tempItem.ItemData.SubType == (int)EQUIP_PART_TYPE.BAG) {
             dif = tempItem.EquipData.BulletNum;
         }
-        if (!curEquipItem.IsEmpty() && curEquipItem.ItemData.ItemTypeE == ITEM_TYPE.EQUIP && curEquipItem.ItemData.SubType == 3) {
+        if (!curEquipItem.IsEmpty() && curEquipItem.ItemData.ItemTypeE == ITEM_TYPE.EQUIP && curEquipItem.ItemData.SubType == (int)EQUIP_PART_TYPE.BAG) {
             dif -= curEquipItem.EquipData.BulletNum;
         }
 
@@ -2343,7 +2343,7 @@ public class MainPlayerCtl : CharacterRootCtl
         EquipPackContainer.SetItemByIndex(tempItem.ItemData.SubType, tempItem);
 
         if (tempItem.ItemData.ItemTypeE == ITEM_TYPE.EQUIP) {
-            if (tempItem.ItemData.SubType == 4)//武器
+            if (tempItem.ItemData.SubType == (int)EQUIP_PART_TYPE.WEAPON)//武器
             {
                 EquipBaseGameData data = new EquipBaseGameData();
                 data.Reset(tempItem, tempItem.UUId);
@@ -2369,7 +2369,7 @@ public class MainPlayerCtl : CharacterRootCtl
                     }
                 }
             }
-            else if (tempItem.ItemData.SubType == 5) {
+            else if (tempItem.ItemData.SubType == (int)EQUIP_PART_TYPE.THROW_ITEM) {
                 SingletonUnity<CtlBtnLogic>.Instance.UpdateEquipItem(tempItem);
             }
         }
@@ -2418,7 +2418,7 @@ public class MainPlayerCtl : CharacterRootCtl
         EquipPackContainer.RemoveItem(itemData);
         UpdatePlayerMesh();
         if (tempItem.ItemData.ItemTypeE == ITEM_TYPE.EQUIP) {
-            if (tempItem.ItemData.SubType == 4 && tempItem.EquipData.IsGunWeapon()) {
+            if (tempItem.ItemData.SubType == (int)EQUIP_PART_TYPE.WEAPON && tempItem.EquipData.IsGunWeapon()) {
                 if (mCurGunWeaponObj != null) {
                     Destroy(mCurGunWeaponObj.gameObject);
                     mCurGunWeaponObj = null;
@@ -2430,14 +2430,14 @@ public class MainPlayerCtl : CharacterRootCtl
                     SetWeaponTypeState(PLAYER_WEAPONTYPE_STATE.FREE);
                 }
             }
-            else if (tempItem.ItemData.SubType == 4 && !tempItem.EquipData.IsGunWeapon()) {
+            else if (tempItem.ItemData.SubType == (int)EQUIP_PART_TYPE.WEAPON && !tempItem.EquipData.IsGunWeapon()) {
                 if (mCurColdWeaponObj != null) {
                     Destroy(mCurColdWeaponObj.gameObject);
                     mCurColdWeaponObj = null;
                 }
                 mCurWeaponObj = null;
             }
-            else if (tempItem.ItemData.SubType == 5) {
+            else if (tempItem.ItemData.SubType == (int)EQUIP_PART_TYPE.THROW_ITEM) {
                 SingletonUnity<CtlBtnLogic>.Instance.UpdateEquipItem(null);
                 if (tempItem.EquipData.WeaponTypeE == WEAPON_TYPE.BOMB) {
                     if (mCurBombObj != null) {
@@ -2450,7 +2450,7 @@ public class MainPlayerCtl : CharacterRootCtl
                     SetPreWeaponType();
                 }
             }
-            else if (tempItem.ItemData.SubType == 3) {
+            else if (tempItem.ItemData.SubType == (int)EQUIP_PART_TYPE.BAG) {
                 BackpackContainer.ReduceContainerSize(tempItem.EquipData.BulletNum);
             }
         }
