@@ -448,20 +448,20 @@ public class NPCCtl : CharacterRootCtl
 
     protected virtual void ChangeIdleState()
     {
-        mAnimationLogic.PlayAnimation(0, null);
+        mAnimationLogic.PlayAnimation((int)ANIMATION_STATE.IDLE, null);
     }
     protected virtual void ChangeRunState()
     {
-        mAnimationLogic.PlayAnimation(1, null);
+        mAnimationLogic.PlayAnimation((int)ANIMATION_STATE.RUN, null);
     }
     private void ChangeWalkState()
     {
-        mAnimationLogic.PlayAnimation(2, null);
+        mAnimationLogic.PlayAnimation((int)ANIMATION_STATE.WALK, null);
 
     }
     private void ChangeDieState()
     {
-        mAnimationLogic.ForcePlayAnimation(mAnimationLogic.animationName[3]);
+        mAnimationLogic.ForcePlayAnimation(mAnimationLogic.animationName[(int)ANIMATION_STATE.DIE]);
     }
 
     /// <summary> 开始移动 </summary>
@@ -656,9 +656,9 @@ public class NPCCtl : CharacterRootCtl
                 mNavMeshAgent.SetDestination(mTargetPos);
             }
         }
-        if (Mainplayer != null && CurNpcData.Type == 1)
+        if (MainPlayer != null && CurNpcData.Type == 1)
         {
-            SoundManager.PlaySoundEffectAtPos2(108, transform.position, Mainplayer.transform.position);
+            SoundManager.PlaySoundEffectAtPos2(108, transform.position, MainPlayer.transform.position);
         }
     }
 
@@ -917,8 +917,8 @@ public class NPCCtl : CharacterRootCtl
         if (target != null)
         {
 
-            bool flly = CheckSkillDistance(skillData, target);
-            if (flly == false)
+            bool isInSkillRange = CheckSkillDistance(skillData, target);
+            if (isInSkillRange == false)
             {
                 MoveTo(target.Position, skillData.TraceDistanceMeter + target.ModelRadius + ModelRadius-0.5f);
                 return;
@@ -999,16 +999,16 @@ public class NPCCtl : CharacterRootCtl
     }
 
     #endregion
-    MainPlayerCtl mMainplayer;
-    MainPlayerCtl Mainplayer
+    MainPlayerCtl mMainPlayer;
+    MainPlayerCtl MainPlayer
     {
         get
         {
-            if (mMainplayer == null)
+            if (mMainPlayer == null)
             {
-                mMainplayer =  Singleton<ObjManager>.Instance.MainPlayer;
+                mMainPlayer =  Singleton<ObjManager>.Instance.MainPlayer;
             }
-            return mMainplayer;
+            return mMainPlayer;
         }
     }
 
@@ -1017,7 +1017,7 @@ public class NPCCtl : CharacterRootCtl
     {
         if (mObjType != OBJ_TYPE.MAIN_PLAYER)
         {
-            if (Mainplayer != null)
+            if (MainPlayer != null)
             {
                 return VectorXZ.Distance(Position, Singleton<ObjManager>.Instance.MainPlayer.Position);
             }
@@ -1063,8 +1063,8 @@ public class NPCCtl : CharacterRootCtl
             }
 
             ParticleSystem bloodParticle = SingletonUnity<BulletPool>.Instance.GetBloodBullet();
-            Vector3 attackHumanDir = (Mainplayer.Position - Position).normalized;
-            attackHumanDir += Mainplayer.transform.right * UnityEngine.Random.Range(-4f, 4f);
+            Vector3 attackHumanDir = (MainPlayer.Position - Position).normalized;
+            attackHumanDir += MainPlayer.transform.right * UnityEngine.Random.Range(-4f, 4f);
             bloodParticle.transform.position = this.Position + Vector3.up * 1.3f + attackHumanDir * 0.1f;
             bloodParticle.transform.forward = attackHumanDir;
         }
