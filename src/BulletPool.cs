@@ -56,7 +56,7 @@ public class BulletPool : SingletonUnity<BulletPool>
         mMissileStonePrefabObj.SetActive(false);
 
         MissileStonePool = new SimplePool<MissileObj>();
-        MissileStonePool.Reset(CreateMessileStone, DestroyMessile, 10);
+        MissileStonePool.Reset(CreateMissileStone, DestroyMissile, 10);
 
         //火弹
         mFireBombPrefabObj = ResourcesManager.LoadAndInstantiate("Items/FireBomb") as GameObject;
@@ -94,13 +94,12 @@ public class BulletPool : SingletonUnity<BulletPool>
 
     TrapObj CreateTrap(object data)
     {
-        GameObject bulletObj = Instantiate(mTrapPrefabObj) as GameObject;
+        GameObject bulletObj = Instantiate(mTrapPrefabObj);
         bulletObj.transform.parent = transform;
         bulletObj.transform.localPosition = Vector3.zero;
         bulletObj.transform.localRotation = Quaternion.identity;
 
-        TrapObj temp = bulletObj.GetComponent<TrapObj>();
-        return temp;
+        return bulletObj.GetComponent<TrapObj>();
     }
 
     void DestroyTrap(TrapObj obj)
@@ -116,22 +115,21 @@ public class BulletPool : SingletonUnity<BulletPool>
         return b;
     }
 
-    public void RecycleTrap(TrapObj stone)
+    public void RecycleTrap(TrapObj trap)
     {
-        stone.gameObject.SetActive(false);
-        TrapPool.Recycle(stone);
+        trap.gameObject.SetActive(false);
+        TrapPool.Recycle(trap);
     }
 
     //玩家逃生导弹
     PlayerBombObj CreatePlayerBomb(object data)
     {
-        GameObject bulletObj = Instantiate(mPlayerBombPrefabObj) as GameObject;
+        GameObject bulletObj = Instantiate(mPlayerBombPrefabObj);
         bulletObj.transform.parent = transform;
         bulletObj.transform.localPosition = Vector3.zero;
         bulletObj.transform.localRotation = Quaternion.identity;
 
-        PlayerBombObj temp = bulletObj.GetComponent<PlayerBombObj>();
-        return temp;
+        return bulletObj.GetComponent<PlayerBombObj>();
     }
 
     void DestroyPlayerBomb(PlayerBombObj obj)
@@ -147,22 +145,21 @@ public class BulletPool : SingletonUnity<BulletPool>
         return b;
     }
 
-    public void RecyclePlayerBomb(PlayerBombObj stone)
+    public void RecyclePlayerBomb(PlayerBombObj bomb)
     {
-        stone.gameObject.SetActive(false);
-        PlayerBombPool.Recycle(stone);
+        bomb.gameObject.SetActive(false);
+        PlayerBombPool.Recycle(bomb);
     }
 
     //火弹
     FireBombObj CreateFireBomb(object data)
     {
-        GameObject bulletObj = Instantiate(mFireBombPrefabObj) as GameObject;
+        GameObject bulletObj = Instantiate(mFireBombPrefabObj);
         bulletObj.transform.parent = transform;
         bulletObj.transform.localPosition = Vector3.zero;
         bulletObj.transform.localRotation = Quaternion.identity;
 
-        FireBombObj temp = bulletObj.GetComponent<FireBombObj>();
-        return temp;
+        return bulletObj.GetComponent<FireBombObj>();
     }
 
     void DestroyFireBomb(FireBombObj obj)
@@ -171,43 +168,40 @@ public class BulletPool : SingletonUnity<BulletPool>
     }
 
     //落石
-    MissileObj CreateMessileStone(object data)
+    MissileObj CreateMissileStone(object data)
     {
-        GameObject bulletObj = Instantiate(mMissileStonePrefabObj) as GameObject;
+        GameObject bulletObj = Instantiate(mMissileStonePrefabObj);
         bulletObj.transform.parent = transform;
         bulletObj.transform.localPosition = Vector3.zero;
         bulletObj.transform.localRotation = Quaternion.identity;
 
-        MissileObj temp = bulletObj.GetComponent<MissileObj>();
-        return temp;
+        return bulletObj.GetComponent<MissileObj>();
     }
 
-    void DestroyMessile(MissileObj obj)
+    void DestroyMissile(MissileObj obj)
     {
         GameObject.Destroy(obj.gameObject);
     }
     //皮肉特效
     ParticleSystem CreateBloodBullet(object data)
     {
-        GameObject bulletObj = Instantiate(mBloodBulletPrefabObj) as GameObject;
+        GameObject bulletObj = Instantiate(mBloodBulletPrefabObj);
         bulletObj.transform.parent = transform;
         bulletObj.transform.localPosition = Vector3.zero;
         bulletObj.transform.localRotation = Quaternion.identity;
 
-        ParticleSystem temp = bulletObj.GetComponent<ParticleSystem>();
-        return temp;
+        return bulletObj.GetComponent<ParticleSystem>();
     }
 
     public FireBombObj GetFireBomb()
     {
-        FireBombObj b = FireBombPool.Get();
-        return b;
+        return FireBombPool.Get();
     }
 
-    public void RecycleFireBomb(FireBombObj stone)
+    public void RecycleFireBomb(FireBombObj bomb)
     {
-        stone.gameObject.SetActive(false);
-        FireBombPool.Recycle(stone);
+        bomb.gameObject.SetActive(false);
+        FireBombPool.Recycle(bomb);
     }
 
     public MissileObj GetMissileStone()
@@ -225,13 +219,12 @@ public class BulletPool : SingletonUnity<BulletPool>
 
     ParticleSystem CreateBullet(object data)
     {
-        GameObject bulletObj = Instantiate(mBulletPrefabObj) as GameObject;
+        GameObject bulletObj = Instantiate(mBulletPrefabObj);
         bulletObj.transform.parent = transform;
         bulletObj.transform.localPosition = Vector3.zero;
         bulletObj.transform.localRotation = Quaternion.identity;
 
-        ParticleSystem temp = bulletObj.GetComponent<ParticleSystem>();
-        return temp;
+        return bulletObj.GetComponent<ParticleSystem>();
     }
 
     void DestroyBullet(ParticleSystem b)
