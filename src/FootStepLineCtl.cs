@@ -12,7 +12,7 @@ public class FootStepLineCtl : MonoBehaviour
         ClearLine();
         for (int i = 0; i < posList.Count; i++)
         {
-            GameObject step = Instantiate(StepObj) as GameObject;
+            GameObject step = Instantiate(StepObj);
             step.transform.parent = transform;
             step.transform.position = posList[i];
             Vector3 forward = i + 1 < posList.Count ? posList[i + 1] - posList[i] : posList[i] - posList[Mathf.Max(i - 1, 0)];

@@ -85,7 +85,7 @@ public class ResourceItemObj : SceneItemObj
                         vp_Timer.In(5, () =>
                         {
                             gameObject.SetActive(false);
-                            GameObject obj = GameObject.Instantiate(SubObj2) as GameObject;
+                            GameObject obj = GameObject.Instantiate(SubObj2);
                             obj.transform.parent = gameObject.transform.parent;
                             obj.layer = gameObject.layer;
                             obj.transform.position = SubObj2.transform.position;
