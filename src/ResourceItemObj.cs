@@ -35,11 +35,11 @@ public class ResourceItemObj : SceneItemObj
             }
         }
 
-        if (mCurData.ItemData.FunctionType == 1)
+        if (mCurData.ItemData.FunctionType == (int)RESOURCE_TYPE.GRASS)
         {
             transform.up = data.UpDir;
         }
-        else if (mCurData.ItemData.FunctionType == 3)
+        else if (mCurData.ItemData.FunctionType == (int)RESOURCE_TYPE.BERRY)
         {
             transform.up = data.UpDir;
 
