@@ -63,8 +63,7 @@ public class ItemContainer
 
         for (int i = 0; i < mContainerSize; i++)
         {
-            ItemDataGameData tmp = new ItemDataGameData(type);
-            mItemList.Add(tmp);
+            mItemList.Add(new ItemDataGameData(type));
         }
     }
     public ItemContainer(List<ItemDataGameData> list, ITEM_CONTAINER_TYPE type)
@@ -91,8 +90,7 @@ public class ItemContainer
 
         for (int i = 0; i < addNum; i++)
         {
-            ItemDataGameData tmp = new ItemDataGameData(mContainerType);
-            mItemList.Add(tmp);
+            mItemList.Add(new ItemDataGameData(mContainerType));
         }
     }
     /// <summary>
@@ -123,17 +121,17 @@ public class ItemContainer
             return null;
         }
 
-        List<ItemDataGameData> back = new List<ItemDataGameData>();
+        List<ItemDataGameData> result = new List<ItemDataGameData>();
 
         for (int i = 0; i < mItemList.Count; i++)
         {
             if (mItemList[i].ItemId == id)
             {
-                back.Add(mItemList[i]);
+                result.Add(mItemList[i]);
             }
         }
 
-        return back;
+        return result;
     }
 
     /// <summary>
@@ -505,10 +503,10 @@ public class ItemContainer
             }
             //空位不够放，检查背包里面有没有已有的此类物品
             int remainNum = itemGameData.StackNum - GetContainerEmptyNum() * itemData.Stack;
-            List<ItemDataGameData> mItemList = GetItemByItemId(itemData.ID);
-            for (int i = 0; i < mItemList.Count; i++)
+            List<ItemDataGameData> sameItemList = GetItemByItemId(itemData.ID);
+            for (int i = 0; i < sameItemList.Count; i++)
             {
-                remainNum -= mItemList[i].GetItemLeftSpace();
+                remainNum -= sameItemList[i].GetItemLeftSpace();
 
                 if (remainNum <= 0)
                 {
@@ -581,10 +579,10 @@ public class ItemContainer
             }
             //空位不够放，检查背包里面有没有已有的此类物品
             int remainNum = itemGameData.StackNum - GetContainerEmptyNum() * itemData.Stack;
-            List<ItemDataGameData> mItemList = GetItemByItemId(itemData.ID);
-            for (int i = 0; i < mItemList.Count; i++)
+            List<ItemDataGameData> sameItemList = GetItemByItemId(itemData.ID);
+            for (int i = 0; i < sameItemList.Count; i++)
             {
-                remainNum -= mItemList[i].GetItemLeftSpace();
+                remainNum -= sameItemList[i].GetItemLeftSpace();
 
                 if (remainNum <= 0)
                 {
@@ -730,48 +728,48 @@ public class ItemContainer
         {
             string[] data = new string[6];
 
-            //武器
-            ItemDataGameData weaponId = GetItemByIndex(0);
-            if (weaponId.IsEmpty())
+            //头部
+            ItemDataGameData headItem = GetItemByIndex(0);
+            if (headItem.IsEmpty())
             {
                 data[0] = GameDefine.DefaultModel[0];
             }
             else
             {
-                data[0] = weaponId.EquipData.PrefabName;
+                data[0] = headItem.EquipData.PrefabName;
             }
 
             //身体
-            ItemDataGameData bodyId = GetItemByIndex(1);
-            if (bodyId.IsEmpty())
+            ItemDataGameData bodyItem = GetItemByIndex(1);
+            if (bodyItem.IsEmpty())
             {
                 data[1] = GameDefine.DefaultModel[1];
             }
             else
             {
-                data[1] = bodyId.EquipData.PrefabName;
+                data[1] = bodyItem.EquipData.PrefabName;
             }
 
             //腿部
-            ItemDataGameData legId = GetItemByIndex(2);
-            if (legId.IsEmpty())
+            ItemDataGameData legItem = GetItemByIndex(2);
+            if (legItem.IsEmpty())
             {
                 data[2] = GameDefine.DefaultModel[2];
             }
             else
             {
-                data[2] = legId.EquipData.PrefabName;
+                data[2] = legItem.EquipData.PrefabName;
             }
 
             //背包
-            ItemDataGameData backPackId = GetItemByIndex(3);
-            if (backPackId.IsEmpty())
+            ItemDataGameData bagItem = GetItemByIndex(3);
+            if (bagItem.IsEmpty())
             {
                 data[3] = GameDefine.DefaultModel[3];
             }
             else
             {
-                data[3] = backPackId.EquipData.PrefabName;
+                data[3] = bagItem.EquipData.PrefabName;
             }
 
             return data;
@@ -785,36 +783,36 @@ public class ItemContainer
             Dictionary<EQUIP_PART_TYPE, string> data = new Dictionary<EQUIP_PART_TYPE, string>();
 
             //身体
-            ItemDataGameData bodyId = GetItemByIndex(1);
-            if (bodyId.IsEmpty())
+            ItemDataGameData bodyItem = GetItemByIndex(1);
+            if (bodyItem.IsEmpty())
             {
                 data.Add(EQUIP_PART_TYPE.BODY, GameDefine.DefaultModel[1]);
             }
             else
             {
-                data.Add(EQUIP_PART_TYPE.BODY, bodyId.EquipData.PrefabName);
+                data.Add(EQUIP_PART_TYPE.BODY, bodyItem.EquipData.PrefabName);
             }
 
             //腿部
-            ItemDataGameData legId = GetItemByIndex(2);
-            if (legId.IsEmpty())
+            ItemDataGameData legItem = GetItemByIndex(2);
+            if (legItem.IsEmpty())
             {
                 data.Add(EQUIP_PART_TYPE.LEG, GameDefine.DefaultModel[2]);
             }
             else
             {
-                data.Add(EQUIP_PART_TYPE.LEG, legId.EquipData.PrefabName);
+                data.Add(EQUIP_PART_TYPE.LEG, legItem.EquipData.PrefabName);
             }
 
             //背包
-            ItemDataGameData backPackId = GetItemByIndex(3);
-            if (backPackId.IsEmpty())
+            ItemDataGameData bagItem = GetItemByIndex(3);
+            if (bagItem.IsEmpty())
             {
                 data.Add(EQUIP_PART_TYPE.BAG, GameDefine.DefaultModel[3]);
             }
             else
             {
-                data.Add(EQUIP_PART_TYPE.BAG, backPackId.EquipData.PrefabName);
+                data.Add(EQUIP_PART_TYPE.BAG, bagItem.EquipData.PrefabName);
             }
 
             return data;
@@ -862,12 +860,12 @@ public class ItemContainerTools
         List<ItemDataGameData> result = new List<ItemDataGameData>();
         for (int i = 0; i < Container.ContainerSize; i++)
         {
-            ItemDataGameData tmp = Container.GetItemByIndex(i);
-            if (!tmp.IsEmpty())
+            ItemDataGameData item = Container.GetItemByIndex(i);
+            if (!item.IsEmpty())
             {
-                if (tmp.ItemData.ItemTypeE == TargetType)
+                if (item.ItemData.ItemTypeE == TargetType)
                 {
-                    result.Add(tmp);
+                    result.Add(item);
                 }
                 
             }
@@ -875,7 +873,7 @@ public class ItemContainerTools
             {
                 if(includeEmpty)//包含空数据
                 {
-                    result.Add(tmp);
+                    result.Add(item);
                 }
                 
             }
@@ -892,12 +890,12 @@ public class ItemContainerTools
         List<ItemDataGameData> result = new List<ItemDataGameData>();
         for (int i = 0; i < Container.ContainerSize; i++)
         {
-            ItemDataGameData tmp = Container.GetItemByIndex(i);
-            if (!tmp.IsEmpty())
+            ItemDataGameData item = Container.GetItemByIndex(i);
+            if (!item.IsEmpty())
             {
-                if (tmp.ItemData.ItemTypeE == TargetType && tmp.ItemData.MinLevel <= level)
+                if (item.ItemData.ItemTypeE == TargetType && item.ItemData.MinLevel <= level)
                 {
-                    result.Add(tmp);
+                    result.Add(item);
                 }
             }
         }
@@ -932,21 +930,21 @@ public class ItemContainerTools
         List<ItemDataGameData> result = new List<ItemDataGameData>();
         for (int i = 0; i < Container.ContainerSize; i++)
         {
-            ItemDataGameData tmp = Container.GetItemByIndex(i);
+            ItemDataGameData item = Container.GetItemByIndex(i);
 
-            if (!tmp.IsEmpty())
+            if (!item.IsEmpty())
             {
-                ItemData data = tmp.ItemData;
+                ItemData data = item.ItemData;
                 if (data.ItemTypeE == TargetType && subTypeList.Contains(data.SubType))
                 {
-                    result.Add(tmp);
+                    result.Add(item);
                 }
             }
             else
             {
                 if(includeEmpty)
                 {
-                    result.Add(tmp);
+                    result.Add(item);
                 }
             }
 
@@ -963,12 +961,12 @@ public class ItemContainerTools
         List<ItemDataGameData> result = new List<ItemDataGameData>();
         for (int i = 0; i < Container.ContainerSize; i++)
         {
-            ItemDataGameData tmp = Container.GetItemByIndex(i);
-            if (!tmp.IsEmpty())
+            ItemDataGameData item = Container.GetItemByIndex(i);
+            if (!item.IsEmpty())
             {
-                if (tmp.ItemData.ItemTypeE != TargetType)
+                if (item.ItemData.ItemTypeE != TargetType)
                 {
-                    result.Add(tmp);
+                    result.Add(item);
                 }
             }
 
