@@ -19,17 +19,17 @@ public class FireTargetLogic : MonoBehaviour {
             return mMainPlayer;
         }
     }
-    float targetPos;
+    float mTargetDis;
 	// Update is called once per frame
 	void Update () {
         if (MainPlayer != null) {
             float recoilRate = mMainPlayer.GetCurRecoilRate();
 
-            targetPos = Mathf.Lerp(0, MaxDis, recoilRate);
-            Up.localPosition = Vector3.Lerp(Up.localPosition, Vector3.up * targetPos, 0.8f);
-            Down.localPosition = Vector3.Lerp(Down.localPosition, Vector3.down * targetPos, 0.8f);
-            Left.localPosition = Vector3.Lerp(Left.localPosition, Vector3.left * targetPos, 0.8f);
-            Right.localPosition = Vector3.Lerp(Right.localPosition, Vector3.right * targetPos, 0.8f);
+            mTargetDis = Mathf.Lerp(0, MaxDis, recoilRate);
+            Up.localPosition = Vector3.Lerp(Up.localPosition, Vector3.up * mTargetDis, 0.8f);
+            Down.localPosition = Vector3.Lerp(Down.localPosition, Vector3.down * mTargetDis, 0.8f);
+            Left.localPosition = Vector3.Lerp(Left.localPosition, Vector3.left * mTargetDis, 0.8f);
+            Right.localPosition = Vector3.Lerp(Right.localPosition, Vector3.right * mTargetDis, 0.8f);
         }
         else {
             Up.localPosition = Vector3.zero; ;

@@ -13,7 +13,7 @@ public class MainPlayerInputCtl : SingletonUnity<MainPlayerInputCtl>
         mVerticalRaw;
     private bool mIsPressFire,
         mIsPressCollectBtn;
-    private float collectCount;
+    private float mLastCollectTime;
 
     public bool Jump
     {
@@ -146,10 +146,10 @@ public class MainPlayerInputCtl : SingletonUnity<MainPlayerInputCtl>
         }
         mJump = false;
 
-		if (mIsPressCollectBtn && Time.time - collectCount > 0.5f )
+		if (mIsPressCollectBtn && Time.time - mLastCollectTime > 0.5f )
         {
             mMainPlayer.CollectResource();
-			collectCount = Time.time;
+			mLastCollectTime = Time.time;
         }
 
         if (mIsPressFire == true)

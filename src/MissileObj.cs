@@ -74,8 +74,8 @@ public class MissileObj : MonoBehaviour {
         {
             if (mHitFlag == false)
             {
-                var mMainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
-                mMainPlayer.ChangeHpDamage(mAtk, mNpcId);
+                var mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
+                mainPlayer.ChangeHpDamage(mAtk, mNpcId);
                 mHitFlag = true;
             }            
         }

@@ -104,15 +104,15 @@ public class PlayerFoodData
         }
         return (float)(TimeTools.GetCurSystemTimeTicks() - LastWaterTimeTick) / (float)mPlayerData.CurLevelData.WaterSpeed;
     }
-    long timeCount = 0;
+    long mLastUpdateFrame = 0;
     //获取时刷新数据
     public void UpdateFoodInfo()
     {
-        if (timeCount == Time.frameCount)
+        if (mLastUpdateFrame == Time.frameCount)
         {
             return;
         }
-        timeCount = Time.frameCount;
+        mLastUpdateFrame = Time.frameCount;
         ///更新玩家采食信息
         if (mCurFoodNum == 0)
         {
@@ -121,11 +121,11 @@ public class PlayerFoodData
         if (CurFoodNum < CurFoodMaxNum)
         {
             //计算采集数
-            int _num = (int)(TimeTools.GetCurSystemTimeTicks() - LastFoodTimeTick) / mPlayerData.CurLevelData.FoodSpeed;
-            if (_num >= 1)
+            int producedNum = (int)(TimeTools.GetCurSystemTimeTicks() - LastFoodTimeTick) / mPlayerData.CurLevelData.FoodSpeed;
+            if (producedNum >= 1)
             {
-                CurFoodNum = Mathf.Min(CurFoodNum + _num, CurFoodMaxNum);
-                LastFoodTimeTick = LastFoodTimeTick + _num * mPlayerData.CurLevelData.FoodSpeed;
+                CurFoodNum = Mathf.Min(CurFoodNum + producedNum, CurFoodMaxNum);
+                LastFoodTimeTick = LastFoodTimeTick + producedNum * mPlayerData.CurLevelData.FoodSpeed;
             }
         }
 
@@ -139,11 +139,11 @@ public class PlayerFoodData
             if (CurWaterNum < CurWaterMaxNum)
             {
                 //计算采集水
-                int _num1 = (int)(TimeTools.GetCurSystemTimeTicks() - LastWaterTimeTick) / mPlayerData.CurLevelData.WaterSpeed;
-                if (_num1 >= 1)
+                int producedNum = (int)(TimeTools.GetCurSystemTimeTicks() - LastWaterTimeTick) / mPlayerData.CurLevelData.WaterSpeed;
+                if (producedNum >= 1)
                 {
-                    CurWaterNum = Mathf.Min(CurWaterNum + _num1, CurWaterMaxNum);
-                    LastWaterTimeTick = LastWaterTimeTick + _num1 * mPlayerData.CurLevelData.WaterSpeed;
+                    CurWaterNum = Mathf.Min(CurWaterNum + producedNum, CurWaterMaxNum);
+                    LastWaterTimeTick = LastWaterTimeTick + producedNum * mPlayerData.CurLevelData.WaterSpeed;
                 }
             }
         }
@@ -154,10 +154,10 @@ public class PlayerFoodData
     {
         if (mCurFoodNum > 0)
         {
-            ItemDataGameData item1 = new ItemDataGameData(ITEM_CONTAINER_TYPE.BOX);
-            item1.ItemId = mCurFoodId;
-            item1.StackNum = mCurFoodNum;
-            mPlayerData.BackPackContainer.ForceAddItem(item1, 0);
+            ItemDataGameData foodItem = new ItemDataGameData(ITEM_CONTAINER_TYPE.BOX);
+            foodItem.ItemId = mCurFoodId;
+            foodItem.StackNum = mCurFoodNum;
+            mPlayerData.BackPackContainer.ForceAddItem(foodItem, 0);
             if (mCurFoodNum == CurFoodMaxNum)
             {
                 mLastFoodTimeTick = TimeTools.GetCurSystemTimeTicks();
@@ -172,10 +172,10 @@ public class PlayerFoodData
     {
         if (mCurWaterNum > 0)
         {
-            ItemDataGameData item1 = new ItemDataGameData(ITEM_CONTAINER_TYPE.BOX);
-            item1.ItemId = mCurWaterId;
-            item1.StackNum = mCurWaterNum;
-            mPlayerData.BackPackContainer.ForceAddItem(item1, 0);
+            ItemDataGameData waterItem = new ItemDataGameData(ITEM_CONTAINER_TYPE.BOX);
+            waterItem.ItemId = mCurWaterId;
+            waterItem.StackNum = mCurWaterNum;
+            mPlayerData.BackPackContainer.ForceAddItem(waterItem, 0);
             if (mCurWaterNum == CurWaterMaxNum)
             {
                 mLastWaterTimeTick = TimeTools.GetCurSystemTimeTicks();
