@@ -66,8 +66,6 @@ public class AttributeGameData
     //受击	最终伤害=攻击力*（1-防御力*0.025/（1+防御力*0.025））
     public static int GetDamage(AttributeGameData sender, AttributeGameData target)
     {
-        int damage = (int)(sender.CurAtk * (1f - target.CurDef * 0.025f / (1 + target.CurDef * 0.025f)));
-
-        return damage;
+        return (int)(sender.CurAtk * (1f - target.CurDef * 0.025f / (1 + target.CurDef * 0.025f)));
     }
 }

@@ -291,14 +291,13 @@ public class EquipData
                 // The format is type_value entries joined by ';', so "1_20;2_5" gives [(1, 20),
                 // (2, 5)] with each key cast to ATTRIBUTE_TYPE. An entry without '_' throws on
                 // data[1].
-                var temp = EffectVal.Split(';');
-                for (int i = 0; i < temp.Length; i++)
+                var entries = EffectVal.Split(';');
+                for (int i = 0; i < entries.Length; i++)
                 {
-                    var data = temp[i].Split('_');
+                    var data = entries[i].Split('_');
                     var type = (ATTRIBUTE_TYPE)(int.Parse(data[0]));
                     var val = int.Parse(data[1]);
-                    KeyValuePair<ATTRIBUTE_TYPE, int> kv = new KeyValuePair<ATTRIBUTE_TYPE, int>(type, val);
-                    mFoodEffectVal.Add(kv);
+                    mFoodEffectVal.Add(new KeyValuePair<ATTRIBUTE_TYPE, int>(type, val));
                 }
             }
             return mFoodEffectVal;

@@ -45,8 +45,7 @@ public class FireBombObj : MonoBehaviour
         cVal = -Physics.gravity.y*bVal*bVal;
         mHorDir = targetPos - startPos;
         var dist = mHorDir.magnitude;
-        var moveTime = dist/speed;
-        mMoveTime = moveTime;
+        mMoveTime = dist/speed;
         mHorDir = mHorDir - Vector3.up*mHorDir.y;
         transform.position = startPos;
         gameObject.SetActive(true);
@@ -82,8 +81,7 @@ public class FireBombObj : MonoBehaviour
             var scale = mMoveTimeCount/mMoveTime;
             var yOffset = Physics.gravity.y*(scale + bVal)*(scale + bVal) - Physics.gravity.y*bVal*bVal;
             var horOffset = Vector3.Lerp(Vector3.zero, mHorDir, scale);
-            var windPos = horOffset + Vector3.up*yOffset + mStartPos;
-            transform.position = windPos;
+            transform.position = horOffset + Vector3.up*yOffset + mStartPos;
             // The bomb bursts where it is once 95% of the flight time has passed, a little short
             // of the target point.
             if (scale > 0.95f)
