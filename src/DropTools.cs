@@ -40,12 +40,12 @@ public class DropTools
         // Weighted pick: weights 50, 30, 20 give sum 100; a roll of 60 passes 50 and falls under
         // 80, so index 1 is chosen.
         int random = UnityEngine.Random.Range(0, sum);
-        int tempS = 0;
+        int runningSum = 0;
         int endIndex = -1;
         for (int i = 0; i < itemIdList.Count; i++)
         {
-            tempS += dropPercentList[i];
-            if (random < tempS)
+            runningSum += dropPercentList[i];
+            if (random < runningSum)
             {
                 endIndex = i;
                 break;
@@ -88,18 +88,18 @@ public class DropTools
                 while (stack > 0)
                 {
                     // Each extra stack is built from the first item and then given its own count.
-                    ItemDataGameData item1 = new ItemDataGameData(item);
+                    ItemDataGameData extraItem = new ItemDataGameData(item);
 
-                    if (stack > item1.ItemData.Stack)
+                    if (stack > extraItem.ItemData.Stack)
                     {
-                        item1.StackNum = item1.ItemData.Stack;
+                        extraItem.StackNum = extraItem.ItemData.Stack;
                     }
                     else
                     {
-                        item1.StackNum = stack;
+                        extraItem.StackNum = stack;
                     }
-                    stack = stack - item1.StackNum;
-                    dropItemList.Add(item1);
+                    stack = stack - extraItem.StackNum;
+                    dropItemList.Add(extraItem);
                 }
             }
         }

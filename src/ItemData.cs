@@ -84,12 +84,12 @@ public class ItemData
             mResourceIdList = new List<int>();
             mResourceNumList = new List<int>();
 
-            string[] ItemResource = Resource.Split(';');
-            for (int i = 0; i < ItemResource.Length; ++i)
+            string[] resourceParts = Resource.Split(';');
+            for (int i = 0; i < resourceParts.Length; ++i)
             {
-                string[] IdAndNum = ItemResource[i].Split('_');
-                mResourceIdList.Add(int.Parse(IdAndNum[0]));
-                mResourceNumList.Add(int.Parse(IdAndNum[1]));
+                string[] idAndNum = resourceParts[i].Split('_');
+                mResourceIdList.Add(int.Parse(idAndNum[0]));
+                mResourceNumList.Add(int.Parse(idAndNum[1]));
             }
             // Resolved in the same order as the ids, so index i of all three lists refers to one
             // ingredient. The lookups happen once, at the first read.

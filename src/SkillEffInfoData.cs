@@ -11,12 +11,12 @@ public class SkillEffInfoData
     public float DelayTime;
     public CharacterRootCtl Target;
 
-    public SkillEffInfoData(int skId,int effId,float t,CharacterRootCtl target)
+    public SkillEffInfoData(int skId,int effId,float delayTime,CharacterRootCtl target)
     {
 
         this.skillId = skId;
         this.EffInfoId = effId;
-        this.DelayTime = t;
+        this.DelayTime = delayTime;
         this.Target = target;
     }
 
