@@ -1025,7 +1025,7 @@ public class MainPlayerCtl : CharacterRootCtl
                                 float angleY = Random.Range(-difAngle, difAngle);
                                 Vector3 forward = Quaternion.Euler(angleX, angleY, 0f) * mMainCamera.transform.forward;
                                 if (Physics.Raycast(mMainCamera.transform.position, forward, out hit, mCurWeaponObj.WeaponData.ItemData.EquipData.AtkDisMeter, int.MaxValue)) {
-                                    if (hit.collider.gameObject.layer == 30) {
+                                    if (hit.collider.gameObject.layer == (int)LAYER_TYPE.NPC_COLLIDER) {
                                         mFireTarget.Add(hit.collider.gameObject.GetComponent<CharacterRootCtl>());
                                         ParticleSystem tempHitEffect = mBulletPool.GetBloodBullet();
                                         tempHitEffect.transform.position = hit.point;
