@@ -8,8 +8,7 @@ public class BeginGameRootLogic : MonoBehaviour
 
     public void Close()
     {
-        GameManager instance = SingletonDontDestoryUnity<GameManager>.Instance;
-        if (!instance.IsTutorialFinish(TUTORIAL_TYPE.START_TUTORIAL))
+        if (!SingletonDontDestoryUnity<GameManager>.Instance.IsTutorialFinish(TUTORIAL_TYPE.START_TUTORIAL))
         {
             TutorialManager.ShowTutorial(TUTORIAL_STEP.SHOW_JOY_STICK);
         }

@@ -149,8 +149,7 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
     
     public void ResetDate()
     {
-        GameManager gm = GameManager.Instance;
-        DateLabel.text = string.Format("DAY[0acab6]{0}[-]",(gm.CurDayTime / 2 + 1) );
+        DateLabel.text = string.Format("DAY[0acab6]{0}[-]",(GameManager.Instance.CurDayTime / 2 + 1) );
     }
     
     public void UpdateDiamond()

@@ -143,10 +143,7 @@ public class ChooseMapScreenBtn : MonoBehaviour {
         {
             Vector3 result = mMainCamera.WorldToViewportPoint(FollowTarget.position + Vector3.up * DeltaPos);
 
-            Vector3 localPosition = Vector3.zero;
-            localPosition = new Vector3(result.x * screenWidth, result.y * 480, 0);
-            
-            RootObj.transform.localPosition = localPosition;
+            RootObj.transform.localPosition = new Vector3(result.x * screenWidth, result.y * 480, 0);
         }
     }
 

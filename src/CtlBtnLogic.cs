@@ -271,8 +271,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
     #region 换地图
 
     public void OnClickChangeMapBtn( GameObject obj) {
-        GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
-        if (gameManager.CurSceneManager != null) {
+        if (SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager != null) {
 
             SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(999, WEATHER_TYPE.SUN, false);
         }

@@ -65,8 +65,6 @@ public class DownLoadResRootLogic : SingletonUnity<DownLoadResRootLogic>
         updateHelper = base.gameObject.AddComponent<FileUpdateHelper>();
         NGUITools.SetActive(ProgressPercentLabel.gameObject, true);
         ProgressPercentLabel.text = "2%";
-        UPDATE_STEP curUpdateStep = updateHelper.CurUpdateStep;
-        UPDATE_RESULT curUpdateResult = updateHelper.CurUpdateResult;
         updateHelper.IsNeedCopyRes = true;
 
         BeginDownload();
