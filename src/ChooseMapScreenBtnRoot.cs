@@ -10,7 +10,7 @@ public class ChooseMapScreenBtnRoot : SingletonUnity<ChooseMapScreenBtnRoot>
     {
         if (DisableBtnList.Count == 0)
         {
-            GameObject obj = Instantiate(EnableBtnList[0].gameObject) as GameObject;            
+            GameObject obj = Instantiate(EnableBtnList[0].gameObject);            
             obj.transform.parent = EnableBtnList[0].transform.parent;
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;

@@ -215,7 +215,7 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
         if (mCurTime < mTargetLerpTime) {
             mCurTime += Time.unscaledDeltaTime;
             mCurTime2 += Time.unscaledDeltaTime * 2;
-            mCurPercent = (float)mCurTime / mTargetLerpTime;
+            mCurPercent = mCurTime / mTargetLerpTime;
             mCurPercent2 = (mCurTime2 / mTargetLerpTime);
             FlashLabel();
 

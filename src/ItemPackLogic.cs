@@ -135,7 +135,7 @@ public class ItemPackLogic : MonoBehaviour
                     go = root.GetChild (0).gameObject;
                 } else
                 {
-                    go = Instantiate (root.GetChild (0).gameObject) as GameObject;
+                    go = Instantiate (root.GetChild (0).gameObject);
                 }
                 
                 go.transform.parent = root;
