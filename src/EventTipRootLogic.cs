@@ -64,14 +64,14 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 		if(isYes)
 		{
 			ResultInfoLabel.text = mCurEventDataList[0].Yes_Info[targetType];
-			if(mCurEventDataList[0].Yes_Eff[targetType] == 1)
+			if(mCurEventDataList[0].Yes_Eff[targetType] == (int)ATTRIBUTE_TYPE.ITEM)
 			{
 				NGUITools.SetActive(ItemRoot, true);
 				NGUITools.SetActive(StateRoot, false);
 				ItemIconPic.spriteName = DataManager.GetItemDataById(mCurEventDataList[0].Yes_Item[targetType]).BackPackIcon;
 				ItemNumLabel.text = mCurEventDataList[0].Yes_Value[targetType] > 0 ? string.Format("+{0}", mCurEventDataList[0].Yes_Value[targetType]) : mCurEventDataList[0].Yes_Value[targetType].ToString();
 			}
-			else if(mCurEventDataList[0].Yes_Eff[targetType] == 23 || mCurEventDataList[0].Yes_Eff[targetType] == 24)
+			else if(mCurEventDataList[0].Yes_Eff[targetType] == (int)ATTRIBUTE_TYPE.ADD_CONDITION || mCurEventDataList[0].Yes_Eff[targetType] == (int)ATTRIBUTE_TYPE.REMOVE_CONDITION)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
@@ -89,12 +89,12 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 				}
 				StateIconPic.width = 45;
 				StateIconPic.height = 45;
-				if(mCurEventDataList[0].Yes_Eff[targetType] == 23)
+				if(mCurEventDataList[0].Yes_Eff[targetType] == (int)ATTRIBUTE_TYPE.ADD_CONDITION)
 					StateLabel.text = "+1";
 				else
 					StateLabel.text = "-1";
 			}
-			else if(mCurEventDataList[0].Yes_Eff[targetType] == 3)
+			else if(mCurEventDataList[0].Yes_Eff[targetType] == (int)ATTRIBUTE_TYPE.HP_VALUE)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
@@ -103,7 +103,7 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 				StateIconPic.width = 45;
 				StateIconPic.height = 45;
 			}
-			else if(mCurEventDataList[0].Yes_Eff[targetType] == 5)
+			else if(mCurEventDataList[0].Yes_Eff[targetType] == (int)ATTRIBUTE_TYPE.HUNGRY_VALUE)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
@@ -111,7 +111,7 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 				StateIconPic.MakePixelPerfect();
 				StateLabel.text = mCurEventDataList[0].Yes_Value[targetType] > 0 ? string.Format("+{0}", mCurEventDataList[0].Yes_Value[targetType]) : mCurEventDataList[0].Yes_Value[targetType].ToString();
 			}
-			else if(mCurEventDataList[0].Yes_Eff[targetType] == 7)
+			else if(mCurEventDataList[0].Yes_Eff[targetType] == (int)ATTRIBUTE_TYPE.WATER_VALUE)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
@@ -128,14 +128,14 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 		else
 		{
 			ResultInfoLabel.text = mCurEventDataList[0].No_Info[targetType];
-			if(mCurEventDataList[0].No_Eff[targetType] == 1)
+			if(mCurEventDataList[0].No_Eff[targetType] == (int)ATTRIBUTE_TYPE.ITEM)
 			{
 				NGUITools.SetActive(ItemRoot, true);
 				NGUITools.SetActive(StateRoot, false);
 				ItemIconPic.spriteName = DataManager.GetItemDataById(mCurEventDataList[0].No_Item[targetType]).BackPackIcon;
 				ItemNumLabel.text = mCurEventDataList[0].No_Value[targetType] > 0 ? string.Format("+{0}", mCurEventDataList[0].No_Value[targetType]) : mCurEventDataList[0].No_Value[targetType].ToString();
 			}
-			else if(mCurEventDataList[0].No_Eff[targetType] == 23 || mCurEventDataList[0].No_Eff[targetType] == 24)
+			else if(mCurEventDataList[0].No_Eff[targetType] == (int)ATTRIBUTE_TYPE.ADD_CONDITION || mCurEventDataList[0].No_Eff[targetType] == (int)ATTRIBUTE_TYPE.REMOVE_CONDITION)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
@@ -153,12 +153,12 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 				}
 				StateIconPic.width = 45;
 				StateIconPic.height = 45;
-				if(mCurEventDataList[0].No_Eff[targetType] == 23)
+				if(mCurEventDataList[0].No_Eff[targetType] == (int)ATTRIBUTE_TYPE.ADD_CONDITION)
 					StateLabel.text = "+1";
 				else
 					StateLabel.text = "-1";
 			}
-			else if(mCurEventDataList[0].No_Eff[targetType] == 3)
+			else if(mCurEventDataList[0].No_Eff[targetType] == (int)ATTRIBUTE_TYPE.HP_VALUE)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
@@ -167,7 +167,7 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 				StateIconPic.width = 45;
 				StateIconPic.height = 45;
 			}
-			else if(mCurEventDataList[0].No_Eff[targetType] == 5)
+			else if(mCurEventDataList[0].No_Eff[targetType] == (int)ATTRIBUTE_TYPE.HUNGRY_VALUE)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
@@ -175,7 +175,7 @@ public class EventTipRootLogic : UIBase<EventTipRootLogic>
 				StateIconPic.MakePixelPerfect();
 				StateLabel.text = mCurEventDataList[0].No_Value[targetType] > 0 ? string.Format("+{0}", mCurEventDataList[0].No_Value[targetType]) : mCurEventDataList[0].No_Value[targetType].ToString();
 			}
-			else if(mCurEventDataList[0].No_Eff[targetType] == 7)
+			else if(mCurEventDataList[0].No_Eff[targetType] == (int)ATTRIBUTE_TYPE.WATER_VALUE)
 			{
 				NGUITools.SetActive(ItemRoot, false);
 				NGUITools.SetActive(StateRoot, true);
