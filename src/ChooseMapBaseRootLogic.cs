@@ -161,7 +161,7 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
     public void UpdateEnergy()
     {
         EnergyValLabel.text = string.Format("{0}/100",PlayerData.Energy);
-        if (PlayerData.Energy < 100)
+        if (PlayerData.Energy < PlayerDataManager.MaxEnergy)
         {
             EnergyTimeLabel.text = TimeTools.GetMinSecStr(PlayerData.GetEnergyRemainTime());
         }
@@ -169,7 +169,7 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
         {
             EnergyTimeLabel.text = string.Empty;
         }
-        EnergyLinePic.width = Mathf.FloorToInt(EnergyBgPic.width * ((float)PlayerData.Energy / 100f));
+        EnergyLinePic.width = Mathf.FloorToInt(EnergyBgPic.width * ((float)PlayerData.Energy / PlayerDataManager.MaxEnergy));
     }
     
     void Update()

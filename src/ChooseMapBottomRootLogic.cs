@@ -94,7 +94,7 @@ public class ChooseMapBottomRootLogic : UIBase<ChooseMapBottomRootLogic>
                 target.OnClickIcon();
             }
         }
-        else if (Physics.Raycast(Camera.main.ScreenPointToRay(UICamera.currentTouch.pos), out hit, 100, 1 << 18))
+        else if (Physics.Raycast(Camera.main.ScreenPointToRay(UICamera.currentTouch.pos), out hit, 100, 1 << (int)GAME_LAYER.MAP_ITEM))
         {
             MapItemObj target = NGUITools.GetRoot(hit.collider.gameObject).GetComponent<MapItemObj>();
             if (target != null)

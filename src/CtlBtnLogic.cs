@@ -61,7 +61,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
 
         mCamCtl = SingletonUnity<CameraCtl>.Instance;
-        UpdateEquipItem(PlayerData.EquipPackContainer.GetItemByIndex(5));
+        UpdateEquipItem(PlayerData.EquipPackContainer.GetItemByIndex((int)EQUIP_PART_TYPE.THROW_ITEM));
         if (mMainPlayer.IsGunState()) {
             UpdateBulletNumLabel(mMainPlayer.CurGunWeaponObj.CurBullet, mMainPlayer.CurGunWeaponObj.MaxBullet);
         }
@@ -273,7 +273,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
     public void OnClickChangeMapBtn( GameObject obj) {
         if (SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager != null) {
 
-            SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(999, WEATHER_TYPE.SUN, false);
+            SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(GameDefine.ChooseMapScene, WEATHER_TYPE.SUN, false);
         }
 
 
@@ -282,7 +282,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
     #region 使用装备快捷栏物品
     public void OnClickItemBtn() {
-        ItemDataGameData curItem = PlayerData.EquipPackContainer.GetItemByIndex(5);
+        ItemDataGameData curItem = PlayerData.EquipPackContainer.GetItemByIndex((int)EQUIP_PART_TYPE.THROW_ITEM);
 
         if (curItem != null && !curItem.IsEmpty() && curItem.ItemData.ItemTypeE == ITEM_TYPE.WEAPON) {
             if (curItem.EquipData.WeaponTypeE == WEAPON_TYPE.BOMB) {
@@ -343,7 +343,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
     public void OnClickProduceBtn() {
         mMainPlayer.StopMove();
         SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.PackWorkShopRoot, delegate(bool arg1, object arg2) {
-            SingletonUnity<PackWorkShopRootLogic>.Instance.Reset(DataManager.GetBuildingDataById(2001), mMainPlayer.PlayerFacePos);
+            SingletonUnity<PackWorkShopRootLogic>.Instance.Reset(DataManager.GetBuildingDataById(GameDefine.BagPorduceBuildingId), mMainPlayer.PlayerFacePos);
 
             CheckTutorialEvent(TUTORIAL_STEP.CLICK_WORK_SHOP_BTN);
             CheckTutorialEvent(TUTORIAL_STEP.CLICK_WORK_SHOP_BTN_PICKAXE);
@@ -377,7 +377,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
     }
 
     public void UpdateShopBtn() {
-        if (PlayerData.AttributeGameData.CurHp < 30) {
+        if (PlayerData.AttributeGameData.CurHp < GameDefine.HpTipVal) {
             if (!ShopEffect.activeInHierarchy) {
                 NGUITools.SetActive(ShopEffect, true);
                 ShopEffectTw.ResetToBeginning();

@@ -207,7 +207,7 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
 
 
     public void OnClickSureBtn() {
-        SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(998, WEATHER_TYPE.SUN, true);
+        SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(GameDefine.MainScene, WEATHER_TYPE.SUN, true);
     }
 
 

@@ -58,7 +58,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
         if(mCurItemData.ItemData.ItemTypeE == ITEM_TYPE.EQUIP)
         {
-            if(mCurItemData.ItemData.SubType == 5)
+            if(mCurItemData.ItemData.SubType == (int)EQUIP_PART_TYPE.THROW_ITEM)
             {
                 if(mCurItemData.EquipData.WeaponTypeE == WEAPON_TYPE.BOMB)
                 {
@@ -137,7 +137,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
                 ItemsGride.Reposition();
             }
-            else if(mCurItemData.ItemData.SubType == 4)
+            else if(mCurItemData.ItemData.SubType == (int)EQUIP_PART_TYPE.WEAPON)
             {
                 NGUITools.SetActive(EquipRoot,true);
                 NGUITools.SetActive(ItemsRoot,false);
