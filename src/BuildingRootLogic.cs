@@ -95,44 +95,44 @@ public class BuildingRootLogic : UIBase<BuildingRootLogic>
         {
             if(mCurData.BuildingData.BuildingFunctionTypeE == BUILDING_FUNCTION_TYPE.NORMAL)
             {
-                MainPlayerCtl mMainPlayer = ObjManager.Instance.MainPlayer;
+                MainPlayerCtl mainPlayer = ObjManager.Instance.MainPlayer;
 
-                mMainPlayer.PlayBuildingLoopAnim(mCurData.BuildingData, () =>
+                mainPlayer.PlayBuildingLoopAnim(mCurData.BuildingData, () =>
                 {
                     for (int i = 0; i < mCurData.BuildingData.ResourceIdList.Count; i++)
                     {
                         PlayerData.UseAllContainerItem(mCurData.BuildingData.ResourceIdList[i], mCurData.BuildingData.ResourceNumList[i]);
                     }
 
-                    mMainPlayer.BuildingFinishAction(mCurSceneObj);
+                    mainPlayer.BuildingFinishAction(mCurSceneObj);
                 },DataManager.GetTextById(1003));
             }
             else if (mCurData.BuildingData.BuildingFunctionTypeE == BUILDING_FUNCTION_TYPE.BOX)
             {
-                MainPlayerCtl mMainPlayer = ObjManager.Instance.MainPlayer;
+                MainPlayerCtl mainPlayer = ObjManager.Instance.MainPlayer;
 
-                mMainPlayer.PlayBuildingLoopAnim(mCurData.BuildingData, () =>
+                mainPlayer.PlayBuildingLoopAnim(mCurData.BuildingData, () =>
                 {
                     for (int i = 0; i < mCurData.BuildingData.ResourceIdList.Count; i++)
                     {
                         PlayerData.UseAllContainerItem(mCurData.BuildingData.ResourceIdList[i], mCurData.BuildingData.ResourceNumList[i]);
                     }
 
-                    mMainPlayer.BuildingFinishAction(mCurSceneObj);
+                    mainPlayer.BuildingFinishAction(mCurSceneObj);
                 }, DataManager.GetTextById(1002));
             }
             else if (mCurData.BuildingData.BuildingFunctionTypeE == BUILDING_FUNCTION_TYPE.DISAPPEAR)
             {
-                MainPlayerCtl mMainPlayer = ObjManager.Instance.MainPlayer;
+                MainPlayerCtl mainPlayer = ObjManager.Instance.MainPlayer;
 
-                mMainPlayer.PlayBuildingLoopAnim(mCurData.BuildingData, () =>
+                mainPlayer.PlayBuildingLoopAnim(mCurData.BuildingData, () =>
                 {
                     for (int i = 0; i < mCurData.BuildingData.ResourceIdList.Count; i++)
                     {
                         PlayerData.UseAllContainerItem(mCurData.BuildingData.ResourceIdList[i], mCurData.BuildingData.ResourceNumList[i]);
                     }
 
-                    mMainPlayer.BuildingFinishAction(mCurSceneObj);
+                    mainPlayer.BuildingFinishAction(mCurSceneObj);
                 }, DataManager.GetTextById(1004));
             }
 
