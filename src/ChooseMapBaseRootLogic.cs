@@ -91,43 +91,43 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
 	void Start () 
 	{
 		HideTipTarget();
-        ChooseMapSceneManager m = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
-        ShowFollowPlayerPic(m.PlayerChooseMapObj);
-        for (int i = 0; i < m.mCurMapItemList.Count; i++)
+        ChooseMapSceneManager sceneManager = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
+        ShowFollowPlayerPic(sceneManager.PlayerChooseMapObj);
+        for (int i = 0; i < sceneManager.mCurMapItemList.Count; i++)
         {
-            if (m.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
+            if (sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
             {
-                ShowFollowHomePic(m.mCurMapItemList[i].transform);
+                ShowFollowHomePic(sceneManager.mCurMapItemList[i].transform);
             }
-            else if(m.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+            else if(sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
             {
                 if( PlayerData.LocationData.IsMoving == false &&
-                    PlayerData.LocationData.CurChooseMapId == m.mCurMapItemList[i].mCurData.ChooseMapData.ID)
+                    PlayerData.LocationData.CurChooseMapId == sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID)
                 {
                     continue;
                 }
-                ShowTipsPic(m.mCurMapItemList[i].transform);
+                ShowTipsPic(sceneManager.mCurMapItemList[i].transform);
             }
         }
 	}
 
     public void FlashFollowObj()
     {
-        ChooseMapSceneManager m = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
-        for (int i = 0; i < m.mCurMapItemList.Count; i++)
+        ChooseMapSceneManager sceneManager = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
+        for (int i = 0; i < sceneManager.mCurMapItemList.Count; i++)
         {
-            if (m.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
+            if (sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
             {
-                ShowFollowHomePic(m.mCurMapItemList[i].transform);
+                ShowFollowHomePic(sceneManager.mCurMapItemList[i].transform);
             }
-            else if(m.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+            else if(sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
             {
                 if( PlayerData.LocationData.IsMoving == false &&
-                    PlayerData.LocationData.CurChooseMapId == m.mCurMapItemList[i].mCurData.ChooseMapData.ID)
+                    PlayerData.LocationData.CurChooseMapId == sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID)
                 {
                     continue;
                 }
-                ShowTipsPic(m.mCurMapItemList[i].transform);
+                ShowTipsPic(sceneManager.mCurMapItemList[i].transform);
             }
         }
         
