@@ -32,9 +32,9 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
     int targetExp;
 
     float mCurPercent;
-    float mCurPercent2;
+    float mFastPercent;
     float mCurTime;
-    float mCurTime2;
+    float mFastTime;
 
     float mExpCurPercent;
     float mExpTargetPercent;
@@ -153,9 +153,9 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
         LocalDataSaveManager.SetDeadData();
         LocalDataSaveManager.ClearNewGameData();
         mCurPercent = 0;
-        mCurPercent2 = 0;
+        mFastPercent = 0;
         mCurTime = 0;
-        mCurTime2 = 0;
+        mFastTime = 0;
         tweenArray = LevelUpTweenRoot.GetComponentsInChildren<UITweener>();
         LevelUpTweenRoot.SetActive(false);
 
@@ -214,9 +214,9 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
     void Update() {
         if (mCurTime < mTargetLerpTime) {
             mCurTime += Time.unscaledDeltaTime;
-            mCurTime2 += Time.unscaledDeltaTime * 2;
+            mFastTime += Time.unscaledDeltaTime * 2;
             mCurPercent = mCurTime / mTargetLerpTime;
-            mCurPercent2 = (mCurTime2 / mTargetLerpTime);
+            mFastPercent = (mFastTime / mTargetLerpTime);
             FlashLabel();
 
             preExpTempPercent = expTempPercent;
@@ -247,16 +247,16 @@ public class DeadUIRootLogic : UIBase<DeadUIRootLogic> {
             if (!finishFlag) {
                 finishFlag = true;
                 mCurPercent = 1;
-                mCurPercent2 = 1;
+                mFastPercent = 1;
                 FlashLabel();
             }
         }
     }
 
     void FlashLabel() {
-        SetLabel(AliveTimeLabel, "Alive Time: {0}", 0, aliveDay, Mathf.Clamp01(mCurPercent2));
-        SetLabel(ActiveEventLabel, "Active Event: {0}", 0, eventTimes, Mathf.Clamp01(mCurPercent2));
-        SetLabel(KillZombieLabel, "Kill Zombies: {0}", 0, zombieKills, Mathf.Clamp01(mCurPercent2));
+        SetLabel(AliveTimeLabel, "Alive Time: {0}", 0, aliveDay, Mathf.Clamp01(mFastPercent));
+        SetLabel(ActiveEventLabel, "Active Event: {0}", 0, eventTimes, Mathf.Clamp01(mFastPercent));
+        SetLabel(KillZombieLabel, "Kill Zombies: {0}", 0, zombieKills, Mathf.Clamp01(mFastPercent));
         SetLabel(AliveTimeGoldLabel, "+{0}", 0, aliveGold, mCurPercent);
         SetLabel(ActiveEventGoldLabel, "+{0}", 0, eventGold, mCurPercent);
         SetLabel(KillZombieGoldLabel, "+{0}", 0, zombieGold, mCurPercent);
