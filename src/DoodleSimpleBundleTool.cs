@@ -312,15 +312,15 @@ public class DoodleSimpleBundleTool
     }
 
     //释放bundle资源包
-    public static bool UnloadBundle(AssetBundle curBundle, bool flag)
+    public static bool UnloadBundle(AssetBundle curBundle, bool unloadAllLoadedObjects)
     {
-        // Returns true even for a null bundle when unloading is allowed; flag true also destroys
+        // Returns true even for a null bundle when unloading is allowed; unloadAllLoadedObjects true also destroys
         // objects loaded from the bundle, while false keeps them.
         if (IsCanUnloadBundle)
         {
             if (curBundle != null)
             {
-                curBundle.Unload(flag);
+                curBundle.Unload(unloadAllLoadedObjects);
             }
             return true;
         }
