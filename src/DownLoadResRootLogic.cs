@@ -234,20 +234,20 @@ public class DownLoadResRootLogic : SingletonUnity<DownLoadResRootLogic>
         }
         if (ProgressLinePic.width < mProgressTargetWidth)
         {
-            int num = ProgressLinePic.width + 40;
-            if (num > mProgressTargetWidth)
+            int newWidth = ProgressLinePic.width + 40;
+            if (newWidth > mProgressTargetWidth)
             {
-                num = mProgressTargetWidth;
+                newWidth = mProgressTargetWidth;
             }
-            SetProgressLineWidth(num);
+            SetProgressLineWidth(newWidth);
             percentSb.Length = 0;
             if (mLastUpdateStep == UPDATE_STEP.DOWNLOAD_RES)
             {
-                percentSb.AppendFormat(percentFormat, (int)((float)num / (float)mProgressLineWidth * 100f));
+                percentSb.AppendFormat(percentFormat, (int)((float)newWidth / (float)mProgressLineWidth * 100f));
             }
             else
             {
-                percentSb.AppendFormat(percentFormat, Mathf.Clamp((int)((float)num / (float)mProgressLineWidth * 100f), 2, 100));
+                percentSb.AppendFormat(percentFormat, Mathf.Clamp((int)((float)newWidth / (float)mProgressLineWidth * 100f), 2, 100));
             }
             ProgressPercentLabel.text = percentSb.ToString();
             if (mLastUpdateStep == UPDATE_STEP.DOWNLOAD_RES)

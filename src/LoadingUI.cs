@@ -25,9 +25,9 @@ public class LoadingUI : SingletonUnity<LoadingUI>
 
     private void Update()
     {
-        int num = Mathf.FloorToInt(LoadingSceneCtl.LoadingProgress * 100f);
-        PercentLabel.text = string.Format("LOADING...{0}%", num);
-        LoadingSceneCtl.LastChangePercent = num;
+        int percent = Mathf.FloorToInt(LoadingSceneCtl.LoadingProgress * 100f);
+        PercentLabel.text = string.Format("LOADING...{0}%", percent);
+        LoadingSceneCtl.LastChangePercent = percent;
         LoadingSlider.value = LoadingSceneCtl.LoadingProgress;
     }
 }
