@@ -74,15 +74,15 @@ public class FollowTargetUIPic : MonoBehaviour {
 
             if (isLerpOutsideBox)
             {
-                Vector2 v1 = (new Vector2(screenPos.x, screenPos.y) - new Vector2(TargetPicRoot.transform.localPosition.x, TargetPicRoot.transform.localPosition.y)).normalized;
-                Vector2 v2 = new Vector2(0, -1);
-                if (v1.x > 0)
+                Vector2 toTargetDir = (new Vector2(screenPos.x, screenPos.y) - new Vector2(TargetPicRoot.transform.localPosition.x, TargetPicRoot.transform.localPosition.y)).normalized;
+                Vector2 downDir = new Vector2(0, -1);
+                if (toTargetDir.x > 0)
                 {
-                    angle = Vector2.Angle(v2, v1); // 得到夹角    
+                    angle = Vector2.Angle(downDir, toTargetDir); // 得到夹角    
                 }
                 else
                 {
-                    angle = -Vector2.Angle(v2, v1); // 得到夹角    
+                    angle = -Vector2.Angle(downDir, toTargetDir); // 得到夹角    
                 }
             }
             
