@@ -25,7 +25,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
     public void Reset(Vector3 clickPos,ItemDataGameData data)
     {
-        Vector3 relatevePos =  CenterPos.InverseTransformPoint(clickPos);
+        Vector3 relativePos =  CenterPos.InverseTransformPoint(clickPos);
         
         float xOffset = 60;
         float yOffset = 90;
@@ -33,20 +33,20 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
         float selfXOffset = 0;
         float selfYOffset = 0;
 
-        if(relatevePos.x < 0)
+        if(relativePos.x < 0)
         {
-            selfXOffset = relatevePos.x + xOffset;
+            selfXOffset = relativePos.x + xOffset;
         }else
         {
-            selfXOffset = relatevePos.x - xOffset;
+            selfXOffset = relativePos.x - xOffset;
         }
 
-        if(relatevePos.y < 0)
+        if(relativePos.y < 0)
         {
-            selfYOffset = relatevePos.y + yOffset;
+            selfYOffset = relativePos.y + yOffset;
         }else
         {
-            selfYOffset = relatevePos.y - yOffset;
+            selfYOffset = relativePos.y - yOffset;
         }
 
         RootTrans.localPosition = new Vector3(selfXOffset,selfYOffset,0);
