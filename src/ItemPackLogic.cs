@@ -80,23 +80,23 @@ public class ItemPackLogic : MonoBehaviour
 
     public void OnClickShowEquipBtn()
     {
-        List<int> temp = new List<int>();
+        List<int> subTypeList = new List<int>();
         
-        temp.Add(3);
-        temp.Add(0);
-        temp.Add(1);
-        temp.Add(2);
-        temp.Add(4);
+        subTypeList.Add(3);
+        subTypeList.Add(0);
+        subTypeList.Add(1);
+        subTypeList.Add(2);
+        subTypeList.Add(4);
 
-        Reset (ItemContainerTools.GetTargetTypeSubTypeItem (mCurContainer, ITEM_TYPE.EQUIP,temp),mCurContainer);
+        Reset (ItemContainerTools.GetTargetTypeSubTypeItem (mCurContainer, ITEM_TYPE.EQUIP,subTypeList),mCurContainer);
     }
 
     public void OnClickShowItemBtn()
     {
-        List<int> temp = new List<int>();
-        temp.Add (5);
+        List<int> subTypeList = new List<int>();
+        subTypeList.Add (5);
 
-        Reset (ItemContainerTools.GetTargetTypeSubTypeItem (mCurContainer, ITEM_TYPE.EQUIP,temp),mCurContainer);
+        Reset (ItemContainerTools.GetTargetTypeSubTypeItem (mCurContainer, ITEM_TYPE.EQUIP,subTypeList),mCurContainer);
     }
 
     public void OnClickShowMaterialBtn()
