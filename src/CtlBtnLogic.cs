@@ -260,7 +260,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
     /// 打开背包Root
     /// </summary>
     public void OnClickBagBtn() {
-        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.BackPackRoot, delegate(bool arg1, object arg2) {
+        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.BackPackRoot, delegate(bool isSuccess, object param) {
             SingletonUnity<BackPackRootLogic>.Instance.Reset();
 
             CheckTutorialEvent(TUTORIAL_STEP.CLICK_BACKPACK_BTN);
@@ -342,7 +342,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
     public void OnClickProduceBtn() {
         mMainPlayer.StopMove();
-        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.PackWorkShopRoot, delegate(bool arg1, object arg2) {
+        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.PackWorkShopRoot, delegate(bool isSuccess, object param) {
             SingletonUnity<PackWorkShopRootLogic>.Instance.Reset(DataManager.GetBuildingDataById(GameDefine.BagPorduceBuildingId), mMainPlayer.PlayerFacePos);
 
             CheckTutorialEvent(TUTORIAL_STEP.CLICK_WORK_SHOP_BTN);
@@ -371,7 +371,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
     public void OnClickShopRootBtn() {
         Platform.flurryLogEventMap(913);
-        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot, delegate(bool arg1, object arg2) {
+        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot, delegate(bool isSuccess, object param) {
             SingletonUnity<ShopRootLogic>.Instance.Reset(SHOP_TYPE.BOOSTER);
         }, null);
     }
