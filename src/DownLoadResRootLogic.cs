@@ -43,7 +43,7 @@ public class DownLoadResRootLogic : SingletonUnity<DownLoadResRootLogic>
 
     public bool DownLoadFinishFlag;
 
-    private float timeCount;
+    private float downloadFinishTime;
 
     public void OnClickDownLoadBtn()
     {
@@ -262,7 +262,7 @@ public class DownLoadResRootLogic : SingletonUnity<DownLoadResRootLogic>
                 {
                     DownLoadFinishFlag = true;
                     ResetDownloadSuccess();
-                    timeCount = Time.time;
+                    downloadFinishTime = Time.time;
                 }
                 else if (mLastUpdateStep == UPDATE_STEP.CHECK_IS_DOWNLOAD)
                 {
