@@ -58,7 +58,7 @@ public class MailBoxRootLogic : UIBase<MailBoxRootLogic> {
 		int num = PlayerData.MailBoxDataList.Count - MailItemList.Count;
 		if(num > 0){
 			for(int i = 0 ; i < num ; i++){			
-				GameObject obj = Instantiate(MailItemList[0].gameObject) as GameObject;
+				GameObject obj = Instantiate(MailItemList[0].gameObject);
 				obj.transform.parent = MailItemList[0].transform.parent;
 				obj.transform.localPosition = Vector3.zero;
 				obj.transform.localScale = Vector3.one;

@@ -67,7 +67,7 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
         {
             for (int i = 0; i < interval; i++)
             {
-                GameObject temp = Instantiate(ItemObjList[0].gameObject) as GameObject;
+                GameObject temp = Instantiate(ItemObjList[0].gameObject);
                 temp.gameObject.name = ItemObjList.Count.ToString();
                 temp.transform.parent = ItemObjList[0].transform.parent;
                 temp.transform.localScale = Vector3.one;

@@ -106,7 +106,7 @@ public class ProduceRootLogic : UIBase<ProduceRootLogic>
         {
             for (int i = 0; i < lineExpand; i++)
             {
-                GameObject lineObj = GameObject.Instantiate(RecipeLineList[0].gameObject) as GameObject;
+                GameObject lineObj = GameObject.Instantiate(RecipeLineList[0].gameObject);
                 lineObj.gameObject.name = RecipeLineList.Count.ToString();
 
                 // Clones share the template's parent and get unit scale, and the grid is
@@ -144,7 +144,7 @@ public class ProduceRootLogic : UIBase<ProduceRootLogic>
         {
             for (int i = 0; i < lineExpand; i++)
             {
-                GameObject lineObj = GameObject.Instantiate(ProduceLineList[0].gameObject) as GameObject;
+                GameObject lineObj = GameObject.Instantiate(ProduceLineList[0].gameObject);
                 lineObj.gameObject.name = ProduceLineList.Count.ToString();
 
                 lineObj.transform.parent = ProduceLineList[0].transform.parent;

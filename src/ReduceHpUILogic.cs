@@ -28,7 +28,7 @@ public class ReduceHpUILogic : UIBase<ReduceHpUILogic>
 		}
 		else
 		{
-			GameObject AddObj = Instantiate(EnableHpLineList[0].gameObject) as GameObject;
+			GameObject AddObj = Instantiate(EnableHpLineList[0].gameObject);
 			AddObj.transform.parent = EnableHpLineList[0].transform.parent;
 			AddObj.transform.localScale = Vector3.zero;
 			AddObj.transform.localPosition = Vector3.zero;

@@ -14,7 +14,7 @@ public class ShowItemList : MonoBehaviour {
         {
             for (int i = 0; i < interval; i++ )
             {
-                GameObject temp = Instantiate(ItemList[0].gameObject) as GameObject;
+                GameObject temp = Instantiate(ItemList[0].gameObject);
                 temp.transform.parent = ItemList[0].transform.parent;
                 temp.transform.localScale = Vector3.one;
                 temp.transform.localPosition = Vector3.zero;

@@ -10,7 +10,7 @@ public class UIHpLineRootLogic : SingletonUnity<UIHpLineRootLogic>
 	{
 		if(DisableHpLineList.Count == 0)
 		{
-			GameObject AddObj = Instantiate(EnableHpLineList[0].gameObject) as GameObject;
+			GameObject AddObj = Instantiate(EnableHpLineList[0].gameObject);
 			AddObj.transform.parent = EnableHpLineList[0].transform.parent;
 			AddObj.transform.localPosition = Vector3.zero;
 			AddObj.transform.localScale = Vector3.one;

@@ -335,7 +335,7 @@ public class UpgradeRootLogic : UIBase<UpgradeRootLogic>
             {
                 // Each clone joins the template's parent with its transform reset and is named by
                 // its pool index, for example "3" for the fourth row.
-                GameObject go = Object.Instantiate(UpgradeLineList[0].gameObject) as GameObject;
+                GameObject go = Object.Instantiate(UpgradeLineList[0].gameObject);
                 go.transform.parent = UpgradeLineList[0].transform.parent;
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -95,7 +95,7 @@ public class WorkShopRootLogic : UIBase<WorkShopRootLogic>
 		{
 			for(int i=0;i<deltaItemNum;i++)
 			{
-				GameObject tempObj=(GameObject)Instantiate(ItemObjList[0].gameObject);
+				GameObject tempObj=Instantiate(ItemObjList[0].gameObject);
 				// Each clone is named by its index in the list.
 				tempObj.gameObject.name=ItemObjList.Count.ToString();
 				tempObj.transform.parent=ItemObjList[0].transform.parent;
