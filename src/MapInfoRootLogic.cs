@@ -100,10 +100,9 @@ public class MapInfoRootLogic : UIBase<MapInfoRootLogic>
     public void Reset(ChooseMapGameData mapData)
     {
         mCurData = mapData;
-        GameManager instance = SingletonDontDestoryUnity<GameManager>.Instance;
+        GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
         mCurWeather = mapData.CurWeatherType;
-        bool isNight = instance.IsNight;
-        if (isNight)
+        if (gameManager.IsNight)
         {
             mCurMapData = mCurData.ChooseMapData.NightMapData;
         }
@@ -119,12 +118,11 @@ public class MapInfoRootLogic : UIBase<MapInfoRootLogic>
         {
             DoodleSimpleBundleTool.LoadBundleInList(mCurMapData.LoadingPic, "LightMap", delegate(object objBundle, object[] paramArray)
             {
-                Texture2D tex = objBundle as Texture2D;
-                LoadingPicTex.mainTexture = tex;
+                LoadingPicTex.mainTexture = objBundle as Texture2D;
             }, null, new object[0]);
         }
 
-        if (mCurMapData.IsDirectLoad == 0 && instance.IsNeedDownloadRes)
+        if (mCurMapData.IsDirectLoad == 0 && gameManager.IsNeedDownloadRes)
         {
             NGUITools.SetActive(DownloadRoot, true);
             NGUITools.SetActive(UnlockRoot, false);
@@ -162,7 +160,7 @@ public class MapInfoRootLogic : UIBase<MapInfoRootLogic>
             NGUITools.SetActive(UnlockRoot, false);
             NGUITools.SetActive(ItemLockRoot, false);
             TimeLockLabel.text = string.Format("Unlock At Day {0}", mCurData.ChooseMapData.UnlockDay / 2 + 1);
-            if (instance.CurDayTime >= mCurData.ChooseMapData.UnlockDay)
+            if (gameManager.CurDayTime >= mCurData.ChooseMapData.UnlockDay)
             {
                 TimeUnLockBtn.isEnabled = true;
             }
@@ -177,41 +175,41 @@ public class MapInfoRootLogic : UIBase<MapInfoRootLogic>
             NGUITools.SetActive(TimeLockRoot, false);
             NGUITools.SetActive(ItemLockRoot, true);
 
-            List<int> list = new List<int>();
-            for (int num = 0; num < mCurData.ChooseMapData.UnlockItemIdList.Count; num++)
+            List<int> hasNumList = new List<int>();
+            for (int i = 0; i < mCurData.ChooseMapData.UnlockItemIdList.Count; i++)
             {
-                list.Add(PlayerData.BackPackContainer.GetItemStackNumById(mCurData.ChooseMapData.UnlockItemIdList[num]));
+                hasNumList.Add(PlayerData.BackPackContainer.GetItemStackNumById(mCurData.ChooseMapData.UnlockItemIdList[i]));
             }
 
 
-            for (int num2 = 0; num2 < ItemLockPic.Length; num2++)
+            for (int i = 0; i < ItemLockPic.Length; i++)
             {
-                if (num2 < mCurData.ChooseMapData.UnlockItemIdList.Count)
+                if (i < mCurData.ChooseMapData.UnlockItemIdList.Count)
                 {
-                    NGUITools.SetActive(ItemLockPic[num2].gameObject, true);
-                    ItemLockPic[num2].spriteName = DataManager.GetItemDataById(mCurData.ChooseMapData.UnlockItemIdList[num2]).BackPackIcon;
-                    if (list[num2] >= mCurData.ChooseMapData.UnlockItemNumList[num2])
+                    NGUITools.SetActive(ItemLockPic[i].gameObject, true);
+                    ItemLockPic[i].spriteName = DataManager.GetItemDataById(mCurData.ChooseMapData.UnlockItemIdList[i]).BackPackIcon;
+                    if (hasNumList[i] >= mCurData.ChooseMapData.UnlockItemNumList[i])
                     {
-                        ItemLockNumLabel[num2].text = string.Format("[6fa62f]{0}[-]/{1}", list[num2], mCurData.ChooseMapData.UnlockItemNumList[num2]);
+                        ItemLockNumLabel[i].text = string.Format("[6fa62f]{0}[-]/{1}", hasNumList[i], mCurData.ChooseMapData.UnlockItemNumList[i]);
                         continue;
                     }
-                    ItemLockNumLabel[num2].text = string.Format("[ff0000]{0}[-]/{1}", list[num2], mCurData.ChooseMapData.UnlockItemNumList[num2]);
+                    ItemLockNumLabel[i].text = string.Format("[ff0000]{0}[-]/{1}", hasNumList[i], mCurData.ChooseMapData.UnlockItemNumList[i]);
                 }
                 else
                 {
-                    NGUITools.SetActive(ItemLockPic[num2].gameObject, false);
+                    NGUITools.SetActive(ItemLockPic[i].gameObject, false);
                 }
             }
-            bool flag = true;
-            for (int num3 = 0; num3 < mCurData.ChooseMapData.UnlockItemIdList.Count; num3++)
+            bool isEnough = true;
+            for (int i = 0; i < mCurData.ChooseMapData.UnlockItemIdList.Count; i++)
             {
-                if (list[num3] < mCurData.ChooseMapData.UnlockItemNumList[num3])
+                if (hasNumList[i] < mCurData.ChooseMapData.UnlockItemNumList[i])
                 {
-                    flag = false;
+                    isEnough = false;
                     break;
                 }
             }
-            if (flag || SingletonDontDestoryUnity<GameManager>.Instance.IsDebugBuild)
+            if (isEnough || SingletonDontDestoryUnity<GameManager>.Instance.IsDebugBuild)
             {
                 ItemUnLockBtn.isEnabled = true;
             }
@@ -347,9 +345,9 @@ public class MapInfoRootLogic : UIBase<MapInfoRootLogic>
         {
             if (mEasyDownloadManager.CurUpdateStep == UPDATE_STEP.DOWNLOAD_RES)
             {
-                float num = mEasyDownloadManager.GetDownloadProgress();
+                float progress = mEasyDownloadManager.GetDownloadProgress();
                 SetDownloadTargetPercent(mEasyDownloadManager.GetDownloadProgress() * 0.7f);
-                DownloadSizeLabel.text = string.Format("{0}/{1}", EasyDownloadFireManager.GetSizeStr((long)(num * (float)mEasyDownloadManager.NeedDownloadSize)), EasyDownloadFireManager.GetSizeStr(mEasyDownloadManager.NeedDownloadSize));
+                DownloadSizeLabel.text = string.Format("{0}/{1}", EasyDownloadFireManager.GetSizeStr((long)(progress * (float)mEasyDownloadManager.NeedDownloadSize)), EasyDownloadFireManager.GetSizeStr(mEasyDownloadManager.NeedDownloadSize));
             }
             if (mDownloadCurPercent < mDownloadTargetPercent)
             {
