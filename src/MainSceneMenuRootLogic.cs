@@ -64,7 +64,7 @@ public class MainSceneMenuRootLogic : UIBase<MainSceneMenuRootLogic>
 			{
 				#region open dead ui
 				UIManager.Instance.ShowUI(UIInfo.DeadUIRoot, (isOpen, param) =>{
-					SingletonUnity<DeadUIRootLogic>.Instance.Reset((DAMAGE_TYPE)PlayerPrefs.GetInt("DeadType", 7), PlayerPrefs.GetInt("DeadParam", 0));
+					SingletonUnity<DeadUIRootLogic>.Instance.Reset((DAMAGE_TYPE)PlayerPrefs.GetInt("DeadType", (int)DAMAGE_TYPE.THIRSTY), PlayerPrefs.GetInt("DeadParam", 0));
 				});
 				#endregion
 			}
@@ -105,7 +105,7 @@ public class MainSceneMenuRootLogic : UIBase<MainSceneMenuRootLogic>
 		{
 			#region open dead ui
 			UIManager.Instance.ShowUI(UIInfo.DeadUIRoot, (isOpen, param) =>{
-				SingletonUnity<DeadUIRootLogic>.Instance.Reset((DAMAGE_TYPE)PlayerPrefs.GetInt("DeadType", 7), PlayerPrefs.GetInt("DeadParam", 0));
+				SingletonUnity<DeadUIRootLogic>.Instance.Reset((DAMAGE_TYPE)PlayerPrefs.GetInt("DeadType", (int)DAMAGE_TYPE.THIRSTY), PlayerPrefs.GetInt("DeadParam", 0));
 			});
 			#endregion
 		}
@@ -187,7 +187,7 @@ public class MainSceneMenuRootLogic : UIBase<MainSceneMenuRootLogic>
 	public void UpdateUpgradeTip()
 	{
 		List<UpgradeData> tempList = DataManager.GetUpgradeDataList();
-		bool tempCanUpgrade = true;
+		bool tempAllLocked = true;
 		for (int i = 0; i < tempList.Count; i ++) {
 			UpgradeData tempData = tempList [i];
 			if(PlayerData.PlayerUpgradeDataList.Contains(tempData.ID))
@@ -199,11 +199,11 @@ public class MainSceneMenuRootLogic : UIBase<MainSceneMenuRootLogic>
 			{
 				if(PlayerData.Level < tempData.UnlockValue)
 				{
-					tempCanUpgrade = true;
+					tempAllLocked = true;
 				}
 				else
 				{
-					tempCanUpgrade = false;
+					tempAllLocked = false;
 					break;
 				}
 			}
@@ -211,17 +211,17 @@ public class MainSceneMenuRootLogic : UIBase<MainSceneMenuRootLogic>
 			{
 				if(PlayerData.PlayerUpgradeDataList.Contains(tempData.UnlockValue))
 				{
-					tempCanUpgrade = false;
+					tempAllLocked = false;
 					break;
 				}
 				else
 				{
-					tempCanUpgrade = true;
+					tempAllLocked = true;
 				}
 			}
 		}
 
-		if (!tempCanUpgrade) {
+		if (!tempAllLocked) {
 			UpgradeTip.SetActive(true);
 		} else {
 			UpgradeTip.SetActive(false);
