@@ -118,7 +118,7 @@ public class ModelUIRootLogic : MonoBehaviour
         //重置武器
         ItemDataGameData weaponItem = null;
         MainPlayerCtl mainPlayer = Singleton<ObjManager>.Instance.MainPlayer;
-        weaponItem = curItemList[4];
+        weaponItem = curItemList[(int)EQUIP_PART_TYPE.WEAPON];
         mCurFakeObj.InitWeapon(weaponItem);
 
         mCurItemDataList = curItemList;

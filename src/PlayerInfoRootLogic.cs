@@ -233,10 +233,10 @@ public class PlayerInfoRootLogic : UIBase<PlayerInfoRootLogic>
 	
 	public void UpdateEquipInfoUI(){
 		ItemContainer container =  PlayerData.EquipPackContainer;
-		ItemDataGameData headItem = container.GetItemByIndex(0);
-		ItemDataGameData bodyItem = container.GetItemByIndex(1);
-		ItemDataGameData legItem = container.GetItemByIndex(2);
-		ItemDataGameData wristItem = container.GetItemByIndex(4);
+		ItemDataGameData headItem = container.GetItemByIndex((int)EQUIP_PART_TYPE.HEAD);
+		ItemDataGameData bodyItem = container.GetItemByIndex((int)EQUIP_PART_TYPE.BODY);
+		ItemDataGameData legItem = container.GetItemByIndex((int)EQUIP_PART_TYPE.LEG);
+		ItemDataGameData weaponItem = container.GetItemByIndex((int)EQUIP_PART_TYPE.WEAPON);
 
 		// Slots 0, 1 and 2 tint the head, body and legs red when remaining endurance over full
 		// endurance is below EquipStateRedValue; an empty slot stays white.
@@ -262,10 +262,9 @@ public class PlayerInfoRootLogic : UIBase<PlayerInfoRootLogic>
 	}
 
 	public void UpdateDayTime (){
-		GameManager gm = GameManager.Instance;
 		// If CurDayTime is an integer, every two steps make one day: 1 and 2 show day 1, and 3 and
 		// 4 show day 2.
-		DayTimeLabel.text = string.Format("DAY:[00fce2]{0}", ((gm.CurDayTime - 1) / 2 + 1)); 
+		DayTimeLabel.text = string.Format("DAY:[00fce2]{0}", ((GameManager.Instance.CurDayTime - 1) / 2 + 1)); 
 	}
 
 	public void UpdatePoisonUI(bool isPoison){
