@@ -48,7 +48,7 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
 
     public void Reset(BuildingData curData, Transform camTargetTrans)
     {
-        if (curData.ID == 2003)
+        if (curData.ID == (int)BUILDING_TYPE.ITEM_HOUSE)
         {
             Platform.flurryLogEventMap(915);
         }

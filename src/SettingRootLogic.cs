@@ -148,7 +148,7 @@ public class SettingRootLogic : UIBase<SettingRootLogic>
 
 	public void OnClickMainMenuBtn()
 	{
-		SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(998, WEATHER_TYPE.SUN, false);
+		SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(GameDefine.MainScene, WEATHER_TYPE.SUN, false);
 	}
 	
 	public void OnClickCreditBtn()
