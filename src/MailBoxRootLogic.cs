@@ -55,9 +55,9 @@ public class MailBoxRootLogic : UIBase<MailBoxRootLogic> {
 	/// </summary>
 	public void Reset(UISprite itemPic){
 		BuildingIconPic = itemPic;
-		int num = PlayerData.MailBoxDataList.Count - MailItemList.Count;
-		if(num > 0){
-			for(int i = 0 ; i < num ; i++){			
+		int addNum = PlayerData.MailBoxDataList.Count - MailItemList.Count;
+		if(addNum > 0){
+			for(int i = 0 ; i < addNum ; i++){			
 				GameObject obj = Instantiate(MailItemList[0].gameObject);
 				obj.transform.parent = MailItemList[0].transform.parent;
 				obj.transform.localPosition = Vector3.zero;

@@ -335,7 +335,7 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
                 NGUITools.SetActive(ResourceItemObj[i], true);
                 ResourceItemPicList[i].spriteName = itemData.ResourceItemDataList[i].BackPackIcon;
 
-                int num = itemData.ResourceNumList[i] * mCurNeedProduceNum;
+                int needNum = itemData.ResourceNumList[i] * mCurNeedProduceNum;
 
                 int hasNum = 0;
 
@@ -355,13 +355,13 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
                     hasNum = PlayerData.BackPackContainer.GetItemStackNumById(itemData.ResourceIdList[i]);
                 }
 
-                if (num <= hasNum)
+                if (needNum <= hasNum)
                 {
-                    ResourceItemLabel[i].text = string.Format("{1}/{0}", num, hasNum);
+                    ResourceItemLabel[i].text = string.Format("{1}/{0}", needNum, hasNum);
                 }
                 else
                 {
-                    ResourceItemLabel[i].text = string.Format("[ff0000]{1}[-]/{0}", num, hasNum);
+                    ResourceItemLabel[i].text = string.Format("[ff0000]{1}[-]/{0}", needNum, hasNum);
                 }
             }
             else

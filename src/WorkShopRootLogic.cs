@@ -532,7 +532,7 @@ public class WorkShopRootLogic : UIBase<WorkShopRootLogic>
 	public void OnClickAddDiamondBtn()
 	{
 		// The callback switches the opened shop to its diamond page.
-		SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot,((bool arg1, object o)=>
+		SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot,((bool isSuccess, object param)=>
         {
             SingletonUnity<ShopRootLogic>.Instance.Reset(SHOP_TYPE.DIAMOND);
         }),null);
