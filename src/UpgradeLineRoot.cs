@@ -93,8 +93,7 @@ public class UpgradeLineRoot : MonoBehaviour
 				tempNewData.isFinish = true;
 			} else {
 				tempNewData.isFinish = false;
-				UpgradeData tempNewUpgradeData = SingletonUnity<UpgradeRootLogic>.Instance.GetTargetUpgradeData(mCurData.SkillType, mCurData.SkillClass, mCurData.SubClass + 1);
-				tempNewData.data = tempNewUpgradeData;
+				tempNewData.data = SingletonUnity<UpgradeRootLogic>.Instance.GetTargetUpgradeData(mCurData.SkillType, mCurData.SkillClass, mCurData.SubClass + 1);
 				tempNewData.UpdateLock(tempManager);
 			}
 			Reset(tempNewData);
