@@ -1,7 +1,8 @@
 /*
  * Central registry of every interface screen and item the UI code opens or closes. Each entry is a
  * public static UIPathData built when the class is first used, pairing a prefab path with a
- * UIPathData.UIType and five flags whose meaning UIPathData defines. Callers pass these fields
+ * UIPathData.UIType and five flags; UIPathData keeps the first as IsHideBaseUI and ignores the
+ * other four. Callers pass these fields
  * instead of raw paths, for example UIManager.Instance.CloseUI(UIInfo.UpgradeRoot) when the
  * upgrade screen closes. The last three flags are false in every entry; only the first two vary
  * between screens.
