@@ -48,7 +48,7 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
 
     public void Reset(BuildingData curData, Transform camTargetTrans)
     {
-        if (curData.ID == 2003)
+        if (curData.ID == (int)BUILDING_TYPE.ITEM_HOUSE)
         {
             Platform.flurryLogEventMap(915);
         }
@@ -67,7 +67,7 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
         {
             for (int i = 0; i < interval; i++)
             {
-                GameObject temp = Instantiate(ItemObjList[0].gameObject) as GameObject;
+                GameObject temp = Instantiate(ItemObjList[0].gameObject);
                 temp.gameObject.name = ItemObjList.Count.ToString();
                 temp.transform.parent = ItemObjList[0].transform.parent;
                 temp.transform.localScale = Vector3.one;
@@ -335,7 +335,7 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
                 NGUITools.SetActive(ResourceItemObj[i], true);
                 ResourceItemPicList[i].spriteName = itemData.ResourceItemDataList[i].BackPackIcon;
 
-                int num = itemData.ResourceNumList[i] * mCurNeedProduceNum;
+                int needNum = itemData.ResourceNumList[i] * mCurNeedProduceNum;
 
                 int hasNum = 0;
 
@@ -355,13 +355,13 @@ public class PackWorkShopRootLogic : UIBase<PackWorkShopRootLogic>
                     hasNum = PlayerData.BackPackContainer.GetItemStackNumById(itemData.ResourceIdList[i]);
                 }
 
-                if (num <= hasNum)
+                if (needNum <= hasNum)
                 {
-                    ResourceItemLabel[i].text = string.Format("{1}/{0}", num, hasNum);
+                    ResourceItemLabel[i].text = string.Format("{1}/{0}", needNum, hasNum);
                 }
                 else
                 {
-                    ResourceItemLabel[i].text = string.Format("[ff0000]{1}[-]/{0}", num, hasNum);
+                    ResourceItemLabel[i].text = string.Format("[ff0000]{1}[-]/{0}", needNum, hasNum);
                 }
             }
             else

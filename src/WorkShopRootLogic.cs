@@ -95,7 +95,7 @@ public class WorkShopRootLogic : UIBase<WorkShopRootLogic>
 		{
 			for(int i=0;i<deltaItemNum;i++)
 			{
-				GameObject tempObj=(GameObject)Instantiate(ItemObjList[0].gameObject);
+				GameObject tempObj=Instantiate(ItemObjList[0].gameObject);
 				// Each clone is named by its index in the list.
 				tempObj.gameObject.name=ItemObjList.Count.ToString();
 				tempObj.transform.parent=ItemObjList[0].transform.parent;
@@ -532,7 +532,7 @@ public class WorkShopRootLogic : UIBase<WorkShopRootLogic>
 	public void OnClickAddDiamondBtn()
 	{
 		// The callback switches the opened shop to its diamond page.
-		SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot,((bool arg1, object o)=>
+		SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot,((bool isSuccess, object param)=>
         {
             SingletonUnity<ShopRootLogic>.Instance.Reset(SHOP_TYPE.DIAMOND);
         }),null);
