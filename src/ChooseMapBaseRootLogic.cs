@@ -91,43 +91,43 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
 	void Start () 
 	{
 		HideTipTarget();
-        ChooseMapSceneManager m = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
-        ShowFollowPlayerPic(m.PlayerChooseMapObj);
-        for (int i = 0; i < m.mCurMapItemList.Count; i++)
+        ChooseMapSceneManager sceneManager = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
+        ShowFollowPlayerPic(sceneManager.PlayerChooseMapObj);
+        for (int i = 0; i < sceneManager.mCurMapItemList.Count; i++)
         {
-            if (m.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
+            if (sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
             {
-                ShowFollowHomePic(m.mCurMapItemList[i].transform);
+                ShowFollowHomePic(sceneManager.mCurMapItemList[i].transform);
             }
-            else if(m.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+            else if(sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
             {
                 if( PlayerData.LocationData.IsMoving == false &&
-                    PlayerData.LocationData.CurChooseMapId == m.mCurMapItemList[i].mCurData.ChooseMapData.ID)
+                    PlayerData.LocationData.CurChooseMapId == sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID)
                 {
                     continue;
                 }
-                ShowTipsPic(m.mCurMapItemList[i].transform);
+                ShowTipsPic(sceneManager.mCurMapItemList[i].transform);
             }
         }
 	}
 
     public void FlashFollowObj()
     {
-        ChooseMapSceneManager m = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
-        for (int i = 0; i < m.mCurMapItemList.Count; i++)
+        ChooseMapSceneManager sceneManager = GameManager.Instance.CurSceneManager as ChooseMapSceneManager;
+        for (int i = 0; i < sceneManager.mCurMapItemList.Count; i++)
         {
-            if (m.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
+            if (sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID == GameDefine.HomeSceneId)
             {
-                ShowFollowHomePic(m.mCurMapItemList[i].transform);
+                ShowFollowHomePic(sceneManager.mCurMapItemList[i].transform);
             }
-            else if(m.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
+            else if(sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.MapTypeE == CHOOSE_MAP_TYPE.BONUS)
             {
                 if( PlayerData.LocationData.IsMoving == false &&
-                    PlayerData.LocationData.CurChooseMapId == m.mCurMapItemList[i].mCurData.ChooseMapData.ID)
+                    PlayerData.LocationData.CurChooseMapId == sceneManager.mCurMapItemList[i].mCurData.ChooseMapData.ID)
                 {
                     continue;
                 }
-                ShowTipsPic(m.mCurMapItemList[i].transform);
+                ShowTipsPic(sceneManager.mCurMapItemList[i].transform);
             }
         }
         
@@ -149,8 +149,7 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
     
     public void ResetDate()
     {
-        GameManager gm = GameManager.Instance;
-        DateLabel.text = string.Format("DAY[0acab6]{0}[-]",(gm.CurDayTime / 2 + 1) );
+        DateLabel.text = string.Format("DAY[0acab6]{0}[-]",(GameManager.Instance.CurDayTime / 2 + 1) );
     }
     
     public void UpdateDiamond()
@@ -162,7 +161,7 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
     public void UpdateEnergy()
     {
         EnergyValLabel.text = string.Format("{0}/100",PlayerData.Energy);
-        if (PlayerData.Energy < 100)
+        if (PlayerData.Energy < PlayerDataManager.MaxEnergy)
         {
             EnergyTimeLabel.text = TimeTools.GetMinSecStr(PlayerData.GetEnergyRemainTime());
         }
@@ -170,7 +169,7 @@ public class ChooseMapBaseRootLogic : UIBase<ChooseMapBaseRootLogic>
         {
             EnergyTimeLabel.text = string.Empty;
         }
-        EnergyLinePic.width = Mathf.FloorToInt(EnergyBgPic.width * ((float)PlayerData.Energy / 100f));
+        EnergyLinePic.width = Mathf.FloorToInt(EnergyBgPic.width * ((float)PlayerData.Energy / PlayerDataManager.MaxEnergy));
     }
     
     void Update()

@@ -61,7 +61,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
 
         mCamCtl = SingletonUnity<CameraCtl>.Instance;
-        UpdateEquipItem(PlayerData.EquipPackContainer.GetItemByIndex(5));
+        UpdateEquipItem(PlayerData.EquipPackContainer.GetItemByIndex((int)EQUIP_PART_TYPE.THROW_ITEM));
         if (mMainPlayer.IsGunState()) {
             UpdateBulletNumLabel(mMainPlayer.CurGunWeaponObj.CurBullet, mMainPlayer.CurGunWeaponObj.MaxBullet);
         }
@@ -260,7 +260,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
     /// 打开背包Root
     /// </summary>
     public void OnClickBagBtn() {
-        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.BackPackRoot, delegate(bool arg1, object arg2) {
+        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.BackPackRoot, delegate(bool isSuccess, object param) {
             SingletonUnity<BackPackRootLogic>.Instance.Reset();
 
             CheckTutorialEvent(TUTORIAL_STEP.CLICK_BACKPACK_BTN);
@@ -271,10 +271,9 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
     #region 换地图
 
     public void OnClickChangeMapBtn( GameObject obj) {
-        GameManager gameManager = SingletonDontDestoryUnity<GameManager>.Instance;
-        if (gameManager.CurSceneManager != null) {
+        if (SingletonDontDestoryUnity<GameManager>.Instance.CurSceneManager != null) {
 
-            SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(999, WEATHER_TYPE.SUN, false);
+            SingletonDontDestoryUnity<GameManager>.Instance.LoadScene(GameDefine.ChooseMapScene, WEATHER_TYPE.SUN, false);
         }
 
 
@@ -283,7 +282,7 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
     #region 使用装备快捷栏物品
     public void OnClickItemBtn() {
-        ItemDataGameData curItem = PlayerData.EquipPackContainer.GetItemByIndex(5);
+        ItemDataGameData curItem = PlayerData.EquipPackContainer.GetItemByIndex((int)EQUIP_PART_TYPE.THROW_ITEM);
 
         if (curItem != null && !curItem.IsEmpty() && curItem.ItemData.ItemTypeE == ITEM_TYPE.WEAPON) {
             if (curItem.EquipData.WeaponTypeE == WEAPON_TYPE.BOMB) {
@@ -343,8 +342,8 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
     public void OnClickProduceBtn() {
         mMainPlayer.StopMove();
-        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.PackWorkShopRoot, delegate(bool arg1, object arg2) {
-            SingletonUnity<PackWorkShopRootLogic>.Instance.Reset(DataManager.GetBuildingDataById(2001), mMainPlayer.PlayerFacePos);
+        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.PackWorkShopRoot, delegate(bool isSuccess, object param) {
+            SingletonUnity<PackWorkShopRootLogic>.Instance.Reset(DataManager.GetBuildingDataById(GameDefine.BagPorduceBuildingId), mMainPlayer.PlayerFacePos);
 
             CheckTutorialEvent(TUTORIAL_STEP.CLICK_WORK_SHOP_BTN);
             CheckTutorialEvent(TUTORIAL_STEP.CLICK_WORK_SHOP_BTN_PICKAXE);
@@ -372,13 +371,13 @@ public class CtlBtnLogic : UIBase<CtlBtnLogic> {
 
     public void OnClickShopRootBtn() {
         Platform.flurryLogEventMap(913);
-        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot, delegate(bool arg1, object arg2) {
+        SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.ShopRoot, delegate(bool isSuccess, object param) {
             SingletonUnity<ShopRootLogic>.Instance.Reset(SHOP_TYPE.BOOSTER);
         }, null);
     }
 
     public void UpdateShopBtn() {
-        if (PlayerData.AttributeGameData.CurHp < 30) {
+        if (PlayerData.AttributeGameData.CurHp < GameDefine.HpTipVal) {
             if (!ShopEffect.activeInHierarchy) {
                 NGUITools.SetActive(ShopEffect, true);
                 ShopEffectTw.ResetToBeginning();

@@ -25,7 +25,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
     public void Reset(Vector3 clickPos,ItemDataGameData data)
     {
-        Vector3 relatevePos =  CenterPos.InverseTransformPoint(clickPos);
+        Vector3 relativePos =  CenterPos.InverseTransformPoint(clickPos);
         
         float xOffset = 60;
         float yOffset = 90;
@@ -33,20 +33,20 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
         float selfXOffset = 0;
         float selfYOffset = 0;
 
-        if(relatevePos.x < 0)
+        if(relativePos.x < 0)
         {
-            selfXOffset = relatevePos.x + xOffset;
+            selfXOffset = relativePos.x + xOffset;
         }else
         {
-            selfXOffset = relatevePos.x - xOffset;
+            selfXOffset = relativePos.x - xOffset;
         }
 
-        if(relatevePos.y < 0)
+        if(relativePos.y < 0)
         {
-            selfYOffset = relatevePos.y + yOffset;
+            selfYOffset = relativePos.y + yOffset;
         }else
         {
-            selfYOffset = relatevePos.y - yOffset;
+            selfYOffset = relativePos.y - yOffset;
         }
 
         RootTrans.localPosition = new Vector3(selfXOffset,selfYOffset,0);
@@ -58,7 +58,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
         if(mCurItemData.ItemData.ItemTypeE == ITEM_TYPE.EQUIP)
         {
-            if(mCurItemData.ItemData.SubType == 5)
+            if(mCurItemData.ItemData.SubType == (int)EQUIP_PART_TYPE.THROW_ITEM)
             {
                 if(mCurItemData.EquipData.WeaponTypeE == WEAPON_TYPE.BOMB)
                 {
@@ -137,7 +137,7 @@ public class ItemInfoRootLogic : UIBase<ItemInfoRootLogic>
 
                 ItemsGride.Reposition();
             }
-            else if(mCurItemData.ItemData.SubType == 4)
+            else if(mCurItemData.ItemData.SubType == (int)EQUIP_PART_TYPE.WEAPON)
             {
                 NGUITools.SetActive(EquipRoot,true);
                 NGUITools.SetActive(ItemsRoot,false);
