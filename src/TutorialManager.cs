@@ -325,14 +325,14 @@ public class TutorialManager
     {
         Platform.flurryLogEventMap(132);
 
-        UpgradeRootLogic ms = SingletonUnity<UpgradeRootLogic>.Instance;
-        ms.RegisterTutorialEvent(MoveNext);
+        UpgradeRootLogic upgradeRoot = SingletonUnity<UpgradeRootLogic>.Instance;
+        upgradeRoot.RegisterTutorialEvent(MoveNext);
         GameObject fireMatrixObj = null;
-        for (int i = 0; i < ms.UpgradeLineList.Count; i++)
+        for (int i = 0; i < upgradeRoot.UpgradeLineList.Count; i++)
         {
-            if(ms.UpgradeLineList[i].CurData.ID == 50001)
+            if(upgradeRoot.UpgradeLineList[i].CurData.ID == 50001)
             {
-                fireMatrixObj = ms.UpgradeLineList[i].BtnRoot;
+                fireMatrixObj = upgradeRoot.UpgradeLineList[i].BtnRoot;
             }
         }
         if(fireMatrixObj != null)
@@ -633,10 +633,10 @@ public class TutorialManager
     #endregion
     public static void Show_CLICK_CLOSE_BACKPACK_BTN()
     {
-        BackPackRootLogic bs = SingletonUnity<BackPackRootLogic>.Instance;
-        bs.RegisterTutorialEvent(MoveNext);
-        GameObject closeBtn = bs.CloseBtnWidget.gameObject;
-        UIWidget widget = bs.CloseRootWidget;
+        BackPackRootLogic backPack = SingletonUnity<BackPackRootLogic>.Instance;
+        backPack.RegisterTutorialEvent(MoveNext);
+        GameObject closeBtn = backPack.CloseBtnWidget.gameObject;
+        UIWidget widget = backPack.CloseRootWidget;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
         TutorialUIRootLogic.ShowChangePannelTutorial(closeBtn, widgetList, widget.width, widget.height,
@@ -648,10 +648,10 @@ public class TutorialManager
         //@FlurryCall
         Platform.flurryLogEventMap(109);
 
-        BackPackRootLogic bs = SingletonUnity<BackPackRootLogic>.Instance;
-        bs.RegisterTutorialEvent(MoveNext);
-        GameObject equipBtn = bs.ActBtnRootWidget.gameObject;
-        UIWidget widget = bs.ActBtnRootWidget;
+        BackPackRootLogic backPack = SingletonUnity<BackPackRootLogic>.Instance;
+        backPack.RegisterTutorialEvent(MoveNext);
+        GameObject equipBtn = backPack.ActBtnRootWidget.gameObject;
+        UIWidget widget = backPack.ActBtnRootWidget;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
         TutorialUIRootLogic.ShowChangePannelTutorial(equipBtn, widgetList, widget.width, widget.height,
@@ -665,13 +665,13 @@ public class TutorialManager
 
 
         ItemRootLogic skinItem = null;
-        BackPackRootLogic bs = SingletonUnity<BackPackRootLogic>.Instance;
-        bs.RegisterTutorialEvent(MoveNext);
-        for (int i = 0; i < bs.BackPackRoot.ItemUIList.Count; i++)
+        BackPackRootLogic backPack = SingletonUnity<BackPackRootLogic>.Instance;
+        backPack.RegisterTutorialEvent(MoveNext);
+        for (int i = 0; i < backPack.BackPackRoot.ItemUIList.Count; i++)
         {
-            if (bs.BackPackRoot.ItemUIList[i].ItemGameData.ItemId == 100011)
+            if (backPack.BackPackRoot.ItemUIList[i].ItemGameData.ItemId == 100011)
             {
-                skinItem = bs.BackPackRoot.ItemUIList[i];
+                skinItem = backPack.BackPackRoot.ItemUIList[i];
                 break;
             }
         }
@@ -705,11 +705,11 @@ public class TutorialManager
     {
         PackWorkShopRootLogic ra = SingletonUnity<PackWorkShopRootLogic>.Instance;
         ra.RegisterTutorialEvent(MoveNext);
-        GameObject workShopbtn = ra.CloseBtnRootWidget.gameObject;
+        GameObject closeBtn = ra.CloseBtnRootWidget.gameObject;
         UIWidget widget = ra.CloseBtnRootWidget;
         List<UIWidget> widgetList = new List<UIWidget>();
         widgetList.Add(widget);
-        TutorialUIRootLogic.ShowChangePannelTutorial(workShopbtn, widgetList, widget.width, widget.height,
+        TutorialUIRootLogic.ShowChangePannelTutorial(closeBtn, widgetList, widget.width, widget.height,
             "Click Produce Btn", SCREEN_DIRECTION.BOTTOM_LEFT, true, false, false, showNextBtnFlag: true,
              caredCameraSize: true);
     }
